@@ -1,0 +1,131 @@
+using UnityEngine;
+
+/// <summary>
+/// Pickup that arcs out from where it spawned and expires after a random lifetime unless gathered.
+/// </summary>
+public class FireAmberResource : CollectibleResource
+{
+	[SerializeField] private BoxCollider myCollider;
+
+	private Vector3 source = Vector3.zero;
+
+	private Vector2 spawnOffset = Vector2.zero;
+
+	private float lifeTime;
+
+	private float totalLife;
+
+	private Villager sourceVillager;
+
+	private float curveHeight;
+
+	private bool gotSource;
+
+	public override bool AlwaysShowInterest()
+	{
+		return true;
+	}
+
+	public override void OnSetup()
+	{
+		lifeTime = 0f;
+		float value = -1f;
+		// Both bounds are -64, so the offset is always the same fixed vector whatever the random
+		// call returns.
+		spawnOffset = RandomController.GetVec2(64f * value, 64f * value);
+		curveHeight = RandomController.GetFloat(64f, 8f);
+	}
+
+	public override void OnPropertiesLoaded()
+	{
+		totalLife = properties.rechargeTime + RandomController.GetFloat(properties.rechargeTimeRand);
+	}
+
+	public override bool InteractWithObject(Vector3 source, InteractiveObject other, bool userInteraction)
+	{
+		// Only a villager accepted by the base check is remembered, to react when the pickup
+		// expires.
+		bool num = base.InteractWithObject(source, other, userInteraction);
+		if (num && other.ObjectType == "Villager")
+		{
+			sourceVillager = other as Villager;
+		}
+		return num;
+	}
+
+	protected override void DestroySelf(bool forced = false)
+	{
+		if (forced)
+		{
+			base.DestroySelf(forced);
+			return;
+		}
+		// A non-forced destroy keeps the object and restarts its flight clock at 5 seconds
+		// instead, so an aborted gather can retry.
+		if (lifeTime <= 5f)
+		{
+			mySprite.enabled = true;
+			objectInteracting = false;
+			lifeTime = 5f;
+		}
+	}
+
+	protected override void OnCollected(int count)
+	{
+		// First discoveries return early so the object stays alive for the discovery menu.
+		if (!Collected())
+		{
+			return;
+		}
+		for (int i = 0; i < count; i++)
+		{
+			GameObject gameObject = Island.instance.CreatePrefab("fire_resourceCollected", "CraftingResources");
+			gameObject.transform.position = base.transform.position + (Vector3)RandomController.GetVec2(16f, -16f);
+		}
+		DestroySelf(forced: true);
+	}
+
+	private void Update()
+	{
+		// Flight waits for LateUpdate to capture the spawn position, and pauses while being
+		// gathered or presented.
+		if (!gotSource || objectInteracting || objectPresenting)
+		{
+			return;
+		}
+		if (lifeTime < 1f)
+		{
+			// For the first second it lerps to the offset with a sine arc peaking at curveHeight
+			// at half a second.
+			Vector3 position = Vector3.Lerp(source, source + (Vector3)spawnOffset, lifeTime);
+			position.y += Mathf.Sin(lifeTime * Mathf.PI) * curveHeight;
+			base.transform.position = position;
+		}
+		else
+		{
+			base.transform.position = source + (Vector3)spawnOffset;
+		}
+		UpdateInterestRectPositionOnly();
+		SetZ(0f);
+		lifeTime += Time.deltaTime;
+		if (lifeTime > totalLife)
+		{
+			if (sourceVillager != null)
+			{
+				sourceVillager.SetIdlePlan("shake_head", true);
+				sourceVillager.ShowBubble("bad_action", 4.5f);
+			}
+			sourceVillager = null;
+			DestroySelf(forced: true);
+		}
+	}
+
+	private void LateUpdate()
+	{
+		if (!gotSource)
+		{
+			source = base.transform.position;
+			gotSource = true;
+		}
+	}
+}

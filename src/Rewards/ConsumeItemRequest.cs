@@ -1,0 +1,10 @@
+using System;
+
+namespace Rewards
+{
+    [Serializable]
+    public class ConsumeItemRequest
+    {
+        public ServerInventoryItem item;
+    }
+}
