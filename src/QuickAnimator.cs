@@ -252,6 +252,7 @@ public class QuickAnimator : UnityEngine.MonoBehaviour {
             } else {
                 // The clip is left at the last node's values; when a clip finishes, reset happens
                 // only after AnimationStopped has been raised with the final step index.
+                m_nextStep = m_currentStep;
                 SetOutput( 1, m_animation.nodes.Count - 1 );
                 m_playing = false;
                 OnAnimationStopped();
