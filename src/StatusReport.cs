@@ -1,0 +1,7 @@
+/// <summary>
+/// A status message an island object reports when it is tapped, raised through
+/// EventManager.Game.OnStatusUpdate.
+/// </summary>
+public class StatusReport
+{
+}
