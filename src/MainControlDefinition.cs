@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Build-wide values: whether this is a release build (no cheat console) and the most of each
+/// currency the player can hold.
+/// </summary>
+[Serializable]
+public class MainControlDefinition
+{
+	public bool IsRelease;
+
+	public Dictionary<string, int> CurrenciesMaximum = new Dictionary<string, int>();
+}
