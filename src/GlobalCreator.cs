@@ -133,9 +133,9 @@ public class GlobalCreator : MonoBehaviour
             new GameObject("LocalNotifications", typeof(LocalNotificationController));
         }
 
-        if (!PlayFabClientPlugin.Exists())
+        if (!LocalClientPlugin.Exists())
         {
-            new GameObject("PlayFabClientPlugin", typeof(PlayFabClientPlugin));
+            new GameObject("PlayFabClientPlugin", typeof(LocalClientPlugin));
         }
 
         if (!PlayfabPurchase.Exists())

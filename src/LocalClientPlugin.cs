@@ -34,11 +34,15 @@ public class LocalClientPlugin : MonoBehaviour
 		s_instance = this;
 		DontDestroyOnLoad(gameObject);
 		EventManager.Game.LoadingControlStarted += HandleInitialize;
+		EventManager.Save.GameSaveRequest += HandleSaveRequest;
+		EventManager.Save.CurrenciesSaveRequest += HandleCurrenciesSaveRequest;
 	}
 
 	void OnDestroy()
 	{
 		EventManager.Game.LoadingControlStarted -= HandleInitialize;
+		EventManager.Save.GameSaveRequest -= HandleSaveRequest;
+		EventManager.Save.CurrenciesSaveRequest -= HandleCurrenciesSaveRequest;
 		s_instance = null;
 	}
 
@@ -105,6 +109,16 @@ public class LocalClientPlugin : MonoBehaviour
 
 	private void LoadGame()
 	{
+		Directory.CreateDirectory(Path.GetDirectoryName(Application.persistentDataPath + m_savePath));
+		// A save state chosen in SaveStateEditor takes the place of the stored save.
+		if (SaveStateEditor.ToLoad != null)
+		{
+			GameSaveSerializer.GameSaveData state = JsonConvert.DeserializeObject<GameSaveSerializer.GameSaveData>(SaveStateEditor.ToLoad);
+			SaveStateEditor.ToLoad = null;
+			File.WriteAllText(Application.persistentDataPath + m_savePath, JsonConvert.SerializeObject(state.data), Encoding.UTF8);
+			File.WriteAllText(Application.persistentDataPath + m_currencyPath, JsonConvert.SerializeObject(state.currencies), Encoding.UTF8);
+		}
+
 		Dictionary<string, string> saved = GetSaveFromLocal();
 		Dictionary<string, int> currencies = GetCurrenciesFromLocal();
 

@@ -52,7 +52,7 @@ namespace UnityEngine.Events
 				MethodInfo method = null;
 				for (Type t = call.target.GetType(); t != null && method == null; t = t.BaseType)
 				{
-					foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+					foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 					{
 						if (m.Name == call.method && m.GetParameters().Length == args.Length)
 						{
@@ -68,7 +68,7 @@ namespace UnityEngine.Events
 				}
 				try
 				{
-					method.Invoke(call.target, args);
+					method.Invoke(method.IsStatic ? null : call.target, args);
 				}
 				catch (TargetInvocationException e)
 				{

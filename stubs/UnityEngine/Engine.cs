@@ -59,6 +59,16 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// Quits as the player does: scripts get OnApplicationQuit and the stored settings are
+		/// written.
+		/// </summary>
+		public static void Quit()
+		{
+			Broadcast("OnApplicationQuit");
+			PlayerPrefs.Save();
+		}
+
+		/// <summary>
 		/// Tells the engine how to build a scene that the code loads by name.
 		/// </summary>
 		public static void RegisterScene(string name, Action build)

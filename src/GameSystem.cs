@@ -1,0 +1,98 @@
+using System;
+
+/// <summary>
+/// The game's running state: the screen being shown, the clocks and the input lock.
+/// </summary>
+public static class GameSystem
+{
+	static int s_inputLocks;
+
+	public static GameScreen ActiveGameControl { get; private set; }
+
+	/// <summary>
+	/// Hides the screen shown so far, shows the given one and raises the scene-change events.
+	/// </summary>
+	public static void SetGameControl(GameScreen screen)
+	{
+		GameScreen old = ActiveGameControl;
+		if (old == screen)
+		{
+			return;
+		}
+		GameScenes oldScene = old != null ? old.GameScene : GameScenes.NONE;
+		if (old != null)
+		{
+			old.Hide();
+		}
+		ActiveGameControl = screen;
+		GameScenes newScene = GameScenes.NONE;
+		if (screen != null)
+		{
+			screen.Show();
+			newScene = screen.GameScene;
+		}
+		EventManager.System.OnSceneChanged(newScene, oldScene);
+		EventManager.System.OnSceneFullyChanged(newScene, oldScene);
+	}
+
+	/// <summary>
+	/// The server's clock. There is no game server here, so it is this machine's clock, in UTC.
+	/// </summary>
+	public static DateTime GetRealServerDateTime()
+	{
+		return DateTime.UtcNow;
+	}
+
+	/// <summary>
+	/// The game's clock, in UTC.
+	/// </summary>
+	public static DateTime GetGameDateTime()
+	{
+		return DateTime.UtcNow;
+	}
+
+	/// <summary>
+	/// The village's clock, which runs with the game's clock; ages are counted on it.
+	/// </summary>
+	public static DateTime GetVillageDateTime()
+	{
+		return GetGameDateTime();
+	}
+
+	/// <summary>
+	/// The village date the given number of game years ago.
+	/// </summary>
+	public static DateTime GetVillageDateTimeFromYears(float years)
+	{
+		return GetVillageDateTime().AddSeconds(-years * GameSettings.gameYearToRealSeconds);
+	}
+
+	/// <summary>
+	/// Game years from the given village date until now.
+	/// </summary>
+	public static float GetYearsSinceVillageDateTime(DateTime date)
+	{
+		return (float)(GetVillageDateTime() - date).TotalSeconds * GameSettings.realSecondsToGameYear;
+	}
+
+	/// <summary>
+	/// Each lock holds input until it is matched by an unlock.
+	/// </summary>
+	public static void InputLock()
+	{
+		s_inputLocks++;
+	}
+
+	public static void InputUnlock()
+	{
+		if (s_inputLocks > 0)
+		{
+			s_inputLocks--;
+		}
+	}
+
+	public static bool InputLocked
+	{
+		get { return s_inputLocks > 0; }
+	}
+}
