@@ -283,7 +283,8 @@ public class AlertPop : MonoBehaviour
         }
 
         // With priority, the open alert is pushed to the front of the queue and the new one
-        // replaces it at once; otherwise the new one waits at the back.
+        // replaces it at once; otherwise the new one waits at the back. With none open, the new
+        // one shows at once and any queued alerts wait for it to close.
         if (m_isShowing)
         {
             if (priority)
@@ -296,11 +297,6 @@ public class AlertPop : MonoBehaviour
                 m_alertQueue.Add(aq);
                 return;
             }
-        }
-        else if (m_alertQueue.Count > 0)
-        {
-            ProcessQueue();
-            return;
         }
 
         // Only text starting with "AP_" is treated as a localization key; other text is shown as
@@ -372,8 +368,8 @@ public class AlertPop : MonoBehaviour
     }
 
     /// <summary>
-    /// Hiding first lets the next queued alert appear before the callback runs; the callback still
-    /// gets this id.
+    /// Hiding first lets the next queued alert appear before the callback runs; the callback is
+    /// still the tapped alert's own, with this id.
     /// </summary>
     void ButtonTapped(string id, int button)
     {
@@ -383,10 +379,11 @@ public class AlertPop : MonoBehaviour
             return;
         }
 
+        Action<string, int> onClose = m_onCloseAction;
         Hide(id);
 
-        if (m_onCloseAction != null)
-            m_onCloseAction(id, button);
+        if (onClose != null)
+            onClose(id, button);
 
         EventManager.System.OnAlertPopDismissed(id, button);
     }

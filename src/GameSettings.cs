@@ -1,5 +1,5 @@
 /// <summary>
-/// Fixed rules of the simulation: skill thresholds, game time against real time, villager ages
+/// Fixed rules of the simulation: skill thresholds, game time against real time, villager likes
 /// and the starting amounts of island objects.
 /// </summary>
 public static class GameSettings
@@ -11,13 +11,9 @@ public static class GameSettings
 	public static readonly float gameYearToRealSeconds = 3600f;
 	public static readonly float realSecondsToGameYear = 1f / gameYearToRealSeconds;
 	public static readonly int ageSlices = 12;
-	public static readonly int ageAdult = 16;
 
 	public static readonly int chanceOfFirstLike = 50;
 	public static readonly int chanceOfSecondLike = 30;
 
-	public static readonly float craftTreeDieSeconds = 1800f;
-	public static readonly float gardenDrySeconds = 3600f;
 	public static readonly int coconutStartingAmount = 3;
-	public static readonly int piePieces = 4;
 }

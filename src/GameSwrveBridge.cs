@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Stand-in for the game's bridge to the Swrve remote-configuration service, which is not here:
 /// every resource group keeps its default values, as when no remote values arrive.
 /// </summary>
-public class GameSwrveBridge : MonoBehaviour
+public class GameSwrveBridge : Service<GameSwrveBridge>
 {
 	/// <summary>
 	/// How an ad pays towards research: the old style, or the research cost divided by the
@@ -55,23 +54,5 @@ public class GameSwrveBridge : MonoBehaviour
 		public int maxStaticInterstitialsSessionFrequency = -1;
 	}
 
-	static GameSwrveBridge s_instance = null;
-
 	public static TechAdResources techAdRes = new TechAdResources();
-
-	public static bool Exists()
-	{
-		return s_instance != null;
-	}
-
-	void Awake()
-	{
-		s_instance = this;
-		DontDestroyOnLoad(gameObject);
-	}
-
-	void OnDestroy()
-	{
-		s_instance = null;
-	}
 }

@@ -1,25 +1,6 @@
-using UnityEngine;
-
 /// <summary>
 /// Stand-in for the PlayFab purchase service, which is not here: nothing is bought, so every product is unpaid.
 /// </summary>
-public class PlayfabPurchase : MonoBehaviour
+public class PlayfabPurchase : Service<PlayfabPurchase>
 {
-	static PlayfabPurchase s_instance = null;
-
-	public static bool Exists()
-	{
-		return s_instance != null;
-	}
-
-	void Awake()
-	{
-		s_instance = this;
-		DontDestroyOnLoad(gameObject);
-	}
-
-	void OnDestroy()
-	{
-		s_instance = null;
-	}
 }

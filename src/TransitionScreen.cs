@@ -1,27 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// The screen shown during a transition between screens; it is active while its object is.
+/// The screen shown during a transition between screens.
 /// </summary>
-public class TransitionScreen : MonoBehaviour
+public class TransitionScreen : ActiveOverlay<TransitionScreen>
 {
-	static TransitionScreen s_instance = null;
-
-	void OnEnable()
-	{
-		s_instance = this;
-	}
-
-	void OnDisable()
-	{
-		if (s_instance == this)
-		{
-			s_instance = null;
-		}
-	}
-
-	public static bool IsActive()
-	{
-		return s_instance != null;
-	}
 }

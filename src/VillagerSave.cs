@@ -352,6 +352,10 @@ public class VillagerSave : IComparable<VillagerSave>, IComparable<int>, ISaveOb
 
         this.impregnated = original.impregnated;
 
+        this.fatherSkill = original.fatherSkill;
+        this.fatherSkillValue = original.fatherSkillValue;
+        this.fatherLastName = original.fatherLastName;
+
         this.twins = original.twins;
 
         this.autoBreed = original.autoBreed;
