@@ -29,6 +29,7 @@ public class DataStorage : MonoBehaviour
 	static List<VineObjectDefinition> s_vineObjects = new List<VineObjectDefinition>();
 	static List<IslandEventDefinition> s_islandEvents = new List<IslandEventDefinition>();
 	static VillagerNameCollectionDefinition s_villagerNames = new VillagerNameCollectionDefinition();
+	static AudioDefinition s_audios = new AudioDefinition();
 
 	bool m_loaded = false;
 
@@ -95,6 +96,11 @@ public class DataStorage : MonoBehaviour
 	public static VillagerNameCollectionDefinition VillagerNameCollection
 	{
 		get { return s_villagerNames; }
+	}
+
+	public static AudioDefinition Audios
+	{
+		get { return s_audios; }
 	}
 
 	/// <summary>
@@ -168,6 +174,7 @@ public class DataStorage : MonoBehaviour
 		s_vineObjects = Load<List<VineObjectDefinition>>("VineObjects");
 		s_islandEvents = Load<List<IslandEventDefinition>>("IslandEvents");
 		s_villagerNames = Load<VillagerNameCollectionDefinition>("VillagerNames");
+		s_audios = Load<AudioDefinition>("Audio");
 
 		s_loaded = true;
 		EventManager.Load.OnDefinitionLoaded();

@@ -120,6 +120,8 @@ public class SoundController : MonoBehaviour
 
 		m_lastCleanUp = Utils.realtimeSinceStartup;
 		m_isReady     = false;
+
+		Initialize();
 	}
 
 	public static void Initialize ()
@@ -507,6 +509,11 @@ public class SoundController : MonoBehaviour
 		return PlayEffect( effect, 1f, 0f, 1f );
 	}
 
+    public static SoundSource PlayEffect( string effect, float volume )
+    {
+        return PlayEffect( effect, volume, 0f, 1f );
+    }
+
     public static SoundSource PlayEffect(string effect, out SoundInfo info)
     {
         return PlayEffect(effect, 1f, 0f, 1f, out info);
@@ -542,10 +549,8 @@ public class SoundController : MonoBehaviour
 			return null;
 		}
 
-		// The bound passed in is Length-1, which differs from GetRandomMusicDef, where the bound
-		// is Count. If GetInt excludes its bound, the last id in the group is never picked, and a
-		// group with one id always asks for GetInt(0).
-		return Play( effects[ RandomController.GetInt( effects.Length-1 ) ], volume, panning, pitch, out info );
+		// GetInt excludes its bound, so any id of the group may be picked.
+		return Play( effects[ RandomController.GetInt( effects.Length ) ], volume, panning, pitch, out info );
 	}
 
     public static SoundSource PlayEffect(string effect, Vector3 position, GameObject listener, bool keep_updated = false)
@@ -588,9 +593,9 @@ public class SoundController : MonoBehaviour
 			return null;
 		}
 
-		// The random pick here uses the same Length-1 bound as the non-positional overload. Any
-		// change to the selection rule should be made in both places.
-		return Play( effects[ RandomController.GetInt( effects.Length-1 ) ], position, listener, keep_updated, volume, panning, pitch, out info );
+		// The random pick here uses the same bound as the non-positional overload. Any change to
+		// the selection rule should be made in both places.
+		return Play( effects[ RandomController.GetInt( effects.Length ) ], position, listener, keep_updated, volume, panning, pitch, out info );
 	}
 
     public static SoundSource PlayMusic( string id )

@@ -166,17 +166,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioClip : Object
-	{
-		public float length { get; set; }
-	}
-
-	public static class AudioListener
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
-	}
-
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject
@@ -475,6 +464,23 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public string text { get; private set; } = string.Empty;
 		public byte[] bytes { get; private set; } = new byte[0];
+
+		/// <summary>
+		/// The loaded file as a clip: a WAV file gives a loaded clip of its length; anything else
+		/// gives a clip that failed to load.
+		/// </summary>
+		public AudioClip GetAudioClip(bool threeD, bool stream)
+		{
+			string name = System.IO.Path.GetFileNameWithoutExtension(url);
+			AudioClip clip = AudioClip.FromWav(name, bytes);
+			if ((object)clip == null)
+			{
+				clip = new AudioClip();
+				clip.name = name;
+				clip.loadState = AudioDataLoadState.Failed;
+			}
+			return clip;
+		}
 
 		public void Dispose()
 		{

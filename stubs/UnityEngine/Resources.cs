@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine: assets loaded by path. Text assets are the files shipped in the
-// game's Resources folder (copied beside the program); prefabs and other assets are the ones the
-// host registered.
+// Stand-in for the Unity engine: assets loaded by path. Text assets and audio clips (WAV files)
+// are the files shipped in the game's Resources folder (copied beside the program); prefabs and
+// other assets are the ones the host registered.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,6 +61,14 @@ namespace UnityEngine
 			{
 				return asset;
 			}
+			if (type.IsAssignableFrom(typeof(AudioClip)))
+			{
+				string file = FindFile(path);
+				if (file != null && Path.GetExtension(file).ToLowerInvariant() == ".wav")
+				{
+					return AudioClip.FromWav(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file));
+				}
+			}
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 			{
 				string file = FindFile(path);
@@ -103,5 +111,19 @@ namespace UnityEngine
 			op.isDone = true;
 			return op;
 		}
+	}
+
+	/// <summary>
+	/// The answer to an asset request; a stand-in request is made with its asset, already done.
+	/// </summary>
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public AssetBundleRequest(Object asset)
+		{
+			this.asset = asset;
+			isDone = true;
+		}
+
+		public Object asset { get; private set; }
 	}
 }
