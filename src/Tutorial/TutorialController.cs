@@ -136,7 +136,7 @@ namespace Tutorial {
         {
             if(s_instance == null) return;
 
-            for(int i = 0; i < s_instance.m_tutorials.Count; i++)
+            for(int i = s_instance.m_tutorials.Count - 1; i >= 0; i--)
             {
                 s_instance.m_tutorials[i].ForceComplete();
             }

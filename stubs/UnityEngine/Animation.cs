@@ -5,8 +5,51 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// An animator controller asset: named states, each played for a given length, and the
+	/// transitions between them. The first state added is the one an animator starts in. The host
+	/// describes the controllers that scenes and prefabs carry.
+	/// </summary>
 	public class RuntimeAnimatorController : Object
 	{
+		internal class Transition
+		{
+			public string from;
+			public string to;
+			public string parameter;
+			public bool value;
+		}
+
+		internal readonly List<string> m_states = new List<string>();
+		internal readonly Dictionary<string, float> m_lengths = new Dictionary<string, float>();
+		internal readonly List<Transition> m_transitions = new List<Transition>();
+
+		public void AddState(string name, float length)
+		{
+			m_states.Add(name);
+			m_lengths[name] = length;
+		}
+
+		/// <summary>
+		/// Taken when the bool or trigger parameter has the given value; a trigger is used up.
+		/// </summary>
+		public void AddTransition(string from, string to, string parameter, bool value)
+		{
+			Transition transition = new Transition();
+			transition.from = from;
+			transition.to = to;
+			transition.parameter = parameter;
+			transition.value = value;
+			m_transitions.Add(transition);
+		}
+
+		/// <summary>
+		/// Taken once the state has played its length.
+		/// </summary>
+		public void AddTransition(string from, string to)
+		{
+			AddTransition(from, to, null, false);
+		}
 	}
 
 	public class AnimationClip : Object
@@ -43,11 +86,14 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Holds the parameters that scripts set. Without a controller it plays no states, so its
-	/// current state has no name.
+	/// current state has no name; with one it moves through the controller's states each frame.
 	/// </summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> m_parameters = new Dictionary<string, object>();
+		readonly HashSet<string> m_triggers = new HashSet<string>();
+		string m_state;
+		float m_stateTime;
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public float speed { get; set; } = 1f;
@@ -88,16 +134,58 @@ namespace UnityEngine
 		public void SetTrigger(string name)
 		{
 			m_parameters[name] = true;
+			m_triggers.Add(name);
 		}
 
 		public void ResetTrigger(string name)
 		{
 			m_parameters[name] = false;
+			m_triggers.Remove(name);
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo();
+			AnimatorStateInfo info = new AnimatorStateInfo();
+			info.m_name = m_state;
+			return info;
+		}
+
+		/// <summary>
+		/// Plays the current state for the frame, then takes the first of its transitions whose
+		/// condition holds.
+		/// </summary>
+		void Update()
+		{
+			RuntimeAnimatorController controller = runtimeAnimatorController;
+			if ((object)controller == null || controller.m_states.Count == 0)
+			{
+				return;
+			}
+			if (m_state == null)
+			{
+				m_state = controller.m_states[0];
+				m_stateTime = 0f;
+			}
+			m_stateTime += Time.deltaTime * speed;
+			foreach (RuntimeAnimatorController.Transition transition in controller.m_transitions)
+			{
+				if (transition.from != m_state)
+				{
+					continue;
+				}
+				bool ready = transition.parameter == null ? m_stateTime >= controller.m_lengths[m_state] : GetBool(transition.parameter) == transition.value;
+				if (!ready)
+				{
+					continue;
+				}
+				if (transition.parameter != null && m_triggers.Contains(transition.parameter))
+				{
+					ResetTrigger(transition.parameter);
+				}
+				m_state = transition.to;
+				m_stateTime = 0f;
+				return;
+			}
 		}
 	}
 
