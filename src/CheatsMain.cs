@@ -229,6 +229,8 @@ public class CheatsMain : FloatingWindow
 				// Unsubscribes before calling back in, which may subscribe again, so the handler
 				// is never attached twice.
 				EventManager.Save.GameSaved -= HandleSaved;
+				// The save is done, so its "Saving..." alert closes.
+				m_alert.ButtonTap (0);
 				GotoPlayfabProfile ();
 		}
 		
