@@ -1,7 +1,8 @@
-// The start: the debug UI of the Loading scene. Under "CanvasRoot/CheatUI", where the cheat panel
-// looks for it, Editor/Region holds the cheat panel, the save-state window, and the alerts and
-// item pickers the panel opens from its prefabs. Each button is named after its handler and wired
-// to it by name, as the scene wires it.
+// The start: the debug UI of the Loading scene. "CanvasRoot/CheatUI" holds the ConsoleToggle,
+// which outside release builds makes the console from its prefab and opens the cheat panel while
+// L, D and W are held. In the prefab, Editor/Region holds the cheat panel, the save-state window,
+// and the alerts and item pickers the panel opens from its prefabs. Each button is named after
+// its handler and wired to it by name, as the scene wires it.
 using System.Collections.Generic;
 using Perception;
 using UnityEngine;
@@ -15,19 +16,10 @@ public static partial class Scenes
 		"MapReload", "ToggleHud", "EveryoneMaster", "GotoPlayfabProfile"
 	};
 
-	/// <summary>
-	/// Built under an active canvas. The windows wake and hide; then the cheat panel opens, as the
-	/// game opens it on a three-finger touch or while L, D and W are held, which the host's
-	/// inputs cannot give. Its "SaveStates" button opens the save-state window.
-	/// </summary>
 	static void BuildDebug(Transform canvas)
 	{
-		GameObject cheatUI = Make("CheatUI", canvas, typeof(RectTransform));
-		RectTransform cheatRoot = (RectTransform)cheatUI.transform;
-		cheatRoot.anchorMin = Vector2.zero;
-		cheatRoot.anchorMax = Vector2.one;
-		cheatRoot.sizeDelta = Vector2.zero;
-		GameObject editor = Make("Editor", cheatUI.transform, typeof(RectTransform));
+		GameObject console = Prefab("Console", typeof(RectTransform));
+		GameObject editor = Make("Editor", console.transform, typeof(RectTransform));
 		editor.SetActive(true);
 		GameObject region = Make("Region", editor.transform, typeof(RectTransform));
 		region.SetActive(true);
@@ -48,8 +40,15 @@ public static partial class Scenes
 		DebugButton("SaveStates", main.transform, saveStates, "set_Showing", true);
 		main.SetActive(true);
 
+		GameObject cheatUI = Make("CheatUI", canvas, typeof(RectTransform), typeof(ConsoleToggle));
+		RectTransform cheatRoot = (RectTransform)cheatUI.transform;
+		cheatRoot.anchorMin = Vector2.zero;
+		cheatRoot.anchorMax = Vector2.one;
+		cheatRoot.sizeDelta = Vector2.zero;
+		ConsoleToggle toggle = cheatUI.GetComponent<ConsoleToggle>();
+		Object.DestroyImmediate((GameObject)Get(toggle, "prefab"));
+		Set(toggle, "prefab", console);
 		Activate(cheatUI);
-		cheats.Showing = true;
 	}
 
 	/// <summary>
@@ -98,10 +97,8 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject button = DebugButton("Button" + i, window, alert, "ButtonTap", i);
-			GameObject label = Make("Label", button.transform, typeof(Text));
-			label.SetActive(true);
 			((List<RectTransform>)Get(alert, "m_buttonList")).Add((RectTransform)button.transform);
-			((List<Text>)Get(alert, "m_buttonTexts")).Add(label.GetComponent<Text>());
+			((List<Text>)Get(alert, "m_buttonTexts")).Add(button.transform.Find("Label").GetComponent<Text>());
 		}
 		return prefab;
 	}
@@ -126,10 +123,16 @@ public static partial class Scenes
 		return prefab;
 	}
 
+	/// <summary>
+	/// A button labelled with its name.
+	/// </summary>
 	static GameObject DebugButton(string name, Transform parent, Object target, string handler, params object[] arguments)
 	{
 		GameObject go = Make(name, parent, typeof(Button));
 		go.GetComponent<Button>().onClick.AddPersistentListener(target, handler, arguments);
+		GameObject label = Make("Label", go.transform, typeof(Text));
+		label.GetComponent<Text>().text = name;
+		label.SetActive(true);
 		go.SetActive(true);
 		return go;
 	}

@@ -4,7 +4,7 @@
 //   tap PATH          taps the button, toggle or click handler at that object path
 //   type PATH TEXT    types into the input field at PATH and ends the edit
 //   pick PATH N       picks option N of the dropdown at PATH
-//   key NAME          holds a key (e.g. Escape) for one frame
+//   key NAME...       holds the named keys (e.g. Escape, or L D W together) for one frame
 //   wait SECONDS      lets time pass
 //   quit              quits the game
 using System;
@@ -72,12 +72,15 @@ public static class Program
 		}
 		if (command == "key" && parts.Length > 1)
 		{
-			KeyCode key;
-			if (!Enum.TryParse(parts[1], out key))
+			foreach (string name in line.Substring(4).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				return "no such key: " + parts[1];
+				KeyCode key;
+				if (!Enum.TryParse(name, out key))
+				{
+					return "no such key: " + name;
+				}
+				UnityEngine.Input.PressKey(key);
 			}
-			UnityEngine.Input.PressKey(key);
 			Engine.Step(FrameSeconds);
 			return null;
 		}
