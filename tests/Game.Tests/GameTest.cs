@@ -27,6 +27,41 @@ public abstract class GameTest : IDisposable
 		Directory.Delete(DataDir, true);
 	}
 
+	/// <summary>
+	/// Starts the game as the start program does: the first scene is built and runs for a second.
+	/// With accepted, the player accepted the terms on an earlier launch.
+	/// </summary>
+	protected static void StartGame(bool accepted = true)
+	{
+		if (accepted)
+		{
+			PlayerPrefs.SetInt("acceptedTerms", 1);
+			PlayerPrefs.Save();
+		}
+		Scenes.Register();
+		Engine.LoadFirstScene("Loading");
+		Program.Run(1f);
+	}
+
+	/// <summary>
+	/// Quits the game and starts it again over the same data folder, as a player reopening it.
+	/// </summary>
+	protected static void RestartGame()
+	{
+		Engine.Quit();
+		Engine.Reset();
+		StartGame();
+	}
+
+	/// <summary>
+	/// Gives the game one input line of the start program, then lets half a second pass.
+	/// </summary>
+	protected static void Play(string input)
+	{
+		Assert.Null(Program.Input(input));
+		Program.Run(0.5f);
+	}
+
 	protected static void Frames(int count, float seconds = 0.1f)
 	{
 		for (int i = 0; i < count; i++)
