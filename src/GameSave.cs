@@ -86,12 +86,17 @@ public class GameSave : MonoBehaviour
 		EventManager.Cloud.CurrenciesResponse += HandleCurrenciesResponse;
 	}
 
+	/// <summary>
+	/// The state goes with the service; a new one starts empty until its save is loaded.
+	/// </summary>
 	void OnDestroy()
 	{
 		EventManager.Save.GameSaveLoaded -= HandleGameSaveLoaded;
 		EventManager.Cloud.CurrenciesResponse -= HandleCurrenciesResponse;
 		s_instance = null;
 		Loaded = false;
+		s_values = new Dictionary<string, SaveValue>();
+		s_currencies = new Dictionary<string, CurrencyValue>();
 	}
 
 	#region Entries
