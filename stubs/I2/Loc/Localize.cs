@@ -1,40 +1,33 @@
-// Stand-in for the I2 Localization package: the Localize component, which shows one term in the
-// current language. Without the engine's text components to write to, the result is kept in
-// TranslatedText. Parameters are not substituted.
-
+// Stand-in for the I2 Localization package: the component that shows a term in the current
+// language in the text beside it, with each "{[name]}" replaced by the value of that parameter
+// given by a parameters manager beside it.
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace I2.Loc
 {
 	public class Localize : MonoBehaviour
 	{
-		/// <summary>
-		/// Key of the term this component shows.
-		/// </summary>
 		public string Term;
 
-		/// <summary>
-		/// Result of the last localization: the term's text, or null when the term is missing.
-		/// </summary>
-		public string TranslatedText { get; private set; }
-
-		/// <summary>
-		/// Language of the last localization; null before the first one.
-		/// </summary>
-		public string LastLocalizedLanguage { get; private set; }
-
-		/// <summary>
-		/// Looks the term up again. Without Force this is skipped when the language has not changed
-		/// since the last call.
-		/// </summary>
 		public void OnLocalize(bool Force = false)
 		{
-			string language = LocalizationManager.CurrentLanguage;
-			if (!Force && LastLocalizedLanguage != null && LastLocalizedLanguage == language)
+			Text target = GetComponent<Text>();
+			string text = ScriptLocalization.Get(Term);
+			if (target == null || text == null)
+			{
 				return;
-
-			TranslatedText = string.IsNullOrEmpty(Term) ? null : ScriptLocalization.Get(Term);
-			LastLocalizedLanguage = language;
+			}
+			ILocalizationParamsManager parameters = GetComponent<ILocalizationParamsManager>();
+			int start = parameters != null ? text.IndexOf("{[") : -1;
+			while (start >= 0 && text.IndexOf("]}", start) > start)
+			{
+				int end = text.IndexOf("]}", start);
+				string value = parameters.GetParameterValue(text.Substring(start + 2, end - start - 2)) ?? string.Empty;
+				text = text.Substring(0, start) + value + text.Substring(end + 2);
+				start = text.IndexOf("{[", start + value.Length);
+			}
+			target.text = text;
 		}
 	}
 }

@@ -1,13 +1,10 @@
-// Stand-in for the I2 Localization package: ScriptLocalization, the one-call way the game's
-// Utils.Localize / TryLocalize / CanLocalize look a term up by key.
-
+// Stand-in for the I2 Localization package: looking a term up by its key.
 namespace I2.Loc
 {
 	public static class ScriptLocalization
 	{
 		/// <summary>
-		/// Text of the term in the current language; null when the term is not in the table (or
-		/// Term is null), and "" when the term is there but its cell for that language is empty.
+		/// The term's text in the current language; null when the table does not hold the term.
 		/// </summary>
 		public static string Get(string Term)
 		{
