@@ -509,7 +509,7 @@ namespace UnityEngine
 
 		internal static bool IsSerialized(FieldInfo field)
 		{
-			if (field.IsStatic || field.IsInitOnly || field.IsLiteral || field.IsNotSerialized)
+			if (field.IsStatic || field.IsInitOnly || field.IsLiteral || field.IsDefined(typeof(NonSerializedAttribute), false))
 			{
 				return false;
 			}
