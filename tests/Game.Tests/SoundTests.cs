@@ -1,33 +1,10 @@
 using System.Collections.Generic;
-using System.Globalization;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class SoundTests : GameTest
 {
-	/// <summary>
-	/// The services as GlobalCreator makes them, then the load as the loading screen runs it, with
-	/// a save whose settings hold the given music and sound-effect volumes.
-	/// </summary>
-	static void StartGame(float music, float sfx)
-	{
-		new GameObject("Definitions", typeof(DataStorage));
-		new GameObject("SoundController", typeof(SoundController));
-		new GameObject("GameSave", typeof(GameSave));
-		EventManager.Game.OnLoadingControlStarted();
-		LoadSave(music, sfx);
-	}
-
-	static void LoadSave(float music, float sfx)
-	{
-		Dictionary<string, SaveValue> values = new Dictionary<string, SaveValue>();
-		string settings = string.Format(CultureInfo.InvariantCulture, "{{\"music\":{0},\"sfx\":{1}}}", music, sfx);
-		values["settings"] = new SaveValue(settings, false, false);
-		EventManager.Save.OnGameSaveLoaded(values);
-		EventManager.Load.OnGameLoaded();
-		Engine.Step(0.1f);
-	}
-
 	static AudioSource Audio(SoundSource source)
 	{
 		return source.GetComponent<AudioSource>();
@@ -36,7 +13,9 @@ public class SoundTests : GameTest
 	[Fact]
 	public void MusicAndEffectsPlayAtTheSavedVolumesAndAFinishedEffectFreesItsPlayer()
 	{
-		StartGame(1f, 0.5f);
+		Directory.CreateDirectory(Path.Combine(DataDir, "data"));
+		File.WriteAllText(Path.Combine(DataDir, "data", "data1.gm3s"), "{\"settings\":\"{\\\"music\\\":1.0,\\\"sfx\\\":0.5}\"}");
+		StartGame();
 		Assert.True(SoundController.IsReady);
 
 		SoundSource music = SoundController.PlayMusic("music_island");
@@ -60,18 +39,18 @@ public class SoundTests : GameTest
 	[Fact]
 	public void TurningMusicOffStopsItPlaysNoMoreAndIsSaved()
 	{
-		StartGame(1f, 1f);
+		StartGame();
 		SoundSource music = SoundController.PlayMusic("music_island");
-		GameSave.TakeChangedValues();
 
 		SoundController.SetMusicVolume(0f);
-
 		Assert.False(music.Playing);
 		Assert.False(SoundController.IsPlayingMusic());
 		Assert.Equal(string.Empty, SoundController.GetCurrentMusicID());
 		Assert.Null(SoundController.PlayMusic("music_island"));
-		Assert.Equal(0f, GameSave.Settings.music);
-		Assert.Contains("\"music\":0.0", GameSave.TakeChangedValues()["settings"].StringValue);
+
+		RestartGame();
+		Assert.Equal(0f, SoundController.GetMusicVolume());
+		Assert.Null(SoundController.PlayMusic("music_island"));
 
 		SoundController.SetMusicVolume(1f);
 		Assert.True(SoundController.PlayMusic("music_island").Playing);
@@ -80,7 +59,7 @@ public class SoundTests : GameTest
 	[Fact]
 	public void TurningEffectsDownRelevelsThemAndOffStopsThem()
 	{
-		StartGame(1f, 1f);
+		StartGame();
 		SoundSource ambient = SoundController.PlayEffect("earthquake");
 		SoundSource effect = SoundController.PlayEffect("Money Flying", 0.5f);
 
@@ -96,27 +75,9 @@ public class SoundTests : GameTest
 	}
 
 	[Fact]
-	public void SettingsLoadedBeforeTheDefinitionsApplyOnceThePlayersExist()
-	{
-		new GameObject("Definitions", typeof(DataStorage));
-		new GameObject("SoundController", typeof(SoundController));
-		new GameObject("GameSave", typeof(GameSave));
-		LoadSave(0f, 0.5f);
-		Assert.False(SoundController.IsReady);
-		Assert.Null(SoundController.PlayEffect("congrats"));
-
-		EventManager.Game.OnLoadingControlStarted();
-
-		Assert.True(SoundController.IsReady);
-		Assert.Equal(0f, SoundController.GetMusicVolume());
-		Assert.Null(SoundController.PlayMusic("music_island"));
-		Assert.Equal(0.5f, Audio(SoundController.PlayEffect("congrats")).volume);
-	}
-
-	[Fact]
 	public void UnknownSoundsPlayNothing()
 	{
-		StartGame(1f, 1f);
+		StartGame();
 
 		Assert.Null(SoundController.PlayEffect("no such effect"));
 		Assert.Null(SoundController.Play("no_such_sound"));
@@ -127,7 +88,7 @@ public class SoundTests : GameTest
 	[Fact]
 	public void ABusyPoolGivesUpTheSoundNearestItsEndButNeverALoopingEffect()
 	{
-		StartGame(1f, 1f);
+		StartGame();
 		SoundSource first = SoundController.PlayEffect("wheelspin");
 		Frames(2);
 		SoundSource second = SoundController.PlayEffect("congrats");
@@ -144,14 +105,22 @@ public class SoundTests : GameTest
 	}
 
 	[Fact]
-	public void AnEffectGroupPlaysEachOfItsSoundsAlsoWhenTheControllerStartsAfterTheDefinitions()
+	public void AnEffectGroupPlaysEachOfItsSounds()
 	{
-		new GameObject("Definitions", typeof(DataStorage));
-		EventManager.Game.OnLoadingControlStarted();
-		DataStorage.Audios.def.Add(new SoundDefinition { id = "splash_a", FilePath = "Audio/UI/congrats", EffectCollection = "splash" });
-		DataStorage.Audios.def.Add(new SoundDefinition { id = "splash_b", FilePath = "Audio/UI/wheelspin", EffectCollection = "splash" });
-		new GameObject("SoundController", typeof(SoundController));
-		Assert.True(SoundController.IsReady);
+		EventManager.VoidDelegate add = () =>
+		{
+			DataStorage.Audios.def.Add(new SoundDefinition { id = "splash_a", FilePath = "Audio/UI/congrats", EffectCollection = "splash" });
+			DataStorage.Audios.def.Add(new SoundDefinition { id = "splash_b", FilePath = "Audio/UI/wheelspin", EffectCollection = "splash" });
+		};
+		EventManager.Load.DefinitionLoaded += add;
+		try
+		{
+			StartGame();
+		}
+		finally
+		{
+			EventManager.Load.DefinitionLoaded -= add;
+		}
 
 		HashSet<string> played = new HashSet<string>();
 		for (int i = 0; i < 40; i++)

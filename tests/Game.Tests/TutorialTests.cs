@@ -1,76 +1,28 @@
-using System.Collections.Generic;
-using System.Reflection;
 using Tutorial;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 public class TutorialTests : GameTest
 {
-	TutorialController m_tutorial;
-	Text m_message;
+	const string Panel = "CanvasRoot/TutorialController/";
+	const string Cheats = "CanvasRoot/CheatUI/Console(Clone)/Editor/Region/MainCheatWindow/";
 
 	/// <summary>
-	/// The definitions, the save and the tutorial panel as the Loading scene holds them; the
-	/// extra definitions join those the game loads before the game is in.
+	/// Starts the game with these tutorials beside the ones it loads.
 	/// </summary>
-	void Load(params TutorialDefinition[] extra)
+	static void StartWith(params TutorialDefinition[] extra)
 	{
-		new GameObject("DataStorage", typeof(DataStorage));
-		new GameObject("GameSave", typeof(GameSave));
-		GameObject canvas = new GameObject("CanvasRoot", typeof(Canvas), typeof(CanvasScaler));
-		m_tutorial = BuildController(canvas.transform);
-		m_message = (Text)Get(m_tutorial, "m_message");
-
-		EventManager.Game.OnLoadingControlStarted();
-		DataStorage.Tutorials.AddRange(extra);
-		EventManager.Save.OnGameSaveLoaded(new Dictionary<string, SaveValue>());
-		EventManager.Load.OnGameLoaded();
-	}
-
-	/// <summary>
-	/// As the host's scene builds it.
-	/// </summary>
-	static TutorialController BuildController(Transform canvas)
-	{
-		GameObject go = new GameObject("TutorialController");
-		go.SetActive(false);
-		go.transform.SetParent(canvas, false);
-		go.AddComponent<RectTransform>();
-		TutorialController tutorial = go.AddComponent<TutorialController>();
-		Set(tutorial, "m_canvasRect", canvas.GetComponent<RectTransform>());
-
-		RuntimeAnimatorController panel = new RuntimeAnimatorController();
-		panel.AddState("Closed", 0f);
-		panel.AddState("Opening", 0.3f);
-		panel.AddState("Opened", 0f);
-		panel.AddState("Closing", 0.3f);
-		panel.AddState("Reclosing", 0.3f);
-		panel.AddTransition("Closed", "Opening", "Open", true);
-		panel.AddTransition("Opening", "Opened");
-		panel.AddTransition("Opened", "Closing", "Open", false);
-		panel.AddTransition("Opened", "Reclosing", "Reopen", true);
-		panel.AddTransition("Closing", "Closed");
-		panel.AddTransition("Reclosing", "Opening");
-		((Animator)Get(tutorial, "m_animator")).runtimeAnimatorController = panel;
-
-		GameObject villain = new GameObject("villain");
-		villain.transform.SetParent((Transform)Get(tutorial, "m_messageHolder"), false);
-		((TinyDictionary.StringGameObject)Get(tutorial, "m_speakers")).Add("villain", villain);
-		foreach (string arrow in new[] { "m_normalArrow", "m_uiArrow" })
+		EventManager.VoidDelegate add = () => DataStorage.Tutorials.AddRange(extra);
+		EventManager.Load.DefinitionLoaded += add;
+		try
 		{
-			GameObject template = (GameObject)Get(tutorial, arrow);
-			template.SetActive(false);
-			template.AddComponent<TutorialArrow>();
+			StartGame();
 		}
-		go.SetActive(true);
-		return tutorial;
-	}
-
-	static object Get(object target, string field)
-	{
-		return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+		finally
+		{
+			EventManager.Load.DefinitionLoaded -= add;
+		}
 	}
 
 	static TutorialDefinition Definition(string id, string triggerFrom, params TutorialStepDefinition[] steps)
@@ -92,34 +44,32 @@ public class TutorialTests : GameTest
 		return step;
 	}
 
-	static void Tap()
+	static string Message()
 	{
-		Input.PressMouseButton(0);
-		Frames(1);
+		return GameObject.Find(Panel + "m_message").GetComponent<Text>().text;
 	}
 
 	[Fact]
 	public void AFlagStartsItsTutorialWhoseMessagesATapDismissesUntilItIsDoneForGood()
 	{
-		Load();
+		StartGame();
 		Assert.False(TutorialController.AnyTutorialActive());
 
 		GameSave.TriggerOnce("CraftHutOpened");
 		Assert.True(TutorialController.TutorialActive("CraftHutIntro"));
 		Assert.Equal(GameState.Tutorial, GameController.CurrentGameState);
-		Frames(10);
-		Assert.Equal("Tutorial_CraftHutIntro_1", m_message.text);
+		Play("wait 1");
+		Assert.Equal("Tutorial_CraftHutIntro_1", Message());
 
-		Tap();
-		Frames(15);
-		Assert.Equal("Tutorial_CraftHutIntro_2", m_message.text);
-		Tap();
-		Frames(10);
+		Play("tap " + Panel + "m_messageHolder");
+		Play("wait 1");
+		Assert.Equal("Tutorial_CraftHutIntro_2", Message());
+		Play("tap " + Panel + "m_messageHolder");
 
 		Assert.False(TutorialController.AnyTutorialActive());
 		Assert.True(GameSave.TutorialCompleted("CraftHutIntro"));
 		Assert.Equal(GameState.Normal, GameController.CurrentGameState);
-		Assert.False(((GameObject)Get(m_tutorial, "m_replayMessage")).activeSelf);
+		Assert.Null(GameObject.Find(Panel + "m_replayMessage"));
 
 		GameSave.TriggerOnce("CraftHutOpened");
 		Assert.False(TutorialController.HasTutorial("CraftHutIntro"));
@@ -128,29 +78,22 @@ public class TutorialTests : GameTest
 	[Fact]
 	public void ATapDuringTheOpeningIsIgnoredAndAStepWithSaveLetsALaterLoadResumeAfterIt()
 	{
-		Load();
+		StartGame();
 		GameSave.TriggerOnce("CraftHutOpened");
 		Frames(4);
-		Tap();
-		Frames(10);
-		Assert.Equal("Tutorial_CraftHutIntro_1", m_message.text);
+		Play("tap " + Panel + "m_messageHolder");
+		Play("wait 1");
+		Assert.Equal("Tutorial_CraftHutIntro_1", Message());
 		Assert.True(TutorialController.TutorialActive("CraftHutIntro"));
 
-		Tap();
-		Frames(15);
+		Play("tap " + Panel + "m_messageHolder");
 		TutorialSave save = GameSave.GetTutorial("CraftHutIntro");
 		Assert.True(save.active);
 		Assert.Equal(1, save.step);
 
-		// The game is left and loaded again with the same save.
-		Object.Destroy(m_tutorial.gameObject);
-		Frames(1);
-		Assert.False(TutorialController.AnyTutorialActive());
-		m_tutorial = BuildController(new GameObject("CanvasRoot", typeof(Canvas), typeof(CanvasScaler)).transform);
-		m_message = (Text)Get(m_tutorial, "m_message");
-		EventManager.Load.OnGameLoaded();
-		Frames(10);
-		Assert.Equal("Tutorial_CraftHutIntro_2", m_message.text);
+		RestartGame();
+		Play("wait 1");
+		Assert.Equal("Tutorial_CraftHutIntro_2", Message());
 	}
 
 	[Fact]
@@ -160,7 +103,7 @@ public class TutorialTests : GameTest
 		needsReady.flagInclude.Add("Ready");
 		TutorialDefinition notAfterSkip = Definition("NotAfterSkip", "Go", Step("Message", "Key_B", "dismiss"));
 		notAfterSkip.flagExclude.Add("Skip");
-		Load(needsReady, notAfterSkip);
+		StartWith(needsReady, notAfterSkip);
 
 		GameSave.TriggerOnce("Skip");
 		GameSave.TriggerOnce("Go");
@@ -173,21 +116,19 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void TheBackKeyIsIgnoredWhileATutorialIsActive()
+	public void TheBackKeyIsIgnoredWhileATutorialIsActiveAndTheCheatPanelSkipsIt()
 	{
-		Load();
-		new GameObject("BackButtonController", typeof(BackButtonController));
+		StartGame();
 		BackHandler handler = new BackHandler();
 		BackButtonController.Register(handler);
 
 		GameSave.TriggerOnce("AllResources");
-		Input.PressKey(KeyCode.Escape);
-		Frames(1);
+		Play("key Escape");
 		Assert.Equal(0, handler.presses);
 
-		TutorialController.SkipTutorial();
-		Input.PressKey(KeyCode.Escape);
-		Frames(1);
+		Play("key L D W");
+		Play("tap " + Cheats + "SkipTutorial");
+		Play("key Escape");
 		Assert.Equal(1, handler.presses);
 		Assert.True(GameSave.TutorialCompleted("AllResourcesFound"));
 	}
@@ -207,7 +148,7 @@ public class TutorialTests : GameTest
 	{
 		TutorialDefinition halting = Definition("Halting", "Go", Step("Message", "Key_Wait", "Done"));
 		halting.haltOnStates.Add("Dropoff");
-		Load(halting);
+		StartWith(halting);
 		try
 		{
 			GameController.UpdateGameState(true);
@@ -230,7 +171,7 @@ public class TutorialTests : GameTest
 			GameController.UpdateGameState(false);
 			Frames(10);
 			Assert.True(TutorialController.TutorialActive("Halting"));
-			Assert.Equal("Key_Wait", m_message.text);
+			Assert.Equal("Key_Wait", Message());
 			GameSave.TriggerOnce("Done");
 			Assert.True(GameSave.TutorialCompleted("Halting"));
 		}
@@ -244,41 +185,32 @@ public class TutorialTests : GameTest
 	public void ALockedForcedTargetTakesTheOnlyTouchesAndItsTouchCompletesTheStep()
 	{
 		TutorialStepDefinition press = Step("Message", "Key_Press", string.Empty);
-		press.target.Add("//Hud/Button");
+		press.target.Add("//" + Cheats + "SaveStates");
 		press.highlight = "Down";
 		press.lockInput = true;
 		press.forceInput = true;
-		Load(Definition("Press", "Go", press, Step("Give", "LS_5", string.Empty), Step("Resource", "Wood_3", string.Empty)));
-		GameObject hud = new GameObject("Hud", typeof(Canvas), typeof(CanvasScaler));
-		GameObject canvasButton = new GameObject("Button", typeof(RectTransform), typeof(Button));
-		canvasButton.transform.SetParent(hud.transform, false);
-		GameObject other = new GameObject("Other");
+		StartWith(Definition("Press", "Go", press, Step("Give", "LS_5", string.Empty), Step("Resource", "Wood_3", string.Empty)));
+		Play("key L D W");
+		GameObject button = GameObject.Find(Cheats + "SaveStates");
+		GameObject other = GameObject.Find(Cheats + "Close");
 
 		GameSave.TriggerOnce("Go");
-		Frames(1);
-		GameObject blocker = (GameObject)Get(m_tutorial, "m_inputBlocker");
-		Assert.True(blocker.activeSelf);
-		Assert.True(TutorialController.HasTargetLock(canvasButton));
-		Assert.True(TutorialController.CanTouch(canvasButton));
+		GameObject blocker = GameObject.Find(Panel + "m_inputBlocker");
+		Assert.NotNull(blocker);
+		Assert.True(TutorialController.HasTargetLock(button));
+		Assert.True(TutorialController.CanTouch(button));
 		Assert.False(TutorialController.CanTouch(other));
-		GameObject proxy = ((Transform)Get(m_tutorial, "m_lockHolder")).GetChild(0).gameObject;
-		Assert.Single(((Transform)Get(m_tutorial, "m_arrowHolder")).GetComponentsInChildren<TutorialArrow>());
+		Assert.Single(GameObject.Find(Panel + "m_arrowHolder").GetComponentsInChildren<TutorialArrow>());
 
-		foreach (IPointerClickHandler handler in proxy.GetComponents<IPointerClickHandler>())
-		{
-			handler.OnPointerClick(new PointerEventData(EventSystem.current));
-		}
-		Frames(1);
-
+		Play("tap " + Panel + "m_lockHolder/SaveStates(Clone)");
 		Assert.True(GameSave.TutorialCompleted("Press"));
 		Assert.Equal(5, GameSave.GetCurrency("LS"));
 		Assert.Equal(3, GameSave.GetItemCount("Wood"));
 		Assert.False(blocker.activeSelf);
-		Assert.False(TutorialController.HasTargetLock(canvasButton));
+		Assert.False(TutorialController.HasTargetLock(button));
 		Assert.True(TutorialController.CanTouch(other));
-		Assert.True(proxy == null);
-		Assert.Null(canvasButton.GetComponent<TutorialTarget>());
-		Frames(5);
-		Assert.False(((Animator)Get(m_tutorial, "m_animator")).GetBool("Open"));
+		Assert.Null(GameObject.Find(Panel + "m_lockHolder/SaveStates(Clone)"));
+		Assert.Null(button.GetComponent<TutorialTarget>());
+		Assert.False(GameObject.Find(Panel + "m_animator").GetComponent<Animator>().GetBool("Open"));
 	}
 }
