@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// A menu that MenuController shows by its class name, one at a time. A menu starts hidden and
-/// registers itself with the controller.
+/// registers itself with the controller; while shown, the back key is its own.
 /// </summary>
-public class MenuBase : MonoBehaviour
+public class MenuBase : MonoBehaviour, IBackButtonHandler
 {
 	void Awake()
 	{
@@ -29,5 +29,23 @@ public class MenuBase : MonoBehaviour
 	/// </summary>
 	public virtual void Hiding(bool stillQueued)
 	{
+	}
+
+	/// <summary>
+	/// The back key closes the menu; a menu that must not close that way does nothing here.
+	/// </summary>
+	public virtual void HandleBackButton()
+	{
+		Hide();
+	}
+
+	public void DoBackAction()
+	{
+		HandleBackButton();
+	}
+
+	public void Hide()
+	{
+		MenuController.Hide(this);
 	}
 }

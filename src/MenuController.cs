@@ -28,6 +28,7 @@ public static class MenuController
 		if (s_showing == menu)
 		{
 			s_showing = null;
+			BackButtonController.Unregister(menu);
 		}
 	}
 
@@ -68,6 +69,7 @@ public static class MenuController
 		s_showing = next.menu;
 		next.menu.Showing(next.parameters);
 		next.menu.gameObject.SetActive(true);
+		BackButtonController.Register(next.menu);
 	}
 
 	/// <summary>
@@ -80,6 +82,7 @@ public static class MenuController
 			return;
 		}
 		s_showing = null;
+		BackButtonController.Unregister(menu);
 		menu.Hiding(s_queue.Exists(r => r.menu == menu));
 		menu.gameObject.SetActive(false);
 		ShowNext();

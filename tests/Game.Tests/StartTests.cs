@@ -123,4 +123,20 @@ public class StartTests : GameTest
 		Assert.Equal(new List<string> { "first0", "second1", "third0" }, closed);
 		Assert.Null(GameObject.Find("CanvasRoot/AlertPop"));
 	}
+
+	[Fact]
+	public void TheBackKeyClosesTheMenuShownButNotUnderAnAlert()
+	{
+		StartGame();
+		GameObject menu = new GameObject("OptionsMenu", typeof(OptionsMenu));
+		MenuController.Show("OptionsMenu");
+		AlertPop.ShowAlert("alert", "AP_A", "AP_A");
+		Play("key Escape");
+		Assert.True(menu.activeSelf);
+
+		Play("tap CanvasRoot/AlertPop/m_window/Button0");
+		Play("wait 1");
+		Play("key Escape");
+		Assert.False(menu.activeSelf);
+	}
 }
