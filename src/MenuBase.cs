@@ -9,7 +9,15 @@ public class MenuBase : MonoBehaviour, IBackButtonHandler
 	void Awake()
 	{
 		MenuController.Register(this);
+		OnAwake();
 		gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Runs once when the menu wakes, before it hides.
+	/// </summary>
+	protected virtual void OnAwake()
+	{
 	}
 
 	void OnDestroy()

@@ -38,7 +38,7 @@ public static class MenuController
 	/// </summary>
 	public static void Show(string menu, object[] parameters = null, bool priority = false)
 	{
-		MenuBase found = s_menus.Find(m => m.GetType().Name == menu);
+		MenuBase found = s_menus.Find(m => m != null && m.GetType().Name == menu);
 		if (found == null)
 		{
 			DebugTool.LogError("Menu not found: " + menu);

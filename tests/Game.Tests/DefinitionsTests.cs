@@ -76,4 +76,22 @@ public class DefinitionsTests : GameTest
 			EventManager.Load.DefinitionLoaded -= countLoaded;
 		}
 	}
+
+	[Fact]
+	public void ACollectibleFoundForTheFirstTimeIsShownOnce()
+	{
+		StartGame();
+		NewCollectibleMenu menu = new GameObject("NewCollectibleMenu", typeof(NewCollectibleMenu)).GetComponent<NewCollectibleMenu>();
+		string id = DataStorage.CollectibleItems[0].id;
+
+		CollectiblesManager.ItemAcquired("water_resource");
+		Assert.False(menu.gameObject.activeSelf);
+		CollectiblesManager.ItemAcquired(id);
+		Assert.True(menu.gameObject.activeSelf);
+		Assert.Equal("Collectible_" + id, menu.transform.Find("m_itemName").GetComponent<UnityEngine.UI.Text>().text);
+
+		menu.Hide();
+		CollectiblesManager.ItemAcquired(id);
+		Assert.False(menu.gameObject.activeSelf);
+	}
 }
