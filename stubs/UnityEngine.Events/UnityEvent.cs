@@ -35,11 +35,6 @@ namespace UnityEngine.Events
 			m_persistent.Add(call);
 		}
 
-		public int GetPersistentEventCount()
-		{
-			return m_persistent.Count;
-		}
-
 		protected void InvokePersistent(object[] eventArguments)
 		{
 			foreach (PersistentCall call in m_persistent.ToArray())

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable { get; set; } = true;
-		public Graphic targetGraphic { get; set; }
 
 		public bool IsInteractable()
 		{
@@ -177,36 +176,10 @@ namespace UnityEngine.UI
 			return m_toggles.Exists(t => t.isOn);
 		}
 
-		public IEnumerable<Toggle> ActiveToggles()
-		{
-			return m_toggles.FindAll(t => t.isOn);
-		}
-
-		public void SetAllTogglesOff()
-		{
-			bool old = allowSwitchOff;
-			allowSwitchOff = true;
-			foreach (Toggle toggle in m_toggles.ToArray())
-			{
-				toggle.isOn = false;
-			}
-			allowSwitchOff = old;
-		}
 	}
 
 	public class InputField : Selectable
 	{
-		public enum ContentType
-		{
-			Standard = 0,
-			IntegerNumber = 2,
-			DecimalNumber = 3,
-			Alphanumeric = 4,
-			Name = 5,
-			EmailAddress = 6,
-			Password = 7
-		}
-
 		[Serializable]
 		public class SubmitEvent : UnityEvent<string>
 		{
@@ -221,11 +194,9 @@ namespace UnityEngine.UI
 
 		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-		public ContentType contentType { get; set; }
 		public int characterLimit { get; set; }
 		public Text textComponent { get; set; }
 		public Graphic placeholder { get; set; }
-		public bool readOnly { get; set; }
 
 		/// <summary>
 		/// Setting the text shows it and raises onValueChanged when it changed.
@@ -233,15 +204,10 @@ namespace UnityEngine.UI
 		public string text
 		{
 			get { return m_text; }
-			set { SetText(value, true); }
+			set { SetText(value); }
 		}
 
-		public void SetTextWithoutNotify(string value)
-		{
-			SetText(value, false);
-		}
-
-		void SetText(string value, bool sendCallback)
+		void SetText(string value)
 		{
 			value = value ?? string.Empty;
 			if (characterLimit > 0 && value.Length > characterLimit)
@@ -257,10 +223,7 @@ namespace UnityEngine.UI
 			{
 				textComponent.text = value;
 			}
-			if (sendCallback)
-			{
-				onValueChanged.Invoke(value);
-			}
+			onValueChanged.Invoke(value);
 		}
 	}
 
@@ -299,15 +262,10 @@ namespace UnityEngine.UI
 		public int value
 		{
 			get { return m_value; }
-			set { Set(value, true); }
+			set { Set(value); }
 		}
 
-		public void SetValueWithoutNotify(int input)
-		{
-			Set(input, false);
-		}
-
-		void Set(int input, bool sendCallback)
+		void Set(int input)
 		{
 			int clamped = options.Count == 0 ? 0 : Mathf.Clamp(input, 0, options.Count - 1);
 			if (clamped == m_value)
@@ -316,10 +274,7 @@ namespace UnityEngine.UI
 			}
 			m_value = clamped;
 			RefreshShownValue();
-			if (sendCallback)
-			{
-				onValueChanged.Invoke(m_value);
-			}
+			onValueChanged.Invoke(m_value);
 		}
 
 		public void RefreshShownValue()
@@ -386,11 +341,6 @@ namespace UnityEngine.UI
 			}
 		}
 
-		public float normalizedValue
-		{
-			get { return minValue == maxValue ? 0f : Mathf.InverseLerp(minValue, maxValue, m_value); }
-			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-		}
 	}
 
 	public class Scrollbar : Selectable

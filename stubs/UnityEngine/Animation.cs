@@ -114,12 +114,6 @@ namespace UnityEngine
 			m_parameters[name] = value;
 		}
 
-		public int GetInteger(string name)
-		{
-			object value;
-			return m_parameters.TryGetValue(name, out value) && value is int ? (int)value : 0;
-		}
-
 		public void SetFloat(string name, float value)
 		{
 			m_parameters[name] = value;
@@ -205,8 +199,6 @@ namespace UnityEngine
 
 		public struct Particle
 		{
-			public Vector3 position;
-			public float remainingLifetime;
 		}
 
 		/// <summary>
@@ -285,32 +277,13 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A canvas's rectangle covers the screen, in units scaled by its scale factor.
+	/// A canvas, the root of a UI; rootCanvas is the outermost canvas above it.
 	/// </summary>
 	[RequireComponent(typeof(RectTransform))]
 	public class Canvas : Behaviour
 	{
-		float m_scaleFactor = 1f;
-
-		public RenderMode renderMode { get; set; }
-		public Camera worldCamera { get; set; }
 		public int sortingOrder { get; set; }
-		public bool overrideSorting { get; set; }
-
-		public float scaleFactor
-		{
-			get { return m_scaleFactor; }
-			set { m_scaleFactor = value; }
-		}
-
-		public bool isRootCanvas
-		{
-			get
-			{
-				Transform parent = transform.parent;
-				return (object)parent == null || (object)parent.GetComponentInParent<Canvas>() == null;
-			}
-		}
+		public float scaleFactor { get; set; } = 1f;
 
 		public Canvas rootCanvas
 		{
@@ -332,13 +305,6 @@ namespace UnityEngine
 		public static void ForceUpdateCanvases()
 		{
 		}
-	}
-
-	public enum RenderMode
-	{
-		ScreenSpaceOverlay = 0,
-		ScreenSpaceCamera = 1,
-		WorldSpace = 2
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

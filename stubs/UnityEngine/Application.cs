@@ -14,13 +14,6 @@ namespace UnityEngine
 		Exception = 4
 	}
 
-	public enum RuntimePlatform
-	{
-		LinuxPlayer = 13,
-		Android = 11,
-		IPhonePlayer = 8
-	}
-
 	public static class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -66,11 +59,6 @@ namespace UnityEngine
 		public static bool isEditor
 		{
 			get { return false; }
-		}
-
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.LinuxPlayer; }
 		}
 
 		/// <summary>

@@ -66,10 +66,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class MultilineAttribute : PropertyAttribute
-	{
-	}
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute
 	{
@@ -81,11 +77,6 @@ namespace UnityEngine
 		public AddComponentMenu(string menuName)
 		{
 		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
 	}
 
 	[AttributeUsage(AttributeTargets.Method)]

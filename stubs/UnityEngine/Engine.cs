@@ -122,7 +122,7 @@ namespace UnityEngine
 			s_pendingScene = null;
 			s_activeScene = string.Empty;
 			Time.ResetClock();
-			Input.ResetState();
+			Input.EndFrame();
 			PlayerPrefs.Unload();
 			Resources.Clear();
 		}
@@ -166,24 +166,6 @@ namespace UnityEngine
 			{
 				AddSubtree(t.m_children[i].gameObject, result);
 			}
-		}
-
-		internal static int RootIndex(Transform t)
-		{
-			int index = 0;
-			for (int i = 0; i < s_objects.Count; i++)
-			{
-				GameObject go = s_objects[i];
-				if (ReferenceEquals(go.transform, t))
-				{
-					return index;
-				}
-				if (!go.m_destroyed && (object)go.transform.parent == null)
-				{
-					index++;
-				}
-			}
-			return -1;
 		}
 
 		internal static List<Object> FindObjects(Type type, bool firstOnly)

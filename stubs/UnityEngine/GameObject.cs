@@ -52,11 +52,6 @@ namespace UnityEngine
 			set { m_tag = value; }
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return m_tag == tag;
-		}
-
 		public bool activeSelf
 		{
 			get { return m_activeSelf; }
@@ -144,29 +139,10 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			for (int i = 0; i < m_components.Count; i++)
-			{
-				if (m_components[i].GetType().Name == type)
-				{
-					return m_components[i];
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> result = new List<T>();
 			Engine.Gather(this, typeof(T), false, true, false, result);
-			return result.ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> result = new List<Component>();
-			Engine.Gather(this, type, false, true, false, result);
 			return result.ToArray();
 		}
 
@@ -219,38 +195,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> result = new List<T>();
-			Transform t = m_transform;
-			while ((object)t != null)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
-				{
-					Engine.Gather(t.gameObject, typeof(T), false, true, false, result);
-				}
-				t = t.parent;
-			}
-			return result.ToArray();
-		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			for (int i = 0; i < m_components.Count; i++)
-			{
-				MonoBehaviour mb = m_components[i] as MonoBehaviour;
-				if ((object)mb != null && !mb.m_destroyed)
-				{
-					received |= Engine.CallMessage(mb, methodName, value);
-				}
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
 		/// <summary>
 		/// Finds an active object by name, or by a path from a root when the name holds '/'.
 		/// </summary>
@@ -259,34 +203,6 @@ namespace UnityEngine
 			return Engine.Find(name);
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> result = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects())
-			{
-				if (go.activeInHierarchy && go.m_tag == tag)
-				{
-					result.Add(go);
-				}
-			}
-			return result.ToArray();
-		}
 	}
 
-	public enum SendMessageOptions
-	{
-		RequireReceiver = 0,
-		DontRequireReceiver = 1
-	}
 }

@@ -26,26 +26,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, null);
 		}
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			IEnumerator routine = Engine.CallMessageResult(this, methodName, value) as IEnumerator;
-			if (routine == null)
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			if (!gameObject.activeInHierarchy)
-			{
-				return null;
-			}
-			return Engine.StartCoroutine(this, routine, methodName);
-		}
-
 		public void StopCoroutine(Coroutine routine)
 		{
 			if (routine != null)
@@ -89,35 +69,6 @@ namespace UnityEngine
 			Engine.AddInvoke(this, methodName, time, -1f);
 		}
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.AddInvoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			m_invokes.Clear();
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			m_invokes.RemoveAll(p => p.method == methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return m_invokes.Count > 0;
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return m_invokes.Exists(p => p.method == methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	public class YieldInstruction
@@ -136,74 +87,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current
-		{
-			get { return null; }
-		}
-
-		public bool MoveNext()
-		{
-			return keepWaiting;
-		}
-
-		public virtual void Reset()
-		{
-		}
-	}
-
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly float m_until;
-
-		public WaitForSecondsRealtime(float time)
-		{
-			m_until = Time.realtimeSinceStartup + time;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return Time.realtimeSinceStartup < m_until; }
-		}
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-
-		public WaitUntil(Func<bool> predicate)
-		{
-			m_predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return !m_predicate(); }
-		}
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			m_predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return m_predicate(); }
-		}
 	}
 
 	/// <summary>
@@ -241,6 +124,5 @@ namespace UnityEngine
 			get { return isDone ? 1f : 0f; }
 		}
 
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

@@ -8,15 +8,7 @@ namespace UnityEngine
 {
 	public enum HideFlags
 	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
+		None = 0
 	}
 
 	public class Object
@@ -39,11 +31,6 @@ namespace UnityEngine
 		}
 
 		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID()
-		{
-			return m_instanceId;
-		}
 
 		static bool IsNull(Object o)
 		{

@@ -6,20 +6,6 @@ namespace UnityEngine
 {
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis
-		{
-			Horizontal = 0,
-			Vertical = 1
-		}
-
-		public enum Edge
-		{
-			Left = 0,
-			Right = 1,
-			Top = 2,
-			Bottom = 3
-		}
-
 		Vector2 m_anchorMin = new Vector2(0.5f, 0.5f);
 		Vector2 m_anchorMax = new Vector2(0.5f, 0.5f);
 		Vector2 m_pivot = new Vector2(0.5f, 0.5f);
@@ -96,12 +82,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 anchoredPosition3D
-		{
-			get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-			set { anchoredPosition = new Vector2(value.x, value.y); localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
-		}
-
 		public Vector2 offsetMin
 		{
 			get { return anchoredPosition - Vector2.Scale(m_sizeDelta, m_pivot); }
@@ -142,21 +122,5 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Rect pr = ParentRect;
-			if (axis == Axis.Horizontal)
-			{
-				m_sizeDelta = new Vector2(size - pr.width * (m_anchorMax.x - m_anchorMin.x), m_sizeDelta.y);
-			}
-			else
-			{
-				m_sizeDelta = new Vector2(m_sizeDelta.x, size - pr.height * (m_anchorMax.y - m_anchorMin.y));
-			}
-		}
-
-		public void ForceUpdateRectTransforms()
-		{
-		}
 	}
 }

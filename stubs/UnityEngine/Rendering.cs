@@ -7,9 +7,7 @@ namespace UnityEngine
 {
 	public enum FilterMode
 	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
+		Point = 0
 	}
 
 	public enum RenderTextureFormat
@@ -20,9 +18,7 @@ namespace UnityEngine
 
 	public enum DepthTextureMode
 	{
-		None = 0,
-		Depth = 1,
-		DepthNormals = 2
+		None = 0
 	}
 
 	public class Texture : Object
@@ -30,15 +26,6 @@ namespace UnityEngine
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public FilterMode filterMode { get; set; }
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	public class RenderTexture : Texture
@@ -66,7 +53,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 100f, 100f);
 		public float pixelsPerUnit { get; set; } = 100f;
 		public Vector2 pivot { get; set; } = new Vector2(50f, 50f);
@@ -82,16 +68,6 @@ namespace UnityEngine
 				Vector3 center = new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f);
 				return new Bounds(center, size);
 			}
-		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
-		{
-			Sprite sprite = new Sprite();
-			sprite.texture = texture;
-			sprite.rect = rect;
-			sprite.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-			sprite.pixelsPerUnit = pixelsPerUnit;
-			return sprite;
 		}
 	}
 
@@ -195,26 +171,10 @@ namespace UnityEngine
 			set { m_material = value; }
 		}
 
-		public bool isVisible
-		{
-			get { return enabled && gameObject.activeInHierarchy; }
-		}
-
 		public virtual Bounds bounds
 		{
 			get { return new Bounds(transform.position, Vector3.zero); }
 		}
-	}
-
-	public class MeshRenderer : Renderer
-	{
-	}
-
-	public enum SpriteDrawMode
-	{
-		Simple = 0,
-		Sliced = 1,
-		Tiled = 2
 	}
 
 	public class SpriteRenderer : Renderer
@@ -223,7 +183,6 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public bool flipX { get; set; }
 		public bool flipY { get; set; }
-		public SpriteDrawMode drawMode { get; set; }
 		public Vector2 size { get; set; }
 
 		public override Bounds bounds
@@ -279,21 +238,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 offset { get; set; }
-		public Vector2 size { get; set; } = Vector2.one;
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector3 scale = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(new Vector3(offset.x, offset.y, 0f)), new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0f));
-			}
-		}
-	}
-
 	/// <summary>
 	/// An orthographic camera: its view rectangle follows its transform, orthographic size and
 	/// aspect, and the screen (or its target texture).
@@ -308,7 +252,6 @@ namespace UnityEngine
 		public int cullingMask { get; set; } = -1;
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public Color backgroundColor { get; set; }
 		public bool useOcclusionCulling { get; set; } = true;
 		public bool allowHDR { get; set; }
 		public bool allowMSAA { get; set; }
@@ -320,7 +263,7 @@ namespace UnityEngine
 			{
 				foreach (Camera camera in allCameras)
 				{
-					if (camera.CompareTag("MainCamera"))
+					if (camera.tag == "MainCamera")
 					{
 						return camera;
 					}
@@ -361,11 +304,6 @@ namespace UnityEngine
 			set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
 		}
 
-		public int pixelWidth
-		{
-			get { return (int)pixelRect.width; }
-		}
-
 		public int pixelHeight
 		{
 			get { return (int)pixelRect.height; }
@@ -383,11 +321,6 @@ namespace UnityEngine
 				return r.height > 0f ? r.width / r.height : 1f;
 			}
 			set { m_aspect = value; }
-		}
-
-		public void ResetAspect()
-		{
-			m_aspect = -1f;
 		}
 
 		public Vector3 ViewportToWorldPoint(Vector3 position)
@@ -412,21 +345,11 @@ namespace UnityEngine
 			return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 position)
-		{
-			Rect r = pixelRect;
-			return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
-		}
-
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			return ViewportToScreenPoint(WorldToViewportPoint(position));
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
 	}
 
 	/// <summary>

@@ -75,18 +75,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_parent)
-			{
-				if (ReferenceEquals(t, parent))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		public void SetParent(Transform parent)
 		{
 			SetParent(parent, true);
@@ -143,19 +131,6 @@ namespace UnityEngine
 			return b == 0f ? a : a / b;
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in new List<Transform>(m_children))
-			{
-				child.SetParent(null, true);
-			}
-		}
-
-		public int GetSiblingIndex()
-		{
-			return (object)m_parent != null ? m_parent.m_children.IndexOf(this) : Engine.RootIndex(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if ((object)m_parent == null)
@@ -195,12 +170,6 @@ namespace UnityEngine
 			set { m_localScale = value; hasChanged = true; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 position
 		{
 			get { return (object)m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
@@ -211,12 +180,6 @@ namespace UnityEngine
 		{
 			get { return (object)m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { localRotation = (object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale
@@ -258,16 +221,6 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			return rotation * Vector3.Scale(lossyScale, vector);
-		}
-
 		public void Translate(Vector3 translation)
 		{
 			Translate(translation, Space.Self);
@@ -281,29 +234,6 @@ namespace UnityEngine
 		public void Translate(float x, float y, float z)
 		{
 			Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			Rotate(eulers, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				localRotation = localRotation * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z), Space.Self);
 		}
 
 		/// <summary>
