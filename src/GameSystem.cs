@@ -90,9 +90,4 @@ public static class GameSystem
 			s_inputLocks--;
 		}
 	}
-
-	public static bool InputLocked
-	{
-		get { return s_inputLocks > 0; }
-	}
 }

@@ -23,8 +23,6 @@ public class ObjectPropertiesDefinition
 
 	public int rechargeAmountRand;
 
-	public int startingCount;
-
 	public int stepsToCompleted;
 
 	public ObjectRequirementsDefinition requirements = new ObjectRequirementsDefinition();
