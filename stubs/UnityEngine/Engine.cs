@@ -444,19 +444,19 @@ namespace UnityEngine
 		static void Awake(Behaviour b)
 		{
 			b.m_awakened = true;
-			CallMessage(b, "Awake", null);
+			CallMessage(b, "Awake");
 		}
 
 		static void Enable(Behaviour b)
 		{
 			b.m_live = true;
-			CallMessage(b, "OnEnable", null);
+			CallMessage(b, "OnEnable");
 		}
 
 		static void Disable(Behaviour b)
 		{
 			b.m_live = false;
-			CallMessage(b, "OnDisable", null);
+			CallMessage(b, "OnDisable");
 		}
 
 		#endregion
@@ -801,7 +801,7 @@ namespace UnityEngine
 					Behaviour b = c as Behaviour;
 					if ((object)b != null && b.m_awakened && !b.m_destroyed)
 					{
-						CallMessage(b, "OnDestroy", null);
+						CallMessage(b, "OnDestroy");
 					}
 				}
 			}
@@ -834,7 +834,7 @@ namespace UnityEngine
 				}
 				if (b.m_awakened)
 				{
-					CallMessage(b, "OnDestroy", null);
+					CallMessage(b, "OnDestroy");
 				}
 			}
 			MarkDestroyed(component);
@@ -882,7 +882,7 @@ namespace UnityEngine
 						continue;
 					}
 					b.m_started = true;
-					IEnumerator routine = CallMessageResult(b, "Start", null) as IEnumerator;
+					IEnumerator routine = CallMessageResult(b, "Start") as IEnumerator;
 					MonoBehaviour mb = b as MonoBehaviour;
 					if (routine != null && (object)mb != null && !mb.m_destroyed && mb.gameObject.activeInHierarchy)
 					{
@@ -896,9 +896,9 @@ namespace UnityEngine
 		{
 			foreach (Behaviour b in s_behaviours.ToArray())
 			{
-				if (b.m_live && b.m_started && !b.m_destroyed && FindMethod(b.GetType(), message, 0) != null)
+				if (b.m_live && b.m_started && !b.m_destroyed && FindMethod(b.GetType(), message) != null)
 				{
-					CallMessage(b, message, null);
+					CallMessage(b, message);
 				}
 			}
 		}
@@ -935,7 +935,7 @@ namespace UnityEngine
 					{
 						mb.m_invokes.Remove(pending);
 					}
-					if (!CallMessage(mb, pending.method, null))
+					if (!CallMessage(mb, pending.method))
 					{
 						Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + pending.method + " couldn't be called.");
 					}
@@ -1093,9 +1093,12 @@ namespace UnityEngine
 
 		#region Messages
 
-		static MethodInfo FindMethod(Type type, string name, int parameters)
+		/// <summary>
+		/// The message method without parameters that the most derived class declares.
+		/// </summary>
+		static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.FullName + ":" + name + ":" + parameters;
+			string key = type.FullName + ":" + name;
 			MethodInfo found;
 			if (s_methods.TryGetValue(key, out found))
 			{
@@ -1105,7 +1108,7 @@ namespace UnityEngine
 			{
 				foreach (MethodInfo m in t.GetMethods(DeclaredInstance))
 				{
-					if (m.Name == name && m.GetParameters().Length == parameters && !m.IsGenericMethodDefinition)
+					if (m.Name == name && m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition)
 					{
 						found = m;
 						break;
@@ -1120,33 +1123,22 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool CallMessage(Behaviour target, string name, object value)
+		internal static bool CallMessage(Behaviour target, string name)
 		{
 			bool found;
-			Call(target, name, value, out found);
+			Call(target, name, out found);
 			return found;
 		}
 
-		internal static object CallMessageResult(Behaviour target, string name, object value)
+		internal static object CallMessageResult(Behaviour target, string name)
 		{
 			bool found;
-			return Call(target, name, value, out found);
+			return Call(target, name, out found);
 		}
 
-		static object Call(Behaviour target, string name, object value, out bool found)
+		static object Call(Behaviour target, string name, out bool found)
 		{
-			MethodInfo method = null;
-			object[] args = null;
-			if (value != null)
-			{
-				method = FindMethod(target.GetType(), name, 1);
-				args = new object[] { value };
-			}
-			if (method == null)
-			{
-				method = FindMethod(target.GetType(), name, 0);
-				args = null;
-			}
+			MethodInfo method = FindMethod(target.GetType(), name);
 			found = method != null;
 			if (method == null)
 			{
@@ -1154,7 +1146,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				return method.Invoke(target, args);
+				return method.Invoke(target, null);
 			}
 			catch (TargetInvocationException e)
 			{
