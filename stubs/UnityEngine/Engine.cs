@@ -536,12 +536,16 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			if (ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false)
-				&& (ft.Namespace == null || !ft.Namespace.StartsWith("System")) && ft.GetConstructor(Type.EmptyTypes) != null)
-			{
-				return Activator.CreateInstance(ft);
-			}
-			return null;
+			return IsSerializableClass(ft) ? Activator.CreateInstance(ft) : null;
+		}
+
+		/// <summary>
+		/// A plain class of the game's that the engine serializes field by field.
+		/// </summary>
+		static bool IsSerializableClass(Type type)
+		{
+			return type.IsClass && !type.IsAbstract && type.IsDefined(typeof(SerializableAttribute), false)
+				&& (type.Namespace == null || !type.Namespace.StartsWith("System")) && type.GetConstructor(Type.EmptyTypes) != null;
 		}
 
 		static GameObject NewChild(GameObject owner, string name)
@@ -709,8 +713,7 @@ namespace UnityEngine
 				}
 				return copy;
 			}
-			if (type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is string)
-				&& (type.Namespace == null || !type.Namespace.StartsWith("System")) && type.GetConstructor(Type.EmptyTypes) != null)
+			if (IsSerializableClass(type))
 			{
 				object copy = Activator.CreateInstance(type);
 				for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
