@@ -33,6 +33,21 @@ public class MenuBase : MonoBehaviour, IBackButtonHandler
 	}
 
 	/// <summary>
+	/// The menu has just shown, with the same parameters.
+	/// </summary>
+	public virtual void BeingShown(object[] parameters)
+	{
+	}
+
+	/// <summary>
+	/// Whether this menu shows now.
+	/// </summary>
+	public bool IsOpened
+	{
+		get { return MenuController.IsShowing(this); }
+	}
+
+	/// <summary>
 	/// The menu is hiding; stillQueued when it will show again from the queue.
 	/// </summary>
 	public virtual void Hiding(bool stillQueued)

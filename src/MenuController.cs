@@ -44,6 +44,14 @@ public static class MenuController
 			DebugTool.LogError("Menu not found: " + menu);
 			return;
 		}
+		Show(found, parameters, priority);
+	}
+
+	/// <summary>
+	/// Shows this menu now, or after the menus before it.
+	/// </summary>
+	public static void Show(MenuBase found, object[] parameters = null, bool priority = false)
+	{
 		Request request = new Request();
 		request.menu = found;
 		request.parameters = parameters ?? new object[0];
@@ -70,6 +78,23 @@ public static class MenuController
 		next.menu.Showing(next.parameters);
 		next.menu.gameObject.SetActive(true);
 		BackButtonController.Register(next.menu);
+		next.menu.BeingShown(next.parameters);
+	}
+
+	/// <summary>
+	/// Whether a menu shows now.
+	/// </summary>
+	public static bool IsShowing()
+	{
+		return s_showing != null;
+	}
+
+	/// <summary>
+	/// Whether this menu shows now.
+	/// </summary>
+	public static bool IsShowing(MenuBase menu)
+	{
+		return s_showing == menu;
 	}
 
 	/// <summary>
