@@ -1,7 +1,9 @@
 // The start: the debug UI of the Loading scene. "CanvasRoot/CheatUI" holds the ConsoleToggle,
 // which outside release builds makes the console from its prefab and opens the cheat panel while
 // L, D and W are held. In the prefab, Editor/Region holds the cheat panel, the save-state window,
-// and the alerts and item pickers the panel opens from its prefabs. Each button is named after
+// the editor windows (each opened by a panel button named after it), the file dialogue, and the
+// alerts and item pickers the panel opens from its prefabs; the panel's Tests hold the test
+// components with their input fields. Each button is named after
 // its handler and wired to it by name, as the scene wires it.
 using System.Collections.Generic;
 using Perception;
@@ -38,6 +40,7 @@ public static partial class Scenes
 
 		SaveStateEditor saveStates = BuildSaveStateEditor(region.transform);
 		DebugButton("SaveStates", main.transform, saveStates, "set_Showing", true);
+		BuildEditors(region.transform, main.transform);
 		main.SetActive(true);
 
 		GameObject cheatUI = Make("CheatUI", canvas, typeof(RectTransform), typeof(ConsoleToggle));
@@ -49,6 +52,120 @@ public static partial class Scenes
 		Object.DestroyImmediate((GameObject)Get(toggle, "prefab"));
 		Set(toggle, "prefab", console);
 		Activate(cheatUI);
+	}
+
+	/// <summary>
+	/// The editor windows, each with a button on the panel that opens it and its own buttons named
+	/// after their handlers; the test components stand beside them with their input fields.
+	/// </summary>
+	static void BuildEditors(Transform region, Transform main)
+	{
+		ConsoleLogs logs = Window<ConsoleLogs>(region, main, "ClearLogs", "HandleScrollUp", "HandleScrollDown");
+		((InputField)Get(logs, "maxEntryField")).onValueChanged.AddPersistentListener(logs, "HandleMaxEntryChanged");
+		Set(logs, "consoleLogHolder", ((Transform)Get(logs, "consoleLogHolder")).gameObject.AddComponent<RectTransform>());
+		GameObject logRow = (GameObject)Get(logs, "consoleEntryPrefab");
+		logRow.SetActive(false);
+		LogEntry logEntry = logRow.AddComponent<LogEntry>();
+		((Toggle)Get(logEntry, "expandToggle")).onValueChanged.AddPersistentListener(logEntry, "HandleExpand");
+		((Toggle)Get(logEntry, "stackToggle")).onValueChanged.AddPersistentListener(logEntry, "HandleStack");
+
+		Window<CurrencyEditor>(region, main, "Apply", "Refresh");
+
+		InventoryEditor inventory = Window<InventoryEditor>(region, main, "Apply", "Refresh", "HandleAddItem");
+		Dropdown tools = (Dropdown)Get(inventory, "tools");
+		tools.AddOptions(new List<string> { "Select...", "Crafting Item", "All Resources", "All Collectibles" });
+		tools.onValueChanged.AddPersistentListener(inventory, "HandleTools");
+		((InputField)Get(inventory, "id")).onValueChanged.AddPersistentListener(inventory, "HandleId");
+		((InputField)Get(inventory, "type")).onValueChanged.AddPersistentListener(inventory, "HandleType");
+		((InputField)Get(inventory, "count")).onValueChanged.AddPersistentListener(inventory, "HandleCount");
+		GameObject itemRow = (GameObject)Get(inventory, "itemPrefab");
+		itemRow.SetActive(false);
+		InventoryItemEntry item = itemRow.AddComponent<InventoryItemEntry>();
+		Toggle itemToggle = itemRow.AddComponent<Toggle>();
+		itemToggle.group = (ToggleGroup)Get(inventory, "itemsGroup");
+		itemToggle.onValueChanged.AddPersistentListener(item, "HandleTap");
+		DebugButton("Delete", itemRow.transform, item, "HandleDelete");
+
+		ServerInventoryEditor server = Window<ServerInventoryEditor>(region, main, "Refresh", "HandleAddItem");
+		GameObject serverRow = (GameObject)Get(server, "m_itemPrefab");
+		serverRow.SetActive(false);
+		ServerInventoryItemEntry serverItem = serverRow.AddComponent<ServerInventoryItemEntry>();
+		DebugButton("Delete", serverRow.transform, serverItem, "HandleDelete");
+
+		Window<Deeplinker>(region, main, "HandleTap");
+
+		IslandEventTrigger events = Window<IslandEventTrigger>(region, main);
+		((Dropdown)Get(events, "pick")).onValueChanged.AddPersistentListener(events, "HandlePick");
+
+		LanguagePicker languages = Window<LanguagePicker>(region, main);
+		Dropdown languagePick = (Dropdown)Get(languages, "pick");
+		languagePick.onValueChanged.AddPersistentListener(languages, "HandlePick");
+		languagePick.captionText = Make("Label", languagePick.transform, typeof(Text)).GetComponent<Text>();
+		languagePick.captionText.gameObject.SetActive(true);
+
+		SpeedEditor speed = Window<SpeedEditor>(region, main, "ResetSpeed");
+		((Slider)Get(speed, "speed")).onValueChanged.AddPersistentListener(speed, "HandlePercentage");
+
+		Window<SideloadProfile>(region, main, "HandleTap");
+
+		BuildFileDialogue(region);
+
+		GameObject tests = Make("Tests", main, typeof(RectTransform));
+		TestComponent<SwrveDeepLinkTest>(tests.transform, "input", "OnButtonPressed");
+		TestComponent<IslandEventTest>(tests.transform, "input", "OnButtonPressed");
+		TestComponent<HQDetect>(tests.transform, "m_strainInput", "StartSceneTest");
+		Set(tests.transform.Find("HQDetect").GetComponent<HQDetect>(), "m_output", true);
+		tests.SetActive(true);
+	}
+
+	/// <summary>
+	/// A window with the panel button that opens it, a Close button and its handlers' buttons;
+	/// each text field shows what is typed into it.
+	/// </summary>
+	static T Window<T>(Transform region, Transform main, params string[] handlers) where T : FloatingWindow
+	{
+		GameObject window = Make(typeof(T).Name, region, typeof(RectTransform), typeof(T));
+		T editor = window.GetComponent<T>();
+		foreach (InputField field in window.GetComponentsInChildren<InputField>(true))
+		{
+			FieldText(field);
+		}
+		foreach (string handler in handlers)
+		{
+			DebugButton(handler, window.transform, editor, handler);
+		}
+		DebugButton("Close", window.transform, editor, "ToggleClose");
+		DebugButton(typeof(T).Name, main, editor, "set_Showing", true);
+		window.SetActive(true);
+		return editor;
+	}
+
+	/// <summary>
+	/// The file dialogue: a row per folder and file, tapped to select it and tapped again to act.
+	/// </summary>
+	static void BuildFileDialogue(Transform region)
+	{
+		GameObject window = Make("FileDialogueWindow", region, typeof(RectTransform), typeof(FileDialogueWindow));
+		FileDialogueWindow dialogue = window.GetComponent<FileDialogueWindow>();
+		FieldText(dialogue.m_file);
+		GameObject row = (GameObject)Get(dialogue, "m_prefabEntry");
+		row.SetActive(false);
+		row.AddComponent<FileEntry>();
+		DebugButton("DoAction", window.transform, dialogue, "DoAction");
+		DebugButton("DoCancel", window.transform, dialogue, "DoCancel");
+		window.SetActive(true);
+	}
+
+	/// <summary>
+	/// A test component with its input field and the button that runs it.
+	/// </summary>
+	static void TestComponent<T>(Transform parent, string field, string handler) where T : MonoBehaviour
+	{
+		GameObject go = Make(typeof(T).Name, parent, typeof(RectTransform), typeof(T));
+		T test = go.GetComponent<T>();
+		FieldText((InputField)Get(test, field));
+		DebugButton(handler, go.transform, test, handler);
+		go.SetActive(true);
 	}
 
 	/// <summary>

@@ -4,6 +4,7 @@
 //   tap PATH          taps the button, toggle or click handler at that object path
 //   type PATH TEXT    types into the input field at PATH and ends the edit
 //   pick PATH N       picks option N of the dropdown at PATH
+//   slide PATH V      moves the slider at PATH to the value V
 //   key NAME...       holds the named keys (e.g. Escape, or L D W together) for one frame
 //   wait SECONDS      lets time pass
 //   quit              quits the game
@@ -123,6 +124,15 @@ public static class Program
 					return "no dropdown option at " + line;
 				}
 				dropdown.value = option;
+				return null;
+			case "slide":
+				Slider slider = target.GetComponent<Slider>();
+				float position;
+				if (slider == null || parts.Length < 3 || !float.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out position))
+				{
+					return "no slider value at " + line;
+				}
+				slider.value = position;
 				return null;
 		}
 		return "unknown input: " + line;

@@ -277,6 +277,14 @@ namespace UnityEngine.UI
 			onValueChanged.Invoke(m_value);
 		}
 
+		/// <summary>
+		/// The caption shows the chosen option once the dropdown starts.
+		/// </summary>
+		void Start()
+		{
+			RefreshShownValue();
+		}
+
 		public void RefreshShownValue()
 		{
 			if ((object)captionText != null)

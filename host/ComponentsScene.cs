@@ -1,0 +1,50 @@
+// The start: the helper components of the Loading scene, each on the object the scene puts it on:
+// the camera helpers on the main camera or the sprite, mesh and collider they fit to its view, the
+// canvas helpers on the canvas and the controls they serve, and the rest beside the objects they
+// work for. A camera field names the main camera, as the scene sets it.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static void BuildComponents(GameObject camera, Transform canvas)
+	{
+		Camera main = camera.GetComponent<Camera>();
+		camera.AddComponent<CameraClamp>();
+		Set(camera.AddComponent<CameraViewport>(), "mainCamera", main);
+		Set(Helper(canvas, "PreviewRect", typeof(RectTransform), typeof(CameraViewportToRectTransform)), "mainCamera", main);
+		Helper(null, "Background", typeof(SpriteRenderer), typeof(FitSpriteInCameraRect));
+		Set(Helper(null, "Sea", typeof(MeshFilter), typeof(ScaleMeshInCameraRect)), "_Camera", main);
+		Set(Helper(null, "Edge", typeof(BoxCollider), typeof(AnchorColliderInCamera)), "_Camera", main);
+		Set(Helper(canvas, "Preview", typeof(RectTransform), typeof(RawImage), typeof(RenderTextureToRectTransform)), "mainCamera", main);
+
+		canvas.gameObject.AddComponent<CanvasAnchorFix>();
+		canvas.gameObject.AddComponent<DragTresholdFix>();
+		Helper(canvas, "Marker", typeof(RectTransform), typeof(WorldToCanvasPositioner));
+		Helper(canvas, "WeatherEffects", typeof(UIWeatherEffects));
+		canvas.Find("CheatUI/Console(Clone)/Editor/Region/MainCheatWindow").gameObject.AddComponent<UIDragAndDrop>();
+		canvas.Find("CheatUI/Console(Clone)/Editor/Region/InventoryEditor/tools").gameObject.AddComponent<DropdownFixer>();
+		Helper(canvas.Find("AlertPop"), "m_textMessage", typeof(I2.Loc.LocalizationParamsManager));
+
+		Helper(null, "Effects", typeof(DestroyOnSceneChange), typeof(QuickAnimator), typeof(AnimatorSortOrder));
+		Helper(null, "Mask", typeof(SpriteRenderer), typeof(SetRenderQueue), typeof(StencilMask));
+		Helper(null, "NetworkTracker", typeof(NetworkTracker), typeof(CloudScriptTesting), typeof(ResetProfile));
+	}
+
+	/// <summary>
+	/// An active object carrying the components, under parent (the scene's root when null); the
+	/// last component is returned.
+	/// </summary>
+	static Component Helper(Transform parent, string name, params System.Type[] components)
+	{
+		Transform existing = parent != null ? parent.Find(name) : null;
+		GameObject go = existing != null ? existing.gameObject : Make(name, parent);
+		Component last = null;
+		foreach (System.Type type in components)
+		{
+			last = go.AddComponent(type);
+		}
+		go.SetActive(true);
+		return last;
+	}
+}
