@@ -93,7 +93,7 @@ public class ServerInventoryEditor : FloatingWindow
 
 	/// <summary>
 	/// Runs for the first cloud script response of any function; it unsubscribes at once, and only
-	/// a revoke or "DeepLinking" response triggers the inventory reload.
+	/// a revoke or "Deeplinking" response triggers the inventory reload.
 	/// </summary>
 	void HandleResponse(string function, object arg)
 	{
@@ -105,7 +105,7 @@ public class ServerInventoryEditor : FloatingWindow
 		}
 
 		EventManager.Cloud.CloudScriptResponse -= HandleResponse;
-		if (function == "RevokeInventoryItem" || function == "DeepLinking")
+		if (function == "RevokeInventoryItem" || function == "Deeplinking")
 		{
 			EventManager.Cloud.ServerInventoryUpdated += HandleInventory;
 			EventManager.Cloud.OnCurrenciesAndServerInventoryRequest();

@@ -202,7 +202,7 @@ public class TimeEditor : FloatingWindow
 		progressTracker.FinishAllQuery();
 		EventManager.Game.OnGameTick();
 
-		SaveController.UnlockSave("age processed");
+		SaveController.UnlockSave("simulating-process age");
 		SaveController.ForceSave();
 
 		window.ButtonTap(0);

@@ -1,0 +1,101 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class DebugWindowTests : GameTest
+{
+	const string Region = "CanvasRoot/CheatUI/Console(Clone)/Editor/Region/";
+	const string Tests = Region + "MainCheatWindow/Tests/";
+
+	/// <summary>
+	/// Opens the cheat panel and, from it, the named window.
+	/// </summary>
+	static void Open(string window)
+	{
+		Play("key L D W");
+		Play("tap " + Region + "MainCheatWindow/" + window);
+	}
+
+	static string Text(string path)
+	{
+		return GameObject.Find(path).GetComponent<Text>().text;
+	}
+
+	[Fact]
+	public void CurrencyWindowSetsFoodAndTheSaveKeepsIt()
+	{
+		StartGame();
+		Open("CurrencyEditor");
+		Play("type " + Region + "CurrencyEditor/food 250");
+		Play("tap " + Region + "CurrencyEditor/Apply");
+		Assert.Equal(250, GameSave.GetCurrency("FD"));
+
+		RestartGame();
+		Assert.Equal(250, GameSave.GetCurrency("FD"));
+	}
+
+	[Fact]
+	public void InventoryEditIsAppliedOnlyOnApply()
+	{
+		const string Window = Region + "InventoryEditor/";
+		const string Row = Window + "itemsList/itemPrefab(Clone)";
+		StartGame();
+		Open("InventoryEditor");
+		Play("tap " + Window + "HandleAddItem");
+		Play("tap " + Row);
+		Play("type " + Window + "type resource");
+		Assert.Equal("<color=yellow>new item</color>", Text(Row + "/name"));
+		Play("type " + Window + "id wood");
+		Play("type " + Window + "count 7");
+		Assert.Equal("Resource_wood x7", Text(Row + "/name"));
+		Assert.Equal(0, GameSave.GetItemCount("wood"));
+
+		Play("tap " + Window + "Apply");
+		Assert.Equal(7, GameSave.GetItemCount("wood"));
+		Assert.Equal("resource", GameSave.GetInventoryItem("wood").type);
+	}
+
+	[Fact]
+	public void LogWindowListsWhatTheGameLogged()
+	{
+		StartGame();
+		Open("ConsoleLogs");
+		Play("type " + Tests + "IslandEventTest/input Big Storm");
+		Play("tap " + Tests + "IslandEventTest/OnButtonPressed");
+		Assert.Equal("island event id is Big Storm", Text(Region + "ConsoleLogs/consoleLogHolder/consoleEntryPrefab(Clone)/message"));
+	}
+
+	[Fact]
+	public void LanguageWindowListsEnglishAndEventWindowFiresThePickedEvent()
+	{
+		StartGame();
+		Open("LanguagePicker");
+		Assert.Equal("en English", Text(Region + "LanguagePicker/pick/Label"));
+
+		string fired = null;
+		EventManager.StringDelegate heard = id => fired = id;
+		EventManager.Game.IslandEventTriggered += heard;
+		Play("tap " + Region + "MainCheatWindow/IslandEventTrigger");
+		Play("pick " + Region + "IslandEventTrigger/pick 2");
+		EventManager.Game.IslandEventTriggered -= heard;
+		Assert.Equal("Big Storm", fired);
+		Assert.False(GameObject.Find(Region + "IslandEventTrigger"));
+	}
+
+	/// <summary>
+	/// The slider's top asks for 100x: the game runs at most at 10x, and the label tells both.
+	/// </summary>
+	[Fact]
+	public void SpeedWindowCapsTheGameSpeedAtTenAndResets()
+	{
+		const string Window = Region + "SpeedEditor/";
+		StartGame();
+		Open("SpeedEditor");
+		Play("slide " + Window + "speed 1");
+		Assert.Equal(10f, Time.timeScale);
+		Assert.Equal("Speed: 10.00x Time: 100.00x", Text(Window + "currentSpeed"));
+
+		Play("tap " + Window + "ResetSpeed");
+		Assert.Equal(1f, Time.timeScale, 3);
+	}
+}
