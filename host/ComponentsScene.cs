@@ -26,9 +26,11 @@ public static partial class Scenes
 		canvas.Find("CheatUI/Console(Clone)/Editor/Region/InventoryEditor/tools").gameObject.AddComponent<DropdownFixer>();
 		Helper(canvas.Find("AlertPop"), "m_textMessage", typeof(I2.Loc.LocalizationParamsManager));
 
-		Helper(null, "Effects", typeof(DestroyOnSceneChange), typeof(QuickAnimator), typeof(AnimatorSortOrder));
+		Helper(null, "LoadingEffects", typeof(DestroyOnSceneChange));
+		Helper(null, "Effects", typeof(QuickAnimator), typeof(AnimatorSortOrder));
 		Helper(null, "Mask", typeof(SpriteRenderer), typeof(SetRenderQueue), typeof(StencilMask));
-		Helper(null, "NetworkTracker", typeof(NetworkTracker), typeof(CloudScriptTesting), typeof(ResetProfile));
+		Helper(null, "NetworkTracker", typeof(NetworkTracker), typeof(CloudScriptTesting));
+		Helper(null, "ResetProfile", typeof(ResetProfile));
 	}
 
 	/// <summary>
