@@ -69,6 +69,7 @@ public static class EventManager
 		public static event VoidDelegate NewTotemAdded;
 		public static event StringDelegate IslandEventTriggered;
 		public static event SkillTypeDelegate TechLevelUpgraded;
+		public static event InteractiveObjectDelegate PointOfInterestActivated;
 		public static event InteractiveObjectDelegate PointOfInterestRemoved;
 		public static event StatusReportDelegate StatusUpdate;
 		public static event DailyRewardsItemDelegate DailyRewardItemSelected;
@@ -147,6 +148,11 @@ public static class EventManager
 		public static void OnTechLevelUpgraded(SkillType skill)
 		{
 			if (TechLevelUpgraded != null) TechLevelUpgraded(skill);
+		}
+
+		public static void OnPointOfInterestActivated(InteractiveObject target)
+		{
+			if (PointOfInterestActivated != null) PointOfInterestActivated(target);
 		}
 
 		public static void OnPointOfInterestRemoved(InteractiveObject target)

@@ -12,6 +12,22 @@ public static class GameController
 		get { return s_state; }
 	}
 
+	/// <summary>
+	/// Set while something in flight (an ad and its server round trip) must not see the game
+	/// restart.
+	/// </summary>
+	public static bool RestartLocked { get; private set; }
+
+	public static void LockRestart()
+	{
+		RestartLocked = true;
+	}
+
+	public static bool HasGameState(GameState state)
+	{
+		return (s_state & state) != 0;
+	}
+
 	public static void UpdateGameState()
 	{
 		GameState state = 0;

@@ -8,9 +8,30 @@ public class Island : MonoBehaviour
 {
 	public static Island instance = null;
 
+	/// <summary>
+	/// The crate that stands on the island while the day's reward waits to be collected.
+	/// </summary>
+	[SerializeField] GameObject m_dailyRewardCrate = null;
+
 	void Awake()
 	{
 		instance = this;
+	}
+
+	/// <summary>
+	/// Sets up every island object, then the map, which says it is ready.
+	/// </summary>
+	void Start()
+	{
+		foreach (InteractiveObject target in GetComponentsInChildren<InteractiveObject>(true))
+		{
+			if (!(target is Villager))
+			{
+				target.Setup();
+			}
+		}
+		CheckForDailyRewardCrate();
+		MapController.SetupSearch();
 	}
 
 	void OnDestroy()
@@ -55,5 +76,104 @@ public class Island : MonoBehaviour
 			}
 		}
 		return results;
+	}
+
+	/// <summary>
+	/// The first island object of the type, or null.
+	/// </summary>
+	public T GetTargetType<T>() where T : InteractiveObject
+	{
+		return GetComponentInChildren<T>(true);
+	}
+
+	/// <summary>
+	/// The island object whose properties say it gives the item, or null.
+	/// </summary>
+	public InteractiveObject GetInteractibleObjectGeneratingResource(string item)
+	{
+		foreach (InteractiveObject target in GetComponentsInChildren<InteractiveObject>(true))
+		{
+			if (target.properties != null && target.properties.rechargeItem == item)
+			{
+				return target;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The island object that takes the crafted item from the villager, or null; an object that
+	/// refuses may leave the villager a thought.
+	/// </summary>
+	public InteractiveObject GetInteractibleObjectForCraftedObject(string craftedId, Villager villager, ref string thought)
+	{
+		foreach (InteractiveObject target in GetComponentsInChildren<InteractiveObject>())
+		{
+			if (target != villager && target.MeetsCraftedObjectRequirement(villager, craftedId, ref thought))
+			{
+				return target;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Makes the prefab of the group under the parent (the island when none), named as given
+	/// when a name is given, and sets it up. Missing art is a blank object.
+	/// </summary>
+	public GameObject CreatePrefab(string id, string group, string name = "", Transform parent = null)
+	{
+		if (parent == null)
+		{
+			parent = transform;
+		}
+		GameObject prefab = Resources.Load<GameObject>(group + "/" + id);
+		GameObject made = prefab != null ? Instantiate(prefab, parent) : new GameObject(id);
+		if (prefab == null)
+		{
+			made.transform.SetParent(parent, false);
+		}
+		if (!string.IsNullOrEmpty(name))
+		{
+			made.name = name;
+		}
+		foreach (InteractiveObject target in made.GetComponentsInChildren<InteractiveObject>(true))
+		{
+			target.Setup();
+		}
+		return made;
+	}
+
+	/// <summary>
+	/// Runs one step of every island object, as after time has passed.
+	/// </summary>
+	public void SubUpdateAll()
+	{
+		foreach (InteractiveObject target in GetComponentsInChildren<InteractiveObject>())
+		{
+			target.SubUpdate();
+		}
+	}
+
+	/// <summary>
+	/// Shows the daily reward crate while the day's reward is not yet collected.
+	/// </summary>
+	public void CheckForDailyRewardCrate()
+	{
+		if (m_dailyRewardCrate != null)
+		{
+			m_dailyRewardCrate.SetActive(GameSave.DailyRewards.TimeLastCollected.Date < GameSystem.GetGameDateTime().Date);
+		}
+	}
+
+	void Update()
+	{
+		foreach (InteractiveObject target in GetComponentsInChildren<InteractiveObject>())
+		{
+			if (target.SubUpdateLoop)
+			{
+				target.SubUpdate();
+			}
+		}
 	}
 }

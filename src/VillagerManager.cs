@@ -1,14 +1,38 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Newtonsoft.Json;
 
 /// <summary>
-/// Keeps the island's villagers.
+/// Keeps the island's villagers: it makes one for each saved villager under the villager holder,
+/// makes a new village's first villagers and has the boat bring them ashore, and runs their lives
+/// on the village clock.
 /// </summary>
 public class VillagerManager : MonoBehaviour
 {
 	public static VillagerManager instance = null;
 
 	public List<Villager> villagers = new List<Villager>();
+
+	public Transform villagerHolder = null;
+
+	[SerializeField] DropoffBoat m_dropoffBoat = null;
+
+	/// <summary>
+	/// A villager of a new village, as src/Resources/Definitions/StartingVillagers.json lists them.
+	/// </summary>
+	[Serializable]
+	class StartingVillager
+	{
+		public string name = string.Empty;
+		public SkillType skill = SkillType.none;
+		public int skillAmount = 0;
+		public VillagerGender gender = VillagerGender.male;
+		public float age = 0f;
+	}
+
+	bool m_ready = false;
+	float m_simTimer = 0f;
 
 	void Awake()
 	{
@@ -23,9 +47,77 @@ public class VillagerManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// True once the villagers are on the island.
+	/// </summary>
+	public static bool IsReady()
+	{
+		return instance != null && instance.m_ready;
+	}
+
+	void Start()
+	{
+		SetupVillagers(true, true);
+	}
+
 	public int VillagersCount()
 	{
 		return villagers.Count;
+	}
+
+	/// <summary>
+	/// Makes a villager for each saved villager that has none yet. With newVillage, a save with no
+	/// villagers first gets the new village's villagers; with dropoff, the villagers made here are
+	/// brought ashore by the boat. Raises VillagersReady.
+	/// </summary>
+	public void SetupVillagers(bool newVillage, bool dropoff)
+	{
+		if (newVillage && GameSave.Villagers.Count == 0)
+		{
+			TextAsset data = Resources.Load<TextAsset>("Definitions/StartingVillagers");
+			foreach (StartingVillager starting in JsonConvert.DeserializeObject<List<StartingVillager>>(data.text))
+			{
+				GameSave.Villagers.SetObject(new VillagerSave(starting.name, starting.skill, starting.skillAmount, starting.gender, starting.age));
+			}
+		}
+		List<Villager> made = new List<Villager>();
+		foreach (VillagerSave save in GameSave.Villagers.GetObjects())
+		{
+			if (save.deathDay != new DateTime(0) || villagers.Exists(v => v.Data.id == save.id))
+			{
+				continue;
+			}
+			GameObject go = new GameObject("Villager" + save.id);
+			go.SetActive(false);
+			go.transform.SetParent(villagerHolder, false);
+			go.transform.localPosition = new Vector3(villagers.Count * 32f, 0f, 0f);
+			go.AddComponent<BoxCollider>();
+			Villager villager = go.AddComponent<Villager>();
+			villager.SetupVillager(save);
+			go.SetActive(true);
+			villagers.Add(villager);
+			made.Add(villager);
+		}
+		m_ready = true;
+		if (dropoff && made.Count > 0 && m_dropoffBoat != null)
+		{
+			m_dropoffBoat.Setup(made);
+		}
+		EventManager.Game.OnVillagersReady();
+		EventManager.Game.OnVillagersUpdated();
+	}
+
+	/// <summary>
+	/// Lives every villager's life on toward the time, one slice a call; true once all are there.
+	/// </summary>
+	public bool VillagersSimUpdate(int loop, DateTime time)
+	{
+		bool done = true;
+		for (int i = 0; i < villagers.Count; i++)
+		{
+			done &= villagers[i].SimUpdate(time);
+		}
+		return done;
 	}
 
 	/// <summary>
@@ -44,5 +136,62 @@ public class VillagerManager : MonoBehaviour
 			Destroy(dead[i].gameObject);
 		}
 		EventManager.Game.OnVillagersUpdated();
+	}
+
+	/// <summary>
+	/// The most villagers the village holds: its first room and the room of each repaired hut.
+	/// </summary>
+	public int MaxVillageSize()
+	{
+		int size = GameSettings.baseVillageSize;
+		foreach (RepairableHut hut in Island.instance.GetComponentsInChildren<RepairableHut>(true))
+		{
+			if (hut.IsFixed())
+			{
+				size += GameSettings.hutVillageSize;
+			}
+		}
+		return size;
+	}
+
+	public bool AreAllBuildingsFixed()
+	{
+		foreach (RepairableHut hut in Island.instance.GetComponentsInChildren<RepairableHut>(true))
+		{
+			if (!hut.IsFixed())
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	public bool VillageHasChief()
+	{
+		return villagers.Exists(v => v.Data.chief);
+	}
+
+	/// <summary>
+	/// Once a second of the village clock, each villager lives on, babies born since join the
+	/// island and the dead leave it.
+	/// </summary>
+	void Update()
+	{
+		m_simTimer -= Time.deltaTime;
+		if (m_simTimer > 0f)
+		{
+			return;
+		}
+		m_simTimer = 1f;
+		int count = GameSave.Villagers.Count;
+		for (int i = 0; i < villagers.Count; i++)
+		{
+			villagers[i].SubUpdate();
+		}
+		if (GameSave.Villagers.Count != count)
+		{
+			SetupVillagers(false, false);
+		}
+		VillagersAliveCheck();
 	}
 }
