@@ -26,6 +26,7 @@ public static partial class Scenes
 		canvas.Find("CheatUI/Console(Clone)/Editor/Region/InventoryEditor/tools").gameObject.AddComponent<DropdownFixer>();
 		Helper(canvas.Find("AlertPop"), "m_textMessage", typeof(I2.Loc.LocalizationParamsManager));
 
+		Helper(null, "Volcano", typeof(VolcanoController));
 		Helper(null, "LoadingEffects", typeof(DestroyOnSceneChange));
 		Helper(null, "Effects", typeof(QuickAnimator), typeof(AnimatorSortOrder));
 		Helper(null, "Mask", typeof(SpriteRenderer), typeof(SetRenderQueue), typeof(StencilMask));

@@ -108,6 +108,18 @@ public static partial class Scenes
 
 		Window<SideloadProfile>(region, main, "HandleTap");
 
+		Window<TimeEditor>(region, main, "AddSeconds", "AddMinutes", "AddHours", "AddDays", "AddGameYear");
+
+		WeatherEditor weather = Window<WeatherEditor>(region, main, "Apply", "Refresh", "TriggerVolcano");
+		foreach (string slider in new[] { "rain", "volcano" })
+		{
+			((Slider)Get(weather, slider)).maxValue = 100f;
+		}
+		((Slider)Get(weather, "rain")).onValueChanged.AddPersistentListener(weather, "HandleRain");
+		((Slider)Get(weather, "volcano")).onValueChanged.AddPersistentListener(weather, "HandleVolcano");
+
+		BuildCharacterEditor(region, main);
+
 		BuildFileDialogue(region);
 
 		GameObject tests = Make("Tests", main, typeof(RectTransform));
@@ -116,6 +128,43 @@ public static partial class Scenes
 		TestComponent<HQDetect>(tests.transform, "m_strainInput", "StartSceneTest");
 		Set(tests.transform.Find("HQDetect").GetComponent<HQDetect>(), "m_output", true);
 		tests.SetActive(true);
+	}
+
+	/// <summary>
+	/// The villager editor: the gender toggles and the preferred-skill toggles each in a group, the
+	/// date fields marking themselves edited, and the likes and dislikes as multi-select dropdowns.
+	/// </summary>
+	static void BuildCharacterEditor(Transform region, Transform main)
+	{
+		CharacterEditor editor = Window<CharacterEditor>(region, main, "Apply", "Refresh", "HandleNext", "HandlePrevious", "MakePerfect");
+		((Toggle)Get(editor, "creationMode")).onValueChanged.AddPersistentListener(editor, "HandleCreationMode");
+		string[][] fields = { new[] { "age", "HandleUpdateAge" }, new[] { "died", "HandleUpdateDied" }, new[] { "lastSaved", "HandleUpdateLastAge" }, new[] { "impregnated", "HandleUpdateImpregnated" } };
+		foreach (string[] field in fields)
+		{
+			((InputField)Get(editor, field[0])).onValueChanged.AddPersistentListener(editor, field[1]);
+		}
+		Group(editor, "male", "female");
+		Group(editor, "preferConstruction", "preferParenting", "preferHealing", "preferFarming", "preferResearch", "preferCrafting", "preferNone");
+		foreach (string field in new[] { "likes", "dislikes" })
+		{
+			Set(editor, field, Make(field, editor.transform, typeof(MultiSelectDropdown)).GetComponent<MultiSelectDropdown>());
+		}
+		Dropdown skill = (Dropdown)Get(editor, "fathersSkill");
+		skill.AddOptions(new List<string>(System.Enum.GetNames(typeof(SkillType))));
+	}
+
+	/// <summary>
+	/// The named toggles in one group, so that one of them is on.
+	/// </summary>
+	static void Group(Object target, params string[] toggles)
+	{
+		GameObject holder = Make(toggles[0] + "Group", ((Component)target).transform, typeof(ToggleGroup));
+		holder.SetActive(true);
+		ToggleGroup group = holder.GetComponent<ToggleGroup>();
+		foreach (string name in toggles)
+		{
+			((Toggle)Get(target, name)).group = group;
+		}
 	}
 
 	/// <summary>

@@ -166,9 +166,9 @@ public class GameSave : MonoBehaviour
 			// A first launch: the village starts now.
 			s_clock = new ClockSave();
 			s_clock.installed = GameSystem.GetGameDateTime();
+			s_clock.simulationPause = s_clock.installed;
 			s_clock.villageStarted = GameSystem.GetVillageDateTime();
 			s_clock.villageLastSave = s_clock.villageStarted;
-			s_clock.simulationPause = s_clock.installed;
 			Store(ClockKey, s_clock);
 		}
 
@@ -586,6 +586,15 @@ public class GameSave : MonoBehaviour
 			s_clock.simulationPause = value;
 			Store(ClockKey, s_clock);
 		}
+	}
+
+	/// <summary>
+	/// How far the village's clock runs ahead of the game's: as far as the simulation's pause time
+	/// has been moved back from the install time.
+	/// </summary>
+	public static TimeSpan VillageTimeSkipped
+	{
+		get { return s_clock.installed - s_clock.simulationPause; }
 	}
 
 	public static DateTime VillagerLastSave

@@ -52,11 +52,12 @@ public static class GameSystem
 	}
 
 	/// <summary>
-	/// The village's clock, which runs with the game's clock; ages are counted on it.
+	/// The village's clock, which runs with the game's clock, ahead of it by the village time
+	/// skipped; ages are counted on it.
 	/// </summary>
 	public static DateTime GetVillageDateTime()
 	{
-		return GetGameDateTime();
+		return GetGameDateTime() + GameSave.VillageTimeSkipped;
 	}
 
 	/// <summary>
