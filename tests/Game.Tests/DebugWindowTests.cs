@@ -98,4 +98,19 @@ public class DebugWindowTests : GameTest
 		Play("tap " + Window + "ResetSpeed");
 		Assert.Equal(1f, Time.timeScale, 3);
 	}
+
+	[Fact]
+	public void WeatherWindowSavesTheRainOnApply()
+	{
+		const string Window = Region + "WeatherEditor/";
+		StartGame();
+		Open("WeatherEditor");
+		Play("slide " + Window + "rain 40");
+		Assert.Equal("Rain: 40%", Text(Window + "currentRain"));
+		Assert.Equal(0f, GameSave.IslandRainIntensity);
+		Play("tap " + Window + "Apply");
+
+		RestartGame();
+		Assert.Equal(40f, GameSave.IslandRainIntensity);
+	}
 }
