@@ -387,11 +387,12 @@ public class AdPop : MonoBehaviour
     }
 
     /// <summary>
-    /// Dismissal of an ad that did not open this popup, such as a passive one, is ignored.
+    /// Dismissal of an ad that did not open this popup is ignored; a passive ad, which opens none,
+    /// gives the sound back.
     /// </summary>
     private void VeltaliaAdEvents_AdDismissed(string id, Dictionary<string, object> extra)
     {
-        if (!this.gameObject.activeInHierarchy)
+        if (!this.gameObject.activeInHierarchy && !adPassive)
             return;
 
         Unmute();
@@ -405,7 +406,7 @@ public class AdPop : MonoBehaviour
     private void VeltaliaAdEvents_AdFailedResponse(string id, string error, Dictionary<string, object> extra)
     {
         //ignore the first test onFailures and idle adpop
-        if (!this.gameObject.activeInHierarchy)
+        if (!this.gameObject.activeInHierarchy && !adPassive)
             return;
 
         this.gameObject.SetActive(false);
@@ -451,8 +452,10 @@ public class AdPop : MonoBehaviour
         // Button 0 is "AP_Retry", matching the order given to AlertPop.Show.
         if (button == 0)
         {
-            VeltaliaAdEvents.OnPlayAdRequest(this.curCampaign, new Dictionary<string, object>());
+            // Shown before the request, so a failure that answers at once is not taken for an
+            // idle popup's.
             this.gameObject.SetActive(true);
+            VeltaliaAdEvents.OnPlayAdRequest(this.curCampaign, new Dictionary<string, object>());
         }
         else
         {

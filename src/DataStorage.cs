@@ -30,6 +30,8 @@ public class DataStorage : MonoBehaviour
 	static List<IslandEventDefinition> s_islandEvents = new List<IslandEventDefinition>();
 	static VillagerNameCollectionDefinition s_villagerNames = new VillagerNameCollectionDefinition();
 	static AudioDefinition s_audios = new AudioDefinition();
+	static List<AdNetworkDefinition> s_adNetworks = new List<AdNetworkDefinition>();
+	static List<AdCampaignDefinition> s_adCampaigns = new List<AdCampaignDefinition>();
 
 	bool m_loaded = false;
 
@@ -101,6 +103,16 @@ public class DataStorage : MonoBehaviour
 	public static AudioDefinition Audios
 	{
 		get { return s_audios; }
+	}
+
+	public static List<AdNetworkDefinition> AdNetworks
+	{
+		get { return s_adNetworks; }
+	}
+
+	public static List<AdCampaignDefinition> AdCampaigns
+	{
+		get { return s_adCampaigns; }
 	}
 
 	/// <summary>
@@ -175,6 +187,8 @@ public class DataStorage : MonoBehaviour
 		s_islandEvents = Load<List<IslandEventDefinition>>("IslandEvents");
 		s_villagerNames = Load<VillagerNameCollectionDefinition>("VillagerNames");
 		s_audios = Load<AudioDefinition>("Audio");
+		s_adNetworks = Load<List<AdNetworkDefinition>>("AdNetworks");
+		s_adCampaigns = Load<List<AdCampaignDefinition>>("AdCampaigns");
 
 		s_loaded = true;
 		EventManager.Load.OnDefinitionLoaded();

@@ -36,6 +36,8 @@ public class FishTycoonPromoButton : MonoBehaviour
     {
         s_instance = this;
         EventManager.Load.GameLoaded += HandleGameLoaded;
+        // The menu screen wakes it only as the game loads, after GameLoaded has gone by.
+        HandleGameLoaded();
     }
 
     void OnDestroy()

@@ -6,6 +6,7 @@ public static class GameController
 {
 	static GameState s_state = GameState.Normal;
 	static bool s_dropoff;
+	static bool s_restartLocked;
 
 	public static GameState CurrentGameState
 	{
@@ -33,5 +34,13 @@ public static class GameController
 	{
 		s_dropoff = dropoff;
 		UpdateGameState();
+	}
+
+	/// <summary>
+	/// Keeps the game from restarting from here on (an ad and its reward are under way).
+	/// </summary>
+	public static void LockRestart()
+	{
+		s_restartLocked = true;
 	}
 }

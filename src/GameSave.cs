@@ -500,6 +500,14 @@ public class GameSave : MonoBehaviour
 		get { return s_serverInventory; }
 	}
 
+	/// <summary>
+	/// Writes the server inventory back after it changed.
+	/// </summary>
+	public static void SaveServerInventory()
+	{
+		Store(ServerInventoryKey, s_serverInventory);
+	}
+
 	public static List<string> IAPs
 	{
 		get { return s_iaps; }

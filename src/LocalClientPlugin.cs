@@ -36,6 +36,8 @@ public class LocalClientPlugin : MonoBehaviour
 		EventManager.Game.LoadingControlStarted += HandleInitialize;
 		EventManager.Save.GameSaveRequest += HandleSaveRequest;
 		EventManager.Save.CurrenciesSaveRequest += HandleCurrenciesSaveRequest;
+		EventManager.Cloud.CloudScriptRequest += LocalGameServer.HandleCloudScriptRequest;
+		EventManager.Cloud.CurrenciesAndServerInventoryRequest += LocalGameServer.HandleCurrenciesAndServerInventoryRequest;
 	}
 
 	void OnDestroy()
@@ -43,6 +45,8 @@ public class LocalClientPlugin : MonoBehaviour
 		EventManager.Game.LoadingControlStarted -= HandleInitialize;
 		EventManager.Save.GameSaveRequest -= HandleSaveRequest;
 		EventManager.Save.CurrenciesSaveRequest -= HandleCurrenciesSaveRequest;
+		EventManager.Cloud.CloudScriptRequest -= LocalGameServer.HandleCloudScriptRequest;
+		EventManager.Cloud.CurrenciesAndServerInventoryRequest -= LocalGameServer.HandleCurrenciesAndServerInventoryRequest;
 		s_instance = null;
 	}
 

@@ -8,7 +8,8 @@ using System.Collections;
 
 /// <summary>
 /// Single ad system object, found or created by Initialize on a GameObject named
-/// "VeltaliaAdSystem". The definitions and settings are static, and OnDestroy resets them.
+/// "GasImplementation" (GlobalCreator makes it from its prefab). The definitions and settings are
+/// static, and OnDestroy resets them.
 /// </summary>
 public class VeltaliaAdSystem : MonoBehaviour
 {
@@ -116,10 +117,10 @@ public class VeltaliaAdSystem : MonoBehaviour
 		_debug_log = enable_debug_logs;
 
 		VeltaliaAdSystem instance;
-		GameObject go = GameObject.Find("VeltaliaAdSystem");
+		GameObject go = GameObject.Find("GasImplementation");
 		if(go ==  null)
 		{
-			go = new GameObject("VeltaliaAdSystem");
+			go = new GameObject("GasImplementation");
 		}
 		instance  = go.GetComponent<VeltaliaAdSystem>();
 		if(instance == null)
@@ -268,7 +269,7 @@ public class VeltaliaAdSystem : MonoBehaviour
 	/// </summary>
 	public static bool Initialized
 	{
-		get{return GameObject.Find("VeltaliaAdSystem") != null;}
+		get{return GameObject.Find("GasImplementation") != null;}
 	}
 
 	/// <summary>
@@ -391,6 +392,8 @@ public class VeltaliaAdSystem : MonoBehaviour
 	{
 		VeltaliaAdEvents.CanShowAdRequest +=  canShowAdRequest;
 		VeltaliaAdEvents.PlayAdRequest += playAdRequest;
+		EventManager.Load.DefinitionLoaded += HandleDefinitionLoaded;
+		EventManager.Save.GameSaveLoaded += LoadSave;
 		_enabled = true;
 	}
 
@@ -399,6 +402,13 @@ public class VeltaliaAdSystem : MonoBehaviour
 		_enabled = false;
 		VeltaliaAdEvents.CanShowAdRequest -=  canShowAdRequest;
 		VeltaliaAdEvents.PlayAdRequest -= playAdRequest;
+		EventManager.Load.DefinitionLoaded -= HandleDefinitionLoaded;
+		EventManager.Save.GameSaveLoaded -= LoadSave;
+	}
+
+	void HandleDefinitionLoaded()
+	{
+		Initialize(DataStorage.AdNetworks, DataStorage.AdCampaigns, new List<AdNetworkSecretsDefinition>(), string.Empty, string.Empty);
 	}
 
 	/// <summary>
