@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Newtonsoft.Json;
 using PlayFab.Json;
 using UnityEngine;
 using UnityEngine.UI;
@@ -155,7 +154,6 @@ public class AdsTests : GameTest
 		RestartGame();
 		Assert.Equal("StarterPackOffer", Text("CanvasRoot/StarterPackOfferMenu/Label"));
 		Play("tap CanvasRoot/StarterPackOfferMenu/Close");
-		EventManager.System.OnEventTriggered("ads_ready", new Dictionary<string, string>());
 		RestartGame();
 		Assert.Null(GameObject.Find("CanvasRoot/StarterPackOfferMenu"));
 	}
