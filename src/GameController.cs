@@ -6,11 +6,26 @@ public static class GameController
 {
 	static GameState s_state = GameState.Normal;
 	static bool s_dropoff;
-	static bool s_restartLocked;
 
 	public static GameState CurrentGameState
 	{
 		get { return s_state; }
+	}
+
+	/// <summary>
+	/// Set while something in flight (an ad and its server round trip) must not see the game
+	/// restart.
+	/// </summary>
+	public static bool RestartLocked { get; private set; }
+
+	public static void LockRestart()
+	{
+		RestartLocked = true;
+	}
+
+	public static bool HasGameState(GameState state)
+	{
+		return (s_state & state) != 0;
 	}
 
 	public static void UpdateGameState()
@@ -34,13 +49,5 @@ public static class GameController
 	{
 		s_dropoff = dropoff;
 		UpdateGameState();
-	}
-
-	/// <summary>
-	/// Keeps the game from restarting from here on (an ad and its reward are under way).
-	/// </summary>
-	public static void LockRestart()
-	{
-		s_restartLocked = true;
 	}
 }
