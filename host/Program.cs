@@ -1,7 +1,8 @@
 // The start program: it plays the engine's part. It loads the first scene, runs frames, reads a
 // player's inputs from standard input, one per line, and after each prints the screen: the
 // screen being shown and the path and text of every active text.
-//   tap PATH          taps the button, toggle or click handler at that object path
+//   tap PATH          taps the button, toggle or click handler at that object path, or touches
+//                     the island object or villager there
 //   type PATH TEXT    types into the input field at PATH and ends the edit
 //   pick PATH N       picks option N of the dropdown at PATH
 //   key NAME...       holds the named keys (e.g. Escape, or L D W together) for one frame
@@ -96,6 +97,13 @@ public static class Program
 		switch (command)
 		{
 			case "tap":
+				// An island object or villager is touched as a finger touches it, through the input.
+				InteractiveObject touched = target.GetComponent<InteractiveObject>();
+				if (touched != null && GameInputControl.instance != null)
+				{
+					GameInputControl.instance.Touch(touched);
+					return null;
+				}
 				IPointerClickHandler[] handlers = target.GetComponents<IPointerClickHandler>();
 				if (handlers.Length == 0)
 				{

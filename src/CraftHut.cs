@@ -1,15 +1,36 @@
 /// <summary>
-/// The island's craft hut: villagers repair it in steps, and crafting opens once it is fixed.
+/// The island's craft hut: villagers repair it in steps like any repairable hut, and crafting opens
+/// once it is fixed. Its repair progress is kept in its CraftHutSave, which holds no fire, so it
+/// does not catch fire.
 /// </summary>
-public class CraftHut : InteractiveObject
+public class CraftHut : RepairableHut
 {
-	/// <summary>
-	/// Fixed once its saved progress reaches the steps its properties ask for.
-	/// </summary>
-	public bool IsFixed()
+	public override string ObjectType
 	{
-		CraftHutSave save = GameSave.InteractiveObjects.GetObject(Identifier) as CraftHutSave;
-		ObjectPropertiesDefinition properties = DataStorage.GetObjectProperties(Identifier);
-		return save != null && properties != null && save.progress >= properties.stepsToCompleted;
+		get { return "CraftHut"; }
+	}
+
+	public override bool CatchesFireChapter2()
+	{
+		return false;
+	}
+
+	public override void LoadInteractiveObjectSave(string id)
+	{
+		CraftHutSave craftSave = GameSave.InteractiveObjects.GetObject(id) as CraftHutSave;
+		base.LoadInteractiveObjectSave(id);
+		if (craftSave != null)
+		{
+			((BreedingHutSave)save).progress = craftSave.progress;
+			UpdateState();
+		}
+	}
+
+	public override void Save()
+	{
+		CraftHutSave craftSave = new CraftHutSave();
+		craftSave.id = Identifier;
+		craftSave.progress = GetProgress();
+		GameSave.InteractiveObjects.SetObject(craftSave);
 	}
 }

@@ -6,6 +6,8 @@ using System;
 public static class GameSystem
 {
 	static int s_inputLocks;
+	static DateTime s_clockStart;
+	static float s_clockStartTime = -1f;
 
 	public static GameScreen ActiveGameControl { get; private set; }
 
@@ -44,11 +46,24 @@ public static class GameSystem
 	}
 
 	/// <summary>
-	/// The game's clock, in UTC.
+	/// The game's clock, in UTC: this machine's clock when the game starts, then running on with
+	/// the engine's time, and never behind the village's last processed time in the save.
 	/// </summary>
 	public static DateTime GetGameDateTime()
 	{
-		return DateTime.UtcNow;
+		float time = UnityEngine.Time.realtimeSinceStartup;
+		if (s_clockStartTime < 0f || time < s_clockStartTime)
+		{
+			s_clockStart = DateTime.UtcNow;
+			s_clockStartTime = time;
+		}
+		DateTime now = s_clockStart.AddSeconds(time - s_clockStartTime);
+		if (now < GameSave.VillagerLastSave)
+		{
+			s_clockStart = now = GameSave.VillagerLastSave;
+			s_clockStartTime = time;
+		}
+		return now;
 	}
 
 	/// <summary>

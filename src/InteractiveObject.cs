@@ -145,7 +145,7 @@ public class InteractiveObject : MonoBehaviour
 		save = GameSave.InteractiveObjects.GetObject(id);
 	}
 
-	public void Save()
+	public virtual void Save()
 	{
 		if (save == null)
 		{

@@ -19,16 +19,21 @@ public class Island : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets up every island object, then the map, which says it is ready.
+	/// Sets up every island object and preps the village (each object's state shown as prepped),
+	/// then the map, which says it is ready.
 	/// </summary>
 	void Start()
 	{
-		foreach (InteractiveObject target in GetComponentsInChildren<InteractiveObject>(true))
+		List<InteractiveObject> targets = new List<InteractiveObject>(GetComponentsInChildren<InteractiveObject>(true));
+		targets.RemoveAll(target => target is Villager);
+		foreach (InteractiveObject target in targets)
 		{
-			if (!(target is Villager))
-			{
-				target.Setup();
-			}
+			target.Setup();
+		}
+		foreach (InteractiveObject target in targets)
+		{
+			target.OnVillagePrep(false);
+			target.UpdateState();
 		}
 		CheckForDailyRewardCrate();
 		MapController.SetupSearch();

@@ -154,7 +154,7 @@ public class RepairableHut : InteractiveObject
 
         DebugTool.Log("Update repair sprite " + saveRef.progress + " " + properties.stepsToCompleted + " " + currentState);
         // Sprite stages only move forward. With stepsToCompleted 10, progress 0–4 is stage 0, 5–9
-        // is stage 1 and 10 is stage 2. The fire handler resets currentState to 0 so the sprite
+        // is stage 1 and 10 is stage 2. The fire handler resets currentState to -1 so the sprite
         // can change again.
         if (saveRef.progress < properties.stepsToCompleted /2 && currentState < 0)
         {
@@ -357,7 +357,7 @@ public class RepairableHut : InteractiveObject
         {
             // Resetting currentState lets UpdateState go back to the lower-stage sprite after
             // progress is halved. For example, progress 7 becomes 3.
-            currentState = 0;
+            currentState = -1;
             saveRef.chapter2Fire = true;
             saveRef.onFire = true;
             saveRef.progress = saveRef.progress/2;

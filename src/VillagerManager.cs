@@ -67,20 +67,22 @@ public class VillagerManager : MonoBehaviour
 
 	/// <summary>
 	/// Makes a villager for each saved villager that has none yet. With newVillage, a save with no
-	/// villagers first gets the new village's villagers; with dropoff, the villagers made here are
-	/// brought ashore by the boat. Raises VillagersReady.
+	/// villagers first gets the new village's villagers; with dropoff, these are brought ashore by
+	/// the boat. Raises VillagersReady.
 	/// </summary>
 	public void SetupVillagers(bool newVillage, bool dropoff)
 	{
+		List<VillagerSave> arriving = new List<VillagerSave>();
 		if (newVillage && GameSave.Villagers.Count == 0)
 		{
 			TextAsset data = Resources.Load<TextAsset>("Definitions/StartingVillagers");
 			foreach (StartingVillager starting in JsonConvert.DeserializeObject<List<StartingVillager>>(data.text))
 			{
-				GameSave.Villagers.SetObject(new VillagerSave(starting.name, starting.skill, starting.skillAmount, starting.gender, starting.age));
+				arriving.Add(new VillagerSave(starting.name, starting.skill, starting.skillAmount, starting.gender, starting.age));
+				GameSave.Villagers.SetObject(arriving[arriving.Count - 1]);
 			}
 		}
-		List<Villager> made = new List<Villager>();
+		List<Villager> boatload = new List<Villager>();
 		foreach (VillagerSave save in GameSave.Villagers.GetObjects())
 		{
 			if (save.deathDay != new DateTime(0) || villagers.Exists(v => v.Data.id == save.id))
@@ -96,12 +98,15 @@ public class VillagerManager : MonoBehaviour
 			villager.SetupVillager(save);
 			go.SetActive(true);
 			villagers.Add(villager);
-			made.Add(villager);
+			if (arriving.Contains(save))
+			{
+				boatload.Add(villager);
+			}
 		}
 		m_ready = true;
-		if (dropoff && made.Count > 0 && m_dropoffBoat != null)
+		if (dropoff && boatload.Count > 0 && m_dropoffBoat != null)
 		{
-			m_dropoffBoat.Setup(made);
+			m_dropoffBoat.Setup(boatload);
 		}
 		EventManager.Game.OnVillagersReady();
 		EventManager.Game.OnVillagersUpdated();
@@ -172,8 +177,8 @@ public class VillagerManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Once a second of the village clock, each villager lives on, babies born since join the
-	/// island and the dead leave it.
+	/// Once a second, each villager lives on, babies born since join the island, the dead leave
+	/// it, and the village's last processed time moves on.
 	/// </summary>
 	void Update()
 	{
@@ -193,5 +198,6 @@ public class VillagerManager : MonoBehaviour
 			SetupVillagers(false, false);
 		}
 		VillagersAliveCheck();
+		GameSave.SetVillageLastSave(GameSystem.GetVillageDateTime());
 	}
 }
