@@ -45,6 +45,7 @@ public class Island : MonoBehaviour
 		{
 			instance = null;
 		}
+		MapController.Unload();
 	}
 
 	/// <summary>

@@ -39,12 +39,16 @@ public class VillagerManager : MonoBehaviour
 		instance = this;
 	}
 
+	/// <summary>
+	/// A boat trip does not outlive the island it brings villagers to.
+	/// </summary>
 	void OnDestroy()
 	{
 		if (instance == this)
 		{
 			instance = null;
 		}
+		GameController.UpdateGameState(false);
 	}
 
 	/// <summary>
