@@ -68,14 +68,6 @@ public class Villager : InteractiveObject
 	}
 
 	/// <summary>
-	/// The plan being worked, an idle plan first; empty when idle.
-	/// </summary>
-	public string CurrentPlan
-	{
-		get { return m_idlePlan.Length > 0 ? m_idlePlan : m_plan; }
-	}
-
-	/// <summary>
 	/// The thought the villager has now, localised with its subject.
 	/// </summary>
 	public string CurrentThought

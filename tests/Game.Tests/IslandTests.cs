@@ -118,9 +118,10 @@ public class IslandTests : GameTest
 		EnterGame();
 		SetHutProgress(4);
 		Kai.Data.birthDay = GameSystem.GetVillageDateTimeFromYears(10);
+		Vector3 position = Kai.transform.position;
 		Play("tap Villager0");
 		Play("tap grasshut");
-		Assert.Equal(string.Empty, Kai.CurrentPlan);
+		Assert.Equal(position, Kai.transform.position);
 		Assert.Equal("eSayTooYoung", Kai.CurrentThought);
 		Assert.Equal("bad_action", Kai.transform.Find("m_bubble").GetComponent<Text>().text);
 
@@ -147,6 +148,6 @@ public class IslandTests : GameTest
 		Assert.Equal("grasshut: 0% repaired", Text("m_report"));
 		Play("wait 4");
 		Assert.Equal(0, Hut.GetProgress());
-		Assert.Equal(string.Empty, Kai.CurrentPlan);
+		Assert.Equal(string.Empty, Kai.Data.predisposed);
 	}
 }
