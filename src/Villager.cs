@@ -31,6 +31,7 @@ public class Villager : InteractiveObject
 	bool m_userInteraction;
 	bool m_give;
 	bool m_walking;
+	bool m_advancing;
 	Vector3 m_destination;
 	float m_stepTimer;
 	string m_idlePlan = string.Empty;
@@ -278,11 +279,14 @@ public class Villager : InteractiveObject
 		return true;
 	}
 
+	/// <summary>
+	/// Ends the object plan; a plan that a step of its own ends is finished, not aborted.
+	/// </summary>
 	void EndPlan(bool aborted)
 	{
 		if (m_target != null && m_plan.Length > 0 && !m_walking)
 		{
-			m_target.InteractionEnded(this, aborted);
+			m_target.InteractionEnded(this, aborted && !m_advancing);
 		}
 		m_target = null;
 		m_plan = string.Empty;
@@ -331,7 +335,9 @@ public class Villager : InteractiveObject
 		if (m_stepTimer <= 0f)
 		{
 			InteractiveObject target = m_target;
+			m_advancing = true;
 			target.AdvanceState(this);
+			m_advancing = false;
 			if (m_target == target)
 			{
 				EndPlan(false);
