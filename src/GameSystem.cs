@@ -47,7 +47,8 @@ public static class GameSystem
 
 	/// <summary>
 	/// The game's clock, in UTC: this machine's clock when the game starts, then running on with
-	/// the engine's time, and never behind the village's last processed time in the save.
+	/// the engine's time, and never such that the village's clock is behind the village's last
+	/// processed time in the save.
 	/// </summary>
 	public static DateTime GetGameDateTime()
 	{
@@ -58,9 +59,9 @@ public static class GameSystem
 			s_clockStartTime = time;
 		}
 		DateTime now = s_clockStart.AddSeconds(time - s_clockStartTime);
-		if (now < GameSave.VillagerLastSave)
+		if (now + GameSave.VillageTimeSkipped < GameSave.VillagerLastSave)
 		{
-			s_clockStart = now = GameSave.VillagerLastSave;
+			s_clockStart = now = GameSave.VillagerLastSave - GameSave.VillageTimeSkipped;
 			s_clockStartTime = time;
 		}
 		return now;

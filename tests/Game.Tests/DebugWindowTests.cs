@@ -113,4 +113,57 @@ public class DebugWindowTests : GameTest
 		RestartGame();
 		Assert.Equal(40f, GameSave.IslandRainIntensity);
 	}
+
+	[Fact]
+	public void CharacterWindowRenamesAVillagerAndARestartKeepsIt()
+	{
+		const string Window = Region + "CharacterEditor/";
+		StartGame();
+		Play("tap GotoGame");
+		Open("CharacterEditor");
+		Play("tap " + Window + "HandleNext");
+		Assert.Equal("Kai", GameObject.Find(Window + "firstName").GetComponent<InputField>().text);
+		Play("type " + Window + "firstName Mele");
+		Play("tap " + Window + "Apply");
+
+		RestartGame();
+		Assert.Equal("Mele Palani", GameSave.Villagers[0].name);
+	}
+
+	/// <summary>
+	/// A game year is lived in slices at once: the living are processed up to the new time, the
+	/// dead are taken off, and the skip is saved.
+	/// </summary>
+	[Fact]
+	public void TimeWindowSkipsAYearInSlicesAndTakesTheDeadOff()
+	{
+		StartGame();
+		Play("tap GotoGame");
+		Play("wait 25");
+		Open("TimeEditor");
+		GameSave.Villagers[1].health = 0;
+		Play("type " + Region + "TimeEditor/gameYears 1");
+		Play("tap " + Region + "TimeEditor/AddGameYear");
+
+		VillagerSave kai = GameSave.Villagers[0];
+		Assert.Equal(21, kai.age);
+		Assert.True((GameSystem.GetVillageDateTime() - kai.lastProcessed).TotalSeconds < 2);
+		Assert.Single(VillagerManager.instance.villagers);
+		Assert.Null(GameObject.Find(Region + "Alert_Simulating..."));
+
+		RestartGame();
+		Assert.Equal(21, GameSave.Villagers[0].age);
+	}
+
+	[Fact]
+	public void ASkipOverThreeDaysWaitsForConfirm()
+	{
+		StartGame();
+		Open("TimeEditor");
+		Play("type " + Region + "TimeEditor/days 4");
+		Play("tap " + Region + "TimeEditor/AddDays");
+		Assert.Equal(0, GameSave.VillageTimeSkipped.Days);
+		Play("tap " + Region + "Alert_Warning!/m_window/Button0");
+		Assert.Equal(4, GameSave.VillageTimeSkipped.Days);
+	}
 }
