@@ -3,8 +3,8 @@
 // L, D and W are held. In the prefab, Editor/Region holds the cheat panel, the save-state window,
 // the editor windows (each opened by a panel button named after it), the file dialogue, and the
 // alerts and item pickers the panel opens from its prefabs; the panel's Tests hold the test
-// components with their input fields. Each button is named after
-// its handler and wired to it by name, as the scene wires it.
+// components with their input fields. Each button is named after its handler and wired to it by
+// name, as the scene wires it.
 using System.Collections.Generic;
 using Perception;
 using UnityEngine;
@@ -147,7 +147,9 @@ public static partial class Scenes
 		Group(editor, "preferConstruction", "preferParenting", "preferHealing", "preferFarming", "preferResearch", "preferCrafting", "preferNone");
 		foreach (string field in new[] { "likes", "dislikes" })
 		{
-			Set(editor, field, Make(field, editor.transform, typeof(MultiSelectDropdown)).GetComponent<MultiSelectDropdown>());
+			GameObject dropdown = Make(field, editor.transform, typeof(MultiSelectDropdown));
+			dropdown.SetActive(true);
+			Set(editor, field, dropdown.GetComponent<MultiSelectDropdown>());
 		}
 		Dropdown skill = (Dropdown)Get(editor, "fathersSkill");
 		skill.AddOptions(new List<string>(System.Enum.GetNames(typeof(SkillType))));

@@ -142,7 +142,7 @@ public class CharacterEditor : FloatingWindow
 						// A DateTime of tick 0 marks "not set" and shows as an empty field;
 						// otherwise the field holds years since the village date.
 						died.text = currentSave.deathDay == new DateTime (0) ? string.Empty : GameSystem.GetYearsSinceVillageDateTime (currentSave.deathDay).ToString ();
-						lastSaved.text = currentSave.preciseLastAge.ToString ();
+						lastSaved.text = GameSystem.GetYearsSinceVillageDateTime (currentSave.lastProcessed).ToString ();
 						impregnated.text = currentSave.impregnated == new DateTime (0) ? string.Empty : GameSystem.GetYearsSinceVillageDateTime (currentSave.impregnated).ToString ();
 						childCount.text = currentSave.twins.ToString ();
 						fathersSkill.value = (int)currentSave.fatherSkill;
