@@ -49,6 +49,8 @@ public class DailyRewardsMenu : MenuBase
 
 	private DailyRewardsMenuItem m_currentItem;
 
+	private DateTime? m_checkInCountedSince;
+
 	public static void DisplayIfTimeElapsed()
 	{
 		if (DailyRewardsMenu.HasTimeElapsed())
@@ -74,10 +76,30 @@ public class DailyRewardsMenu : MenuBase
 		MenuController.Show("DailyRewardsMenu", new object[0], false);
 	}
 
+	protected override void OnAwake()
+	{
+		base.OnAwake();
+		EventManager.System.SceneChanged -= DailyRewardsMenu.HandleSceneChanged;
+		EventManager.System.SceneChanged += DailyRewardsMenu.HandleSceneChanged;
+	}
+
+	/// <summary>
+	/// The calendar opens by itself as the game screen opens, once a day has passed.
+	/// </summary>
+	private static void HandleSceneChanged(GameScenes newScene, GameScenes oldScene)
+	{
+		if (newScene == GameScenes.GAME)
+		{
+			DailyRewardsMenu.DisplayIfTimeElapsed();
+		}
+	}
+
 	public override void Showing(object[] parameters)
 	{
 		base.Showing(parameters);
 		this.Setup();
+		EventManager.Game.DailyRewardItemSelected -= this.HandleDailyRewardItemSelected;
+		EventManager.Game.DailyRewardWheelSpinComplete -= this.HandleDailyRewardWheelSpinComplete;
 		EventManager.Game.DailyRewardItemSelected += this.HandleDailyRewardItemSelected;
 		EventManager.Game.DailyRewardWheelSpinComplete += this.HandleDailyRewardWheelSpinComplete;
 	}
@@ -473,10 +495,11 @@ public class DailyRewardsMenu : MenuBase
 
 	private void UpdatePrizeMultiplierProgress()
 	{
-		// This counts a check-in whenever a day has passed since the last collection. Setup runs
-		// on every Showing, so reopening the menu before collecting adds another check-in.
-		if ((GameSystem.GetRealServerDateTime() - GameSave.DailyRewards.TimeLastCollected).TotalSeconds > 86400.0)
+		// This counts a check-in whenever a day has passed since the last collection, once for
+		// that collection, so reopening the menu before collecting adds none.
+		if ((GameSystem.GetRealServerDateTime() - GameSave.DailyRewards.TimeLastCollected).TotalSeconds > 86400.0 && this.m_checkInCountedSince != GameSave.DailyRewards.TimeLastCollected)
 		{
+			this.m_checkInCountedSince = GameSave.DailyRewards.TimeLastCollected;
 			DailyRewardsData numCheckIns = GameSave.DailyRewards;
 			numCheckIns.NumCheckIns++;
 		}

@@ -83,6 +83,7 @@ public class DailyRewardsWheelControl : MonoBehaviour
 	private void HandleWheelStopped(DailyRewardsWheelSlice slice)
 	{
 		SoundController.PlayEffect("congrats");
+		m_bSpinning = false;
 		// The handler unsubscribes as soon as it fires, so each spin reports its result only once.
 		m_wheelSpinner.OnSpinDone -= HandleWheelStopped;
 		EventManager.Game.OnDailyRewardWheelSpinComplete(slice.RewardId, slice.RewardAmount);

@@ -56,4 +56,16 @@ public class Island : MonoBehaviour
 		}
 		return results;
 	}
+
+	/// <summary>
+	/// The island's daily-reward crate shows while a daily reward waits to be collected.
+	/// </summary>
+	public void CheckForDailyRewardCrate()
+	{
+		InteractiveObject crate = GetTarget("dailyRewardCrate");
+		if (crate != null)
+		{
+			crate.gameObject.SetActive(DailyRewardsMenu.HasTimeElapsed());
+		}
+	}
 }

@@ -8,6 +8,8 @@ public class LabStorageSave : InteractiveObjectSave
     //Required functions
     public LabStorageSave() { }
 
+    public bool hasNecklacePart2;
+
     /// <summary>
     /// Must stay "LabStorage" to match CreateFromJson.
     /// </summary>

@@ -27,12 +27,21 @@ namespace UnityEngine.UI
 	{
 		public string text { get; set; } = string.Empty;
 		public int fontSize { get; set; } = 14;
+
+		/// <summary>
+		/// The text laid out: each line of the text is a line, with no wrapping.
+		/// </summary>
+		public TextGenerator cachedTextGenerator
+		{
+			get { return new TextGenerator(text); }
+		}
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite { get; set; }
 		public bool preserveAspect { get; set; }
+		public float fillAmount { get; set; } = 1f;
 	}
 
 	public class RawImage : MaskableGraphic
@@ -73,5 +82,20 @@ namespace UnityEngine.UI
 		public ScreenMatchMode screenMatchMode { get; set; }
 		public float matchWidthOrHeight { get; set; }
 		public float referencePixelsPerUnit { get; set; } = 100f;
+	}
+}
+
+namespace UnityEngine
+{
+	public class TextGenerator
+	{
+		internal TextGenerator(string text)
+		{
+			lineCount = string.IsNullOrEmpty(text) ? 0 : text.Split('\n').Length;
+			characterCountVisible = string.IsNullOrEmpty(text) ? 0 : text.Replace("\n", string.Empty).Replace(" ", string.Empty).Length;
+		}
+
+		public int characterCountVisible { get; private set; }
+		public int lineCount { get; private set; }
 	}
 }

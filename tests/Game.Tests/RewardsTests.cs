@@ -1,0 +1,149 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class RewardsTests : GameTest
+{
+	const string Collect = "tap CanvasRoot/DailyRewardsMenu/Collect";
+	const string OpenCalendar = "tap GameSystem/GameScreen/DailyRewardsButton";
+	const string FirstTile = "tap CanvasRoot/DailyRewardsMenu/m_rewardItemsRoot/DailyRewardItem(Clone)";
+
+	static DailyRewardsMenu Calendar
+	{
+		get { return GameObject.Find("CanvasRoot").GetComponentInChildren<DailyRewardsMenu>(true); }
+	}
+
+	static string TextAt(string path)
+	{
+		return GameObject.Find(path).GetComponent<Text>().text;
+	}
+
+	static void OpenGameScreen()
+	{
+		if (Island.instance == null) new GameObject("Island").AddComponent<Island>(); // TEMP until the island lands
+		Transform screens = GameObject.Find("GameSystem").transform;
+		GameSystem.SetGameControl(screens.Find("MenuScreen").GetComponent<GameScreen>());
+		GameSystem.SetGameControl(screens.Find("GameScreen").GetComponent<GameScreen>());
+		Program.Run(0.5f);
+	}
+
+	/// <summary>
+	/// The calendar as it stands the given hours after the last collection.
+	/// </summary>
+	static void LastCollected(int day, double hoursAgo, int checkIns)
+	{
+		GameSave.SetDailyRewardsState(day, GameSystem.GetRealServerDateTime().AddHours(-hoursAgo), checkIns);
+	}
+
+	[Fact]
+	public void OnceTriggeredTheCalendarOpensWithTheGameAndDayOneFillsTheFoodCounter()
+	{
+		StartGame();
+		GameSave.TriggerOnce("dailyRewards");
+		OpenGameScreen();
+		Assert.True(Calendar.IsOpened);
+
+		Play(Collect);
+		Assert.Equal(20, GameSave.GetCurrency("FD"));
+		Assert.Equal("20", TextAt("CanvasRoot/RewardMenu/m_fdAmount"));
+		Play("wait 2");
+		Assert.Equal("20 / 500", TextAt("GameSystem/GameScreen/TopBar/FD/m_text"));
+
+		// Waiting is not enough for the next day; a day on the server clock is.
+		Play("tap CanvasRoot/RewardMenu/Close");
+		Play(OpenCalendar);
+		Play(Collect);
+		Assert.False(Calendar.IsOpened);
+		Assert.Equal(1, GameSave.DailyRewards.Day);
+		LastCollected(1, 25, 1);
+		OpenGameScreen();
+		Assert.True(Calendar.IsOpened);
+		Play(FirstTile);
+	}
+
+	[Fact]
+	public void AWheelDayAwardsTheSliceTheWheelStopsOnAndTheNextWheelDaySpinsAgain()
+	{
+		StartGame();
+		OpenGameScreen();
+		foreach (int day in new[] { 4, 9 })
+		{
+			LastCollected(day, 25, 1);
+			string won = null;
+			int amount = 0;
+			EventManager.StringIntDelegate record = (id, n) => { won = id; amount = n; };
+			EventManager.Game.DailyRewardWheelSpinComplete += record;
+			Play(OpenCalendar);
+			Play(Collect);
+			Play("wait 8");
+			EventManager.Game.DailyRewardWheelSpinComplete -= record;
+
+			Assert.NotNull(won);
+			DailyRewardsWheelSlice stoppedOn = Array.Find(Calendar.GetComponentsInChildren<DailyRewardsWheelSlice>(true), s => s.IsSelected);
+			Assert.Equal(won, stoppedOn.RewardId);
+			Assert.Equal(amount, stoppedOn.RewardAmount);
+			Assert.Equal(amount, won.Length == 2 ? GameSave.GetCurrency(won) : GameSave.GetItemCount(won));
+			Assert.False(Calendar.IsOpened);
+			Assert.Equal(day + 1, GameSave.DailyRewards.Day);
+			Play("key Escape");
+			GameSave.SetCurrency(won, 0);
+			GameSave.SetItem(won, "resource", 0);
+		}
+	}
+
+	[Fact]
+	public void AGapOfMoreThanTwoDaysReturnsTheCalendarToDayZeroAndKeepsTheCheckIns()
+	{
+		StartGame();
+		OpenGameScreen();
+		LastCollected(7, 47, 6);
+		Play(OpenCalendar);
+		Assert.Equal(7, GameSave.DailyRewards.Day);
+		Play(FirstTile);
+
+		LastCollected(7, 49, 6);
+		Play(OpenCalendar);
+		Assert.Equal(0, GameSave.DailyRewards.Day);
+		Assert.Equal(6, GameSave.DailyRewards.NumCheckIns);
+		Play(Collect);
+	}
+
+	[Fact]
+	public void TheSixthCheckInEarnsTheSecondTierAndReopeningCountsItOnce()
+	{
+		StartGame();
+		OpenGameScreen();
+		LastCollected(5, 25, 5);
+		Play(OpenCalendar);
+		Play(FirstTile);
+		Play(OpenCalendar);
+		Assert.Equal("6", TextAt("CanvasRoot/DailyRewardsMenu/m_totalCheckInsText"));
+		Play(Collect);
+		Assert.Equal(45, GameSave.GetCurrency("FD"));
+		Assert.Equal(6, GameSave.DailyRewards.NumCheckIns);
+	}
+
+	[Fact]
+	public void TheCollectionsListWhatWasFound()
+	{
+		StartGame();
+		OpenGameScreen();
+		GameSave.GainItem("pearl", "resource", 1);
+		Play("tap GameSystem/GameScreen/CollectionsButton");
+		Assert.Equal("Collection_beach", TextAt("CanvasRoot/CollectionsMenu/Collection0/m_name"));
+		Assert.Equal("0/2 ", TextAt("CanvasRoot/CollectionsMenu/Collection0/m_found"));
+		Assert.Equal("1/2 Collectible_pearl", TextAt("CanvasRoot/CollectionsMenu/Collection1/m_found"));
+	}
+
+	[Fact]
+	public void TheSocialAccountPromptHandsOnTheChoice()
+	{
+		StartGame();
+		bool? chosen = null;
+		FacebookOverrideMenu.PromptForFacebookOverride(choice => chosen = choice);
+		Play("tap CanvasRoot/FacebookOverrideMenu/Override");
+		Assert.True(chosen);
+		Assert.False(MenuController.IsShowing());
+	}
+}
