@@ -6,9 +6,11 @@
 public class LabStorageSave : InteractiveObjectSave
 {
     //Required functions
-    public LabStorageSave() { }
-
+    //Data to save
     public bool hasNecklacePart2;
+
+    //Required functions
+    public LabStorageSave() { }
 
     /// <summary>
     /// Must stay "LabStorage" to match CreateFromJson.
@@ -29,5 +31,24 @@ public class LabStorageSave : InteractiveObjectSave
     protected override InteractiveObjectSave CreateInstanceForClone()
     {
         return new LabStorageSave();
+    }
+
+    public override InteractiveObjectSave Clone()
+    {
+        var t = (LabStorageSave)base.Clone();
+        t.hasNecklacePart2 = this.hasNecklacePart2;
+        return t;
+    }
+
+    public override void Set(InteractiveObjectSave other)
+    {
+        LabStorageSave o = other as LabStorageSave;
+        if (o == null)
+        {
+            DebugTool.LogError("Setting from bad object type, LabStorageSave expected");
+            return;
+        }
+        base.Set(o);
+        this.hasNecklacePart2 = o.hasNecklacePart2;
     }
 }

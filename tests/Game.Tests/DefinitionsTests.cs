@@ -81,7 +81,7 @@ public class DefinitionsTests : GameTest
 	public void ACollectibleFoundForTheFirstTimeIsShownOnce()
 	{
 		StartGame();
-		NewCollectibleMenu menu = new GameObject("NewCollectibleMenu", typeof(NewCollectibleMenu)).GetComponent<NewCollectibleMenu>();
+		NewCollectibleMenu menu = GameObject.Find("CanvasRoot").GetComponentInChildren<NewCollectibleMenu>(true);
 		string id = DataStorage.CollectibleItems[0].id;
 
 		CollectiblesManager.ItemAcquired("water_resource");
