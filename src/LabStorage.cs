@@ -4,18 +4,36 @@
 /// </summary>
 public class LabStorage : InteractiveObject
 {
+	private LabStorageSave saveRef;
+
+	public override string ObjectType
+	{
+		get { return "LabStorage"; }
+	}
+
+	public override bool Savable()
+	{
+		return true;
+	}
+
+	public override void LoadInteractiveObjectSave(string id)
+	{
+		base.LoadInteractiveObjectSave(id);
+		saveRef = save as LabStorageSave;
+		if (saveRef == null)
+		{
+			saveRef = new LabStorageSave();
+			saveRef.id = id;
+			save = saveRef;
+		}
+	}
+
 	/// <summary>
 	/// The second piece of the necklace, won from the daily rewards, is put in the storage.
 	/// </summary>
 	public void HandleGetNecklacePart2()
 	{
-		LabStorageSave save = GameSave.InteractiveObjects.GetObject(Identifier) as LabStorageSave;
-		if (save == null)
-		{
-			save = new LabStorageSave();
-			save.id = Identifier;
-		}
-		save.hasNecklacePart2 = true;
-		GameSave.InteractiveObjects.SetObject(save);
+		saveRef.hasNecklacePart2 = true;
+		Save();
 	}
 }
