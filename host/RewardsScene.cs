@@ -2,7 +2,7 @@
 // daily-rewards calendar with its wheel, the reward and crafting-element popups, the collections,
 // the new collectible, the social-account prompt) and the saving indicator; on the game screen,
 // the top bar with a counter for each currency and the buttons that open the calendar and the
-// collections.
+// collections. The floating amount of a currency gained or spent is a prefab.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +13,7 @@ public static partial class Scenes
 
 	static void BuildRewards(Transform canvas, Transform gameScreen)
 	{
+		Resources.Register("FloatingCurrency", Prefab("FloatingCurrency", typeof(RectTransform), typeof(FloatingCurrency)));
 		Menu("RewardMenu", canvas, typeof(RewardMenu));
 		Menu("DailyRewardCraftingElementMenu", canvas, typeof(DailyRewardCraftingElementMenu));
 		Menu("NewCollectibleMenu", canvas, typeof(NewCollectibleMenu));

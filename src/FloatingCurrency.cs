@@ -64,7 +64,7 @@ public class FloatingCurrency : MonoBehaviour
             yield return null;
         }
 		
-		Trigger();
+		// Destroying raises the event through OnDisable.
 		Destroy(gameObject);
     }
 

@@ -308,8 +308,8 @@ public class GameSave : MonoBehaviour
 
 	/// <summary>
 	/// Adds to a currency. A gain is capped at the currency's maximum unless limitToMaximum is
-	/// false; source is the object the gain comes from. The gain is reported with its reason when
-	/// report is true.
+	/// false; source is the object the gain comes from, over which the amount floats up. The gain
+	/// is reported with its reason when report is true.
 	/// </summary>
 	public static void GainCurrency(string currency, int amount, string reason, GameObject source = null, bool limitToMaximum = true, bool report = true)
 	{
@@ -320,6 +320,7 @@ public class GameSave : MonoBehaviour
 			total = Mathf.Min(total, Mathf.Max(maximum, GetCurrency(currency)));
 		}
 		SetCurrency(currency, total);
+		FloatingCurrency.Show(currency, amount, false, source);
 		if (report)
 		{
 			AnalyticSystem.ReportEvent("currency_gained", new Dictionary<string, object> { { "currency", currency }, { "amount", amount }, { "reason", reason } });
@@ -327,7 +328,8 @@ public class GameSave : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Spends a currency if there is enough of it; false, with nothing spent, if not.
+	/// Spends a currency if there is enough of it, the amount floating up over the source; false,
+	/// with nothing spent, if not.
 	/// </summary>
 	public static bool UseCurrency(string currency, int amount, string reason, GameObject source)
 	{
@@ -337,6 +339,7 @@ public class GameSave : MonoBehaviour
 			return false;
 		}
 		SetCurrency(currency, current - amount);
+		FloatingCurrency.Show(currency, amount, true, source);
 		AnalyticSystem.ReportEvent("currency_spent", new Dictionary<string, object> { { "currency", currency }, { "amount", amount }, { "reason", reason } });
 		return true;
 	}

@@ -146,4 +146,22 @@ public class RewardsTests : GameTest
 		Assert.True(chosen);
 		Assert.False(MenuController.IsShowing());
 	}
+
+	[Fact]
+	public void ASpendFloatsOverItsSourceAndIsToldOnceWhereNoCounterShowsIt()
+	{
+		StartGame();
+		GameSave.SetCurrency("LS", 3);
+		GameObject source = GameObject.Find("GameSystem/MenuScreen/VersionLabel");
+		int told = 0;
+		EventManager.StringDelegate count = currency => told++;
+		EventManager.System.CurrencySpent += count;
+		Assert.True(GameSave.UseCurrency("LS", 2, "test", source));
+		Play("wait 0");
+		Assert.Equal("-2 LS_Multiple", TextAt("GameSystem/MenuScreen/VersionLabel/FloatingCurrency(Clone)/m_text"));
+		Play("wait 3");
+		EventManager.System.CurrencySpent -= count;
+		Assert.Equal(1, told);
+		Assert.Null(GameObject.Find("GameSystem/MenuScreen/VersionLabel/FloatingCurrency(Clone)"));
+	}
 }
