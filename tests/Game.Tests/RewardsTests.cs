@@ -164,4 +164,36 @@ public class RewardsTests : GameTest
 		Assert.Equal(1, told);
 		Assert.Null(GameObject.Find("GameSystem/MenuScreen/VersionLabel/FloatingCurrency(Clone)"));
 	}
+
+	[Fact]
+	public void TheLastDaysTotemIsGiftedThroughTheServerAndTheCalendarStartsAgainWithoutIt()
+	{
+		StartGame();
+		OpenGameScreen();
+		LastCollected(19, 25, 1);
+		Play(OpenCalendar);
+		Play(Collect);
+		Assert.Contains(GameSave.ServerInventory, item => item.ItemId == "Totem5");
+		Assert.True(GameSave.HasTriggeredOnce(DailyRewardsMenu.TotemTriggerOnce));
+		Assert.Equal(0, GameSave.DailyRewards.Day);
+		Assert.Equal(DailyRewardsData.SpecialDayState.Hide, GameSave.DailyRewards.TotemState);
+	}
+
+	[Fact]
+	public void ACalendarAskedForTwiceStillAwardsEachDayOnce()
+	{
+		StartGame();
+		OpenGameScreen();
+		Play(OpenCalendar);
+		Play(OpenCalendar);
+		Play(Collect);
+		// The calendar shows again; a day not yet reached closes it.
+		Calendar.GetComponentsInChildren<DailyRewardsMenuItem>()[5].SelectItem();
+		Play("tap CanvasRoot/RewardMenu/Close");
+		LastCollected(5, 25, 0);
+		Play(OpenCalendar);
+		Play(Collect);
+		Assert.Equal(50, GameSave.GetCurrency("FD"));
+		Assert.Equal(6, GameSave.DailyRewards.Day);
+	}
 }
