@@ -2,7 +2,8 @@
 // daily-rewards calendar with its wheel, the reward and crafting-element popups, the collections,
 // the new collectible, the social-account prompt) and the saving indicator; on the game screen,
 // the top bar with a counter for each currency and the buttons that open the calendar and the
-// collections. The floating amount of a currency gained or spent is a prefab.
+// collections; on the island, the lab's storage. The floating amount of a currency gained or
+// spent is a prefab.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,6 +42,8 @@ public static partial class Scenes
 		Set(topBar.GetComponent<CurrencyTopBar>(), "m_holderLavastone", topBar.transform.Find("LS").gameObject);
 		Set(topBar.GetComponent<CurrencyTopBar>(), "m_holderTechpoints", topBar.transform.Find("TP").gameObject);
 		Activate(topBar);
+
+		IslandObject<LabStorage>(gameScreen.Find("Island"), "labstorage", new Vector3(0f, 200f, 0f));
 
 		DebugButton("DailyRewardsButton", gameScreen, daily, "Display");
 		GameObject open = Make("CollectionsButton", gameScreen, typeof(Button));

@@ -21,11 +21,11 @@ public class RewardsTests : GameTest
 
 	static void OpenGameScreen()
 	{
-		if (Island.instance == null) new GameObject("Island").AddComponent<Island>(); // TEMP until the island lands
-		Transform screens = GameObject.Find("GameSystem").transform;
-		GameSystem.SetGameControl(screens.Find("MenuScreen").GetComponent<GameScreen>());
-		GameSystem.SetGameControl(screens.Find("GameScreen").GetComponent<GameScreen>());
-		Program.Run(0.5f);
+		if (GameSystem.ActiveGameControl.GameScene == GameScenes.GAME)
+		{
+			Play("tap GameSystem/GameScreen/GotoMenu");
+		}
+		Play("tap GameSystem/MenuScreen/GotoGame");
 	}
 
 	/// <summary>
@@ -59,7 +59,12 @@ public class RewardsTests : GameTest
 		LastCollected(1, 25, 1);
 		OpenGameScreen();
 		Assert.True(Calendar.IsOpened);
-		Play(FirstTile);
+
+		// Day two puts the necklace's second piece in the lab's storage.
+		Play(Collect);
+		Assert.True(((LabStorageSave)GameSave.InteractiveObjects.GetObject("labstorage")).hasNecklacePart2);
+		Assert.Equal("Resource_necklacePart2", TextAt("CanvasRoot/DailyRewardCraftingElementMenu/m_itemName"));
+		Assert.Equal(2, GameSave.DailyRewards.Day);
 	}
 
 	[Fact]
