@@ -48,6 +48,9 @@ public static partial class Scenes
 		DebugButton("DailyRewardsButton", gameScreen, daily, "Display");
 		GameObject open = Make("CollectionsButton", gameScreen, typeof(Button));
 		open.GetComponent<Button>().onClick.AddListener(() => MenuController.Show(collections));
+		GameObject label = Make("Label", open.transform, typeof(Text));
+		label.GetComponent<Text>().text = "CollectionsButton";
+		label.SetActive(true);
 		open.SetActive(true);
 	}
 
