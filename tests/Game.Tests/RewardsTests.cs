@@ -52,6 +52,7 @@ public class RewardsTests : GameTest
 
 		// Waiting is not enough for the next day; a day on the server clock is.
 		Play("tap CanvasRoot/RewardMenu/Close");
+		Play("wait 30");
 		Play(OpenCalendar);
 		Play(Collect);
 		Assert.False(Calendar.IsOpened);
