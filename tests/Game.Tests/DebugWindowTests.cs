@@ -22,13 +22,15 @@ public class DebugWindowTests : GameTest
 	}
 
 	[Fact]
-	public void CurrencyWindowSetsFoodAndTheSaveKeepsIt()
+	public void CurrencyWindowSetsFoodAndTheTopBarAndTheSaveShowIt()
 	{
 		StartGame();
+		Play("tap GotoGame");
 		Open("CurrencyEditor");
 		Play("type " + Region + "CurrencyEditor/food 250");
 		Play("tap " + Region + "CurrencyEditor/Apply");
-		Assert.Equal(250, GameSave.GetCurrency("FD"));
+		Play("wait 3");
+		Assert.Equal("250 / 500", Text("GameSystem/GameScreen/TopBar/FD/m_text"));
 
 		RestartGame();
 		Assert.Equal(250, GameSave.GetCurrency("FD"));
