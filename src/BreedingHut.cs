@@ -120,6 +120,11 @@ public class BreedingHut : InteractiveObject
 
     public override bool AdvanceState(Villager source)
     {
+        // In the fixed hut, a villager breeds with the other villager in it.
+        if (IsFixed() && VillagerInteractingCount > 1)
+        {
+            source.Breed(VillagerInteractingWith(VillagerInteractingWith() == source ? 1 : 0));
+        }
         bool firstTime = false;
         // Checked before the increment: true only for the step that finishes the repair, so the
         // dance happens once.

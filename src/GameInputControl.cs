@@ -1,11 +1,13 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>
 /// The player's touches on the island. A touched object hears TouchStart first: a villager takes
 /// the touch and is selected; an object that passes the touch on (SkipThisObject) has the selected
-/// villager, if any, sent to it, carrying what it carries to give.
+/// villager, if any, sent to it, carrying what it carries to give. A touch on the ground, where no
+/// object stands, has the selected villager drop what it carries.
 /// </summary>
-public class GameInputControl : MonoBehaviour
+public class GameInputControl : MonoBehaviour, IPointerClickHandler
 {
 	public static GameInputControl instance = null;
 
@@ -35,6 +37,15 @@ public class GameInputControl : MonoBehaviour
 		if (m_skip && selected != null && selected != target)
 		{
 			selected.SetCurrentObject(target, false, true, true, selected.GetCarryingObjectIds().Count > 0, true);
+		}
+	}
+
+	public void OnPointerClick(PointerEventData eventData)
+	{
+		Villager selected = VillagerSelectionAndReportController.SelectedVillager;
+		if (selected != null)
+		{
+			selected.Drop();
 		}
 	}
 

@@ -276,11 +276,13 @@ public class InteractiveObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The player touches the object: its report shows.
+	/// The player touches the object: its report shows, and the touch goes on to the selected
+	/// villager.
 	/// </summary>
 	public virtual void TouchStart(GameInputControl handler)
 	{
 		EventManager.Game.OnStatusUpdate(new StatusReport(Identifier, null, Utils.Localize(ObserveMessage), this));
+		handler.SkipThisObject();
 	}
 
 	public virtual bool Highlight()

@@ -58,6 +58,7 @@ public class MushroomObject : InteractiveObject
         }
 
         mushroomController.PauseTimer();
+        source.SetCarrying(giveId, true, false, giveId);
         this.Hide();
         return true;
     }

@@ -87,6 +87,8 @@ public class PickupObject : InteractiveObject
 		if(moveable)
 		{
 			Hide();
+			source.SetCarrying(giveId, true, false, giveId);
+			source.SetPredisposedObject(string.Empty);
 			EventManager.Game.ObjectDropped += Game_ObjectDropped;
 			EventManager.Game.ObjectGiven += Game_ObjectGiven;
 		}

@@ -36,10 +36,13 @@ public class TotemManager : MonoBehaviour
 			}
 			allTotems[i].mask.SetActive(false);
 		}
-		
+	}
+
+	private void OnEnable()
+	{
 		EventManager.Cloud.ServerInventoryUpdated += HandleServerInventoryUpdated;
 		EventManager.Game.MapReady += HandleGameLoaded;
-		// The map may already be ready before Awake runs, in which case MapReady has already
+		// The map may already be ready when the manager is enabled, in which case MapReady has already
 		// fired.
 		if(MapController.IsReady())
 		{

@@ -134,6 +134,26 @@ public class Villager : InteractiveObject
 	}
 
 	/// <summary>
+	/// Breeds with the partner: of a woman and a man, the woman becomes pregnant, keeping the
+	/// father's skill and last name for the baby.
+	/// </summary>
+	public void Breed(Villager partner)
+	{
+		if (partner == null || partner.m_save.gender == m_save.gender)
+		{
+			return;
+		}
+		VillagerSave mother = m_save.gender == VillagerGender.female ? m_save : partner.m_save;
+		VillagerSave father = mother == m_save ? partner.m_save : m_save;
+		mother.isPregnant = true;
+		mother.impregnated = GameSystem.GetVillageDateTime();
+		mother.fatherSkill = father.skills.preferedSkill;
+		mother.fatherSkillValue = father.skills.PrefferedSkillValue();
+		mother.fatherLastName = father.lastName;
+		GameSave.Villagers.SetObject(mother);
+	}
+
+	/// <summary>
 	/// One step of the villager's life, now on the village clock.
 	/// </summary>
 	public override void SubUpdate()
@@ -370,6 +390,7 @@ public class Villager : InteractiveObject
 			for (int i = 0; i < items.Count; i++)
 			{
 				m_target.HandleGive(this, items[i]);
+				EventManager.Game.OnObjectGiven(items[i]);
 			}
 		}
 		m_stepTimer = StepSeconds;
@@ -439,6 +460,19 @@ public class Villager : InteractiveObject
 		}
 		m_carrying.Clear();
 		m_carryingIds.Clear();
+	}
+
+	/// <summary>
+	/// Drops what the villager carries where it stands.
+	/// </summary>
+	public void Drop()
+	{
+		List<string> items = new List<string>(m_carryingIds);
+		DropCarrying();
+		for (int i = 0; i < items.Count; i++)
+		{
+			EventManager.Game.OnObjectDropped(items[i], transform.position);
+		}
 	}
 
 	public InteractiveObject GetCarryingObject()
