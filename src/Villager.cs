@@ -31,6 +31,7 @@ public class Villager : InteractiveObject
 	bool m_userInteraction;
 	bool m_give;
 	bool m_walking;
+	bool m_advancing;
 	Vector3 m_destination;
 	float m_stepTimer;
 	string m_idlePlan = string.Empty;
@@ -65,14 +66,6 @@ public class Villager : InteractiveObject
 	{
 		get { return m_save.health; }
 		set { m_save.health = Mathf.Max(0, value); }
-	}
-
-	/// <summary>
-	/// The plan being worked, an idle plan first; empty when idle.
-	/// </summary>
-	public string CurrentPlan
-	{
-		get { return m_idlePlan.Length > 0 ? m_idlePlan : m_plan; }
 	}
 
 	/// <summary>
@@ -306,11 +299,14 @@ public class Villager : InteractiveObject
 		return true;
 	}
 
+	/// <summary>
+	/// Ends the object plan; a plan that a step of its own ends is finished, not aborted.
+	/// </summary>
 	void EndPlan(bool aborted)
 	{
 		if (m_target != null && m_plan.Length > 0 && !m_walking)
 		{
-			m_target.InteractionEnded(this, aborted);
+			m_target.InteractionEnded(this, aborted && !m_advancing);
 		}
 		m_target = null;
 		m_plan = string.Empty;
@@ -359,7 +355,9 @@ public class Villager : InteractiveObject
 		if (m_stepTimer <= 0f)
 		{
 			InteractiveObject target = m_target;
+			m_advancing = true;
 			target.AdvanceState(this);
+			m_advancing = false;
 			if (m_target == target)
 			{
 				EndPlan(false);
