@@ -42,8 +42,8 @@ public class TotemManager : MonoBehaviour
 	{
 		EventManager.Cloud.ServerInventoryUpdated += HandleServerInventoryUpdated;
 		EventManager.Game.MapReady += HandleGameLoaded;
-		// The map may already be ready when the manager is enabled, in which case MapReady has already
-		// fired.
+		// The map may already be ready when the manager is enabled, in which case MapReady has
+		// already fired.
 		if(MapController.IsReady())
 		{
 			HandleGameLoaded();
