@@ -379,8 +379,18 @@ public class Villager : InteractiveObject
 		SetPosition(m_destination);
 		m_walking = false;
 		UpdateCurrentNode();
+		// An object that refuses the villager (in use, not there yet) ends the plan there.
+		if (!m_target.InteractWithObject(transform.position, this, m_userInteraction))
+		{
+			if (m_save.predisposed == m_target.Identifier)
+			{
+				SetPredisposedObject(string.Empty);
+			}
+			m_target = null;
+			m_plan = string.Empty;
+			return;
+		}
 		m_target.InteractionStarted(this);
-		m_target.InteractWithObject(transform.position, this, m_userInteraction);
 		if (m_give)
 		{
 			List<string> items = new List<string>(m_carryingIds);

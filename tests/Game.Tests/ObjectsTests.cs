@@ -80,10 +80,14 @@ public class ObjectsTests : GameTest
 	{
 		EnterGame();
 		PickupObject shell = Get<PickupObject>("shell");
-		Send("Villager0", "shell", 14);
+		Play("tap Villager0");
+		Play("tap shell");
+		Send("Villager1", "shell", 14);
 		Assert.False(shell.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal(new[] { "shell" }, Kai.GetCarryingObjectIds());
+		Assert.Empty(Lani.GetCarryingObjectIds());
 
+		Play("tap Villager0");
 		Play("tap Input");
 		Assert.True(shell.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal((Vector2)Kai.transform.position, (Vector2)shell.transform.position);
