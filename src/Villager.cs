@@ -127,6 +127,26 @@ public class Villager : InteractiveObject
 	}
 
 	/// <summary>
+	/// Breeds with the partner: of a woman and a man, the woman becomes pregnant, keeping the
+	/// father's skill and last name for the baby.
+	/// </summary>
+	public void Breed(Villager partner)
+	{
+		if (partner == null || partner.m_save.gender == m_save.gender)
+		{
+			return;
+		}
+		VillagerSave mother = m_save.gender == VillagerGender.female ? m_save : partner.m_save;
+		VillagerSave father = mother == m_save ? partner.m_save : m_save;
+		mother.isPregnant = true;
+		mother.impregnated = GameSystem.GetVillageDateTime();
+		mother.fatherSkill = father.skills.preferedSkill;
+		mother.fatherSkillValue = father.skills.PrefferedSkillValue();
+		mother.fatherLastName = father.lastName;
+		GameSave.Villagers.SetObject(mother);
+	}
+
+	/// <summary>
 	/// One step of the villager's life, now on the village clock.
 	/// </summary>
 	public override void SubUpdate()
@@ -359,8 +379,18 @@ public class Villager : InteractiveObject
 		SetPosition(m_destination);
 		m_walking = false;
 		UpdateCurrentNode();
+		// An object that refuses the villager (in use, not there yet) ends the plan there.
+		if (!m_target.InteractWithObject(transform.position, this, m_userInteraction))
+		{
+			if (m_save.predisposed == m_target.Identifier)
+			{
+				SetPredisposedObject(string.Empty);
+			}
+			m_target = null;
+			m_plan = string.Empty;
+			return;
+		}
 		m_target.InteractionStarted(this);
-		m_target.InteractWithObject(transform.position, this, m_userInteraction);
 		if (m_give)
 		{
 			List<string> items = new List<string>(m_carryingIds);
@@ -368,6 +398,7 @@ public class Villager : InteractiveObject
 			for (int i = 0; i < items.Count; i++)
 			{
 				m_target.HandleGive(this, items[i]);
+				EventManager.Game.OnObjectGiven(items[i]);
 			}
 		}
 		m_stepTimer = StepSeconds;
@@ -437,6 +468,19 @@ public class Villager : InteractiveObject
 		}
 		m_carrying.Clear();
 		m_carryingIds.Clear();
+	}
+
+	/// <summary>
+	/// Drops what the villager carries where it stands.
+	/// </summary>
+	public void Drop()
+	{
+		List<string> items = new List<string>(m_carryingIds);
+		DropCarrying();
+		for (int i = 0; i < items.Count; i++)
+		{
+			EventManager.Game.OnObjectDropped(items[i], transform.position);
+		}
 	}
 
 	public InteractiveObject GetCarryingObject()
