@@ -472,6 +472,12 @@ public class GameSave : MonoBehaviour
 		return s_research[skill];
 	}
 
+	public static void SetResearchState(SkillType skill, int level)
+	{
+		s_research[skill] = level;
+		Store(ResearchKey, s_research);
+	}
+
 	public static DailyRewardsData DailyRewards
 	{
 		get { return s_dailyRewards; }

@@ -5,6 +5,10 @@
 /// </summary>
 public class GardenSave : InteractiveObjectSave
 {
+    //Data to save
+    public bool cleaned;
+    public bool treePlanted;
+
     //Required functions
     public GardenSave() { }
 
@@ -27,5 +31,28 @@ public class GardenSave : InteractiveObjectSave
     protected override InteractiveObjectSave CreateInstanceForClone()
     {
         return new GardenSave();
+    }
+
+    public override InteractiveObjectSave Clone()
+    {
+        var t = (GardenSave)base.Clone();
+
+        //Copy variables to save
+        t.cleaned = this.cleaned;
+        t.treePlanted = this.treePlanted;
+        return t;
+    }
+
+    public override void Set(InteractiveObjectSave other)
+    {
+        GardenSave o = other as GardenSave;
+        if (o == null)
+        {
+            DebugTool.LogError("Setting from bad object type, GardenSave expected");
+            return;
+        }
+        base.Set(o);
+        this.cleaned = o.cleaned;
+        this.treePlanted = o.treePlanted;
     }
 }
