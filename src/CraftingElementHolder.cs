@@ -139,11 +139,11 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
             {
                 notFound.SetActive(false);
                 notFoundCombo.SetActive(false);
-                // Available count is inventory minus what the villager already holds, and may fall
+                // Available count is inventory minus what the tables already hold, and may fall
                 // below zero.
                 int min = inventoryItem.count;
-                // check how many of the current item the villager is holding
-                min -= CraftingVillagerMenu.CurrentlyUsed(inventoryItem.id);
+                // check how many of the current item the tables are holding
+                min -= CraftingMenu.Instance.CurrentlyUsed(inventoryItem.id);
                 // A combo with nothing available shows its first two ingredients instead of the
                 // item itself.
                 if (isCombo && min <= 0 && cc != null)
@@ -252,8 +252,8 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
 
     public void OnPointerClick(PointerEventData data)
     {
-        // Same availability rule as Setup: the villager's share is subtracted first.
-        if (inventoryItem == null || inventoryItem.count - CraftingVillagerMenu.CurrentlyUsed(inventoryItem.id) <= 0)
+        // Same availability rule as Setup: the tables' share is subtracted first.
+        if (inventoryItem == null || inventoryItem.count - CraftingMenu.Instance.CurrentlyUsed(inventoryItem.id) <= 0)
         {
             return;
         }
@@ -282,7 +282,7 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
         if (Tutorial.TutorialController.IsListeningForFlag("OilFail"))
         {
             // During this tutorial step a click always selects oil, whatever the slot holds.
-            CraftingVillagerMenu.Instance.CraftingItemSelected(DataStorage.GetCraftingItem("oil_resource"));
+            CraftingMenu.Instance.CraftingItemSelected(DataStorage.GetCraftingItem("oil_resource"));
             return;
         }
 
@@ -290,7 +290,7 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
         {
             if (!string.IsNullOrEmpty(ID))
             {
-                CraftingVillagerMenu.Instance.CraftingItemSelected(currentItem);
+                CraftingMenu.Instance.CraftingItemSelected(currentItem);
             }
         }
         else
@@ -312,7 +312,7 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
 
     public void OnBeginDrag(PointerEventData data)
     {
-        // Dragging checks raw count, not the villager's share, and is off for villager slots.
+        // Dragging checks raw count, not the tables' share, and is off for villager slots.
         if (fromVillager || currentItem == null || inventoryItem == null || inventoryItem.count <= 0)
         {
             return;

@@ -207,8 +207,9 @@ public class CraftingFailedPrompt : MonoBehaviour
             }
             else
             {
-                // jump/open tech menu
+                // jump/open tech menu; one menu shows at a time, so the crafting menu makes way
                 MenuController.Show("TechMenu", new object[0], false);
+                craftMenu.Hide();
             }
         }
     }

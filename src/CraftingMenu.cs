@@ -42,7 +42,7 @@ public class CraftingMenu : MenuBase
     {
         if (s_instance == null) return false;
 
-        return s_instance.Open;
+        return s_instance.IsOpened;
     }
 
     public static void ShowCrafting()

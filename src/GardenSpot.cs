@@ -4,18 +4,25 @@
 /// </summary>
 public class GardenSpot : InteractiveObject
 {
-	private GardenSave Save
+	public override string ObjectType
 	{
-		get { return GameSave.InteractiveObjects.GetObject(Identifier) as GardenSave; }
+		get { return "Garden"; }
+	}
+
+	public override bool Savable()
+	{
+		return true;
 	}
 
 	public bool GetCleaned()
 	{
-		return Save != null && Save.cleaned;
+		GardenSave garden = save as GardenSave;
+		return garden != null && garden.cleaned;
 	}
 
 	public bool GetTreePlanted()
 	{
-		return Save != null && Save.treePlanted;
+		GardenSave garden = save as GardenSave;
+		return garden != null && garden.treePlanted;
 	}
 }

@@ -140,7 +140,7 @@ namespace UnityEngine.UI
 
 		public bool allowSwitchOff { get; set; }
 
-		internal void RegisterToggle(Toggle toggle)
+		public void RegisterToggle(Toggle toggle)
 		{
 			if (!m_toggles.Contains(toggle))
 			{
@@ -148,7 +148,7 @@ namespace UnityEngine.UI
 			}
 		}
 
-		internal void UnregisterToggle(Toggle toggle)
+		public void UnregisterToggle(Toggle toggle)
 		{
 			m_toggles.Remove(toggle);
 		}

@@ -123,4 +123,17 @@ namespace UnityEngine
 		}
 
 	}
+
+	/// <summary>
+	/// Screen points on a rectangle: the canvas is laid out in screen pixels, so a screen point is
+	/// the world point at the rectangle's depth.
+	/// </summary>
+	public static class RectTransformUtility
+	{
+		public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+		{
+			worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+			return true;
+		}
+	}
 }
