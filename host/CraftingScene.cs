@@ -1,8 +1,8 @@
 // The start: crafting and research in the Loading scene. "CanvasRoot/CraftingMenu" holds the item
 // grid, the three tables, the failed, upgrade and new-item prompts; "CanvasRoot/TechMenu" a row
 // per skill. The game screen's "Crafting" button opens the crafting menu once the craft hut is
-// fixed. Buttons are named after what they do and wired to their handlers by name, as the scene
-// wires them.
+// fixed, the report's opens it for the selected villager. The island holds the garden. Buttons are
+// named after what they do and wired to their handlers by name, as the scene wires them.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,6 +14,9 @@ public static partial class Scenes
 	static void BuildCrafting(Transform canvas, GameScreen game, GameControlAccess control)
 	{
 		DebugButton("Crafting", game.transform, control, "OpenCrafting");
+		Transform report = game.transform.Find("Report");
+		DebugButton("Crafting", report, report.GetComponent<VillagerSelectionAndReportController>(), "HandleCrafting");
+		IslandObject<GardenSpot>(game.transform.Find("Island"), "garden", new Vector3(0f, 200f, 0f));
 
 		GameObject go = Make("CraftingMenu", canvas, typeof(RectTransform), typeof(CraftingMenu));
 		CraftingMenu menu = go.GetComponent<CraftingMenu>();

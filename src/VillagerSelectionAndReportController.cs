@@ -25,6 +25,18 @@ public class VillagerSelectionAndReportController : MonoBehaviour
 		EventManager.Game.StatusUpdate -= HandleStatusUpdate;
 	}
 
+	/// <summary>
+	/// Opens crafting for the selected villager, to pick an item the villager takes where it is
+	/// used.
+	/// </summary>
+	public void HandleCrafting()
+	{
+		if (SelectedVillager != null)
+		{
+			CraftingMenu.ShowCrafting(SelectedVillager);
+		}
+	}
+
 	void HandleStatusUpdate(StatusReport report)
 	{
 		m_report.text = report.message;

@@ -60,6 +60,30 @@ public class CraftingTests : GameTest
 	}
 
 	[Fact]
+	public void AnItemPickedForTheSelectedVillagerIsCarriedToTheObjectThatTakesIt()
+	{
+		StartGame();
+		GameSave.GainItem("water_resource", "resource", 1);
+		Play("tap GotoGame");
+		Play("wait 25");
+		RepairableHut hut = (RepairableHut)Island.instance.GetTarget("grasshut");
+		GameSave.InteractiveObjects.SetObject(new BreedingHutSave { id = "grasshut", progress = 3, onFire = true });
+		hut.LoadInteractiveObjectSave("grasshut");
+
+		Play("tap Villager0");
+		Play("tap GameSystem/GameScreen/Report/Crafting");
+		Assert.Null(GameObject.Find(Menu + "tablesHolder"));
+		Play("tap " + Menu + "Row0/water_resource");
+		Villager villager = (Villager)Island.instance.GetTarget("Villager0");
+		Assert.True(villager.HasCarryingObject("water_resource"));
+		Assert.Equal(0, GameSave.GetItemCount("water_resource"));
+		Assert.False(MenuController.IsShowing());
+
+		Play("wait 10");
+		Assert.False(hut.IsOnFire());
+	}
+
+	[Fact]
 	public void AMixThatDoesNotExistFailsAndIsToldQuicklyTheNextTime()
 	{
 		OpenWith("clay_resource", "coal_resource");
