@@ -207,9 +207,8 @@ public class CraftingFailedPrompt : MonoBehaviour
             }
             else
             {
-                // jump/open tech menu; one menu shows at a time, so the crafting menu makes way
+                // jump/open tech menu
                 MenuController.Show("TechMenu", new object[0], false);
-                craftMenu.Hide();
             }
         }
     }

@@ -129,6 +129,7 @@ public class CraftingTests : GameTest
 		Play("tap " + Menu + "tablesHolder/Table0/Start");
 		Assert.Equal("Crafting_TechFail_Msg", Text(Failed + "info"));
 		Play("tap " + Failed + "secondaryButton");
+		Play("tap " + Menu + "Close");
 		Assert.Equal("0", Text("CanvasRoot/TechMenu/crafting/Level"));
 		Assert.Equal("10", Text("CanvasRoot/TechMenu/crafting/Cost"));
 
