@@ -162,13 +162,14 @@ public class Island : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the daily reward crate while the day's reward is not yet collected.
+	/// Shows the daily reward crate while the day's reward waits: a day has passed on the server
+	/// clock since the last collection.
 	/// </summary>
 	public void CheckForDailyRewardCrate()
 	{
 		if (m_dailyRewardCrate != null)
 		{
-			m_dailyRewardCrate.SetActive(GameSave.DailyRewards.TimeLastCollected.Date < GameSystem.GetGameDateTime().Date);
+			m_dailyRewardCrate.SetActive(DailyRewardsMenu.HasTimeElapsed());
 		}
 	}
 
