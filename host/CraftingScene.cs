@@ -8,7 +8,10 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	static readonly string[] TableUpgrades = { "HandleUpgrade", "HandleUpgrade2", "HandleUpgrade3" };
+	/// <summary>
+	/// The first table is always unlocked; the others have an upgrade button.
+	/// </summary>
+	static readonly string[] TableUpgrades = { null, "HandleUpgrade2", "HandleUpgrade3" };
 	static readonly int[] TableCosts = { 0, 50, 100 };
 
 	static void BuildCrafting(Transform canvas, GameScreen game, GameControlAccess control)
@@ -47,7 +50,10 @@ public static partial class Scenes
 			Set(crafting, "tableId", i);
 			Set(crafting, "upgradeCost", TableCosts[i]);
 			DebugButton("Start", table.transform, crafting, "StartCrafting");
-			DebugButton("Upgrade", table.transform, crafting, TableUpgrades[i]);
+			if (TableUpgrades[i] != null)
+			{
+				DebugButton("Upgrade", table.transform, crafting, TableUpgrades[i]);
+			}
 			table.SetActive(true);
 			list.Add(crafting);
 		}

@@ -69,19 +69,32 @@ public class CraftingTable : MonoBehaviour
 		UpdateCraftingState();
 	}
 
+	/// <summary>
+	/// Offers to unlock the table, while it is locked; the second and third tables name their
+	/// offers.
+	/// </summary>
 	public void HandleUpgrade()
 	{
-		CraftingMenu.Instance.ShowCraftingUpgradePrompt(this);
+		if (Upgradable())
+		{
+			CraftingMenu.Instance.ShowCraftingUpgradePrompt(this);
+		}
 	}
 
 	public void HandleUpgrade2()
 	{
-		CraftingMenu.Instance.ShowCraftingUpgradePrompt(this, "upgrade_2");
+		if (Upgradable())
+		{
+			CraftingMenu.Instance.ShowCraftingUpgradePrompt(this, "upgrade_2");
+		}
 	}
 
 	public void HandleUpgrade3()
 	{
-		CraftingMenu.Instance.ShowCraftingUpgradePrompt(this, "upgrade_3");
+		if (Upgradable())
+		{
+			CraftingMenu.Instance.ShowCraftingUpgradePrompt(this, "upgrade_3");
+		}
 	}
 
 	/// <summary>

@@ -110,6 +110,8 @@ public class CraftingTests : GameTest
 		Play("tap " + Menu + "UpgradePrompt/Buy");
 		Assert.Equal(10, GameSave.GetCurrency("LS"));
 		Assert.Equal("Crafting_Ready", Text(Menu + "tablesHolder/Table1/stateText"));
+		Play("tap " + Menu + "tablesHolder/Table1/Upgrade");
+		Assert.Null(Text(Menu + "UpgradePrompt/info"));
 
 		Play("tap " + Menu + "tablesHolder/Table2/Upgrade");
 		Play("tap " + Menu + "UpgradePrompt/Buy");
