@@ -120,13 +120,10 @@ public class CraftingTests : GameTest
 	}
 
 	[Fact]
-	public void TooLittleCraftingResearchOpensTheTechMenuWhereALevelIsRaised()
+	public void TooLittleCraftingResearchOpensTheTechMenuWhereALevelIsRaisedForItsTechPoints()
 	{
 		OpenWith("coal_resource", "water_resource");
-		GameSave.SetCurrency("TP", 15);
-		SkillType raised = SkillType.none;
-		EventManager.SkillTypeDelegate heard = skill => raised = skill;
-		EventManager.Game.TechLevelUpgraded += heard;
+		GameSave.SetCurrency("TP", 25);
 		Put("coal_resource", "water_resource");
 		Play("tap " + Menu + "tablesHolder/Table0/Start");
 		Assert.Equal("Crafting_TechFail_Msg", Text(Failed + "info"));
@@ -136,11 +133,16 @@ public class CraftingTests : GameTest
 		Assert.Equal("10", Text("CanvasRoot/TechMenu/crafting/Cost"));
 
 		Play("tap CanvasRoot/TechMenu/crafting/Raise");
-		EventManager.Game.TechLevelUpgraded -= heard;
-		Assert.Equal(SkillType.crafting, raised);
 		Assert.Equal(1, GameSave.GetResearchState(SkillType.crafting));
-		Assert.Equal(5, GameSave.GetCurrency("TP"));
 		Assert.Equal("20", Text("CanvasRoot/TechMenu/crafting/Cost"));
+		Play("tap CanvasRoot/TechMenu/research/Raise");
+		ResearchTable table = (ResearchTable)Island.instance.GetTarget("researchtable");
+		Assert.Equal("ResearchArea-ResearchTable_level2", table.mySprite.sprite.name);
+		Assert.Equal(5, GameSave.GetCurrency("TP"));
+
+		Play("tap CanvasRoot/TechMenu/research/Raise");
+		Assert.Equal("1", Text("CanvasRoot/TechMenu/research/Level"));
+		Assert.Equal(5, GameSave.GetCurrency("TP"));
 	}
 
 	[Fact]
