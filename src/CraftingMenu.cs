@@ -42,7 +42,7 @@ public class CraftingMenu : MenuBase
     {
         if (s_instance == null) return false;
 
-        return s_instance.Open;
+        return s_instance.IsOpened;
     }
 
     public static void ShowCrafting()
@@ -224,7 +224,7 @@ public class CraftingMenu : MenuBase
                 }
                 else
                 {
-                    villager.SetCurrentObject(item2, false, false, true, true, true);
+                    villager.SetCurrentObject(item2, true, false, true, true, true);
 
                     AnalyticSystem.ReportEvent("VVO2.GATHERING.USE_RESOURCE", new Dictionary<string, object>
                     {
