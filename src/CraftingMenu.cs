@@ -224,7 +224,7 @@ public class CraftingMenu : MenuBase
                 }
                 else
                 {
-                    villager.SetCurrentObject(item2, true, false, true, true, true);
+                    villager.SetCurrentObject(item2, false, false, true, true, true);
 
                     AnalyticSystem.ReportEvent("VVO2.GATHERING.USE_RESOURCE", new Dictionary<string, object>
                     {

@@ -202,7 +202,8 @@ public class Villager : InteractiveObject
 	/// <summary>
 	/// Sends the villager to the object: it asks the object its plan (from the hut or not), walks
 	/// to its stand point and works there; predisposed, it keeps going back whenever idle; with
-	/// give, it hands the object what it carries; forced, the plan it had is dropped.
+	/// give, it hands the object what it carries, an item brought from the hut; forced, the plan it
+	/// had is dropped.
 	/// </summary>
 	public void SetCurrentObject(InteractiveObject target, bool fromHut, bool predispose, bool userInteraction, bool give, bool forced)
 	{
@@ -215,7 +216,7 @@ public class Villager : InteractiveObject
 		{
 			SetPredisposedObject(target.Identifier);
 		}
-		StartPlan(target, fromHut, userInteraction, give);
+		StartPlan(target, fromHut || give, userInteraction, give);
 	}
 
 	/// <summary>
