@@ -134,11 +134,11 @@ public class CollectibleResource : InteractiveObject
 				{
 					mySprite.enabled = true;
 				}
-				GameSave.TriggerOnce("NR_" + Identifier);
-				// If another menu is open the discovery menu is skipped, yet NR_ is already set so
-				// it will never be shown for this resource.
+				// If another menu is open the discovery menu is skipped, and NR_ stays unset so the
+				// next find shows it.
 				if (!MenuController.IsShowing())
 				{
+					GameSave.TriggerOnce("NR_" + Identifier);
 					NewCraftingElementMenu.ShowResource(base.gameObject, Identifier, CollectedSpriteId);
 					objectPresenting = true;
 				}

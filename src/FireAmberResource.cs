@@ -30,9 +30,7 @@ public class FireAmberResource : CollectibleResource
 	{
 		lifeTime = 0f;
 		float value = -1f;
-		// Both bounds are -64, so the offset is always the same fixed vector whatever the random
-		// call returns.
-		spawnOffset = RandomController.GetVec2(64f * value, 64f * value);
+		spawnOffset = RandomController.GetVec2(64f, 64f * value);
 		curveHeight = RandomController.GetFloat(64f, 8f);
 	}
 

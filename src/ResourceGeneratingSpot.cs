@@ -72,8 +72,7 @@ public class ResourceGeneratingSpot : InteractiveObject
     {
         if (CanGenerate() == true)
         {
-            // No + 1 here, unlike the gathering spots, so the random bonus range differs.
-            int amount = properties.rechargeAmount + RandomController.GetInt(properties.rechargeAmountRand);
+            int amount = properties.rechargeAmount + RandomController.GetInt(properties.rechargeAmountRand + 1);
 
             for (int i = 0; i < amount; i++)
             {

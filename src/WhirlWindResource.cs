@@ -87,6 +87,8 @@ public class WhirlWindResource : CollectibleResource
         {
             timePercent = (lifeTime - 14.5f) / 0.5f;
             transform.localScale = Vector3.Lerp(endScale, startScale, Utils.Smooth01(timePercent));
+            // The push falls with the shrink, as it rose with the grow-in.
+            timePercent = 1f - timePercent;
         }
         else
         {
