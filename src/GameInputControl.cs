@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's touches on the island. A touched object hears TouchStart first: a villager takes
-/// the touch and is selected; an object that passes the touch on (SkipThisObject) has the selected
-/// villager, if any, sent to it, carrying what it carries to give.
+/// the touch and is selected; any other object has the selected villager, if any, sent to it,
+/// carrying what it carries to give.
 /// </summary>
 public class GameInputControl : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class GameInputControl : MonoBehaviour
 		m_skip = false;
 		target.TouchStart(this);
 		Villager selected = VillagerSelectionAndReportController.SelectedVillager;
-		if (m_skip && selected != null && selected != target)
+		if (!(target is Villager) && selected != null)
 		{
 			selected.SetCurrentObject(target, false, true, true, selected.GetCarryingObjectIds().Count > 0, true);
 		}
