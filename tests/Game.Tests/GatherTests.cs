@@ -1,0 +1,158 @@
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GatherTests : GameTest
+{
+	const string MenuName = "CanvasRoot/NewCraftingElementMenu/m_itemName";
+
+	static Villager Kai
+	{
+		get { return (Villager)Island.instance.GetTarget("Villager0"); }
+	}
+
+	static ResourceGatheringSpot Water
+	{
+		get { return (ResourceGatheringSpot)Island.instance.GetTarget("waterSource"); }
+	}
+
+	static string Bubble
+	{
+		get { return Kai.transform.Find("m_bubble").GetComponent<Text>().text; }
+	}
+
+	/// <summary>
+	/// Starts the game and lets the boat bring the villagers ashore; with a fixed craft hut unless
+	/// told otherwise.
+	/// </summary>
+	static void EnterGame(bool craftHut = true)
+	{
+		StartGame();
+		Play("tap GotoGame");
+		Play("wait 25");
+		if (craftHut)
+		{
+			GameSave.InteractiveObjects.SetObject(new CraftHutSave { id = "crafthut", progress = 3 });
+			Island.instance.GetTarget("crafthut").LoadInteractiveObjectSave("crafthut");
+		}
+	}
+
+	/// <summary>
+	/// Sends the villager to the target; for a pickup, a villager not yet busy with another one,
+	/// since a pickup whose gathering is broken off goes.
+	/// </summary>
+	static void Send(string target, string villager = "Villager0")
+	{
+		Play("tap " + villager);
+		Play("tap " + target);
+		Play("wait 10");
+	}
+
+	static GameObject DropClay()
+	{
+		return Island.instance.CreatePrefab("clay_resource", "CraftingResources");
+	}
+
+	[Fact]
+	public void AVillagerSentToTheWaterSourceBringsWaterToTheInventory()
+	{
+		EnterGame();
+		Send("waterSource");
+		Assert.InRange(GameSave.GetItemCount("water_resource"), 1, 2);
+		Assert.True(Water.GetLastCollected() > 0f);
+	}
+
+	[Fact]
+	public void TheWaterSourceRefusesUntilItHasRechargedOnTheVillageClock()
+	{
+		EnterGame();
+		Send("waterSource");
+		int water = GameSave.GetItemCount("water_resource");
+		Send("waterSource");
+		Assert.Equal(water, GameSave.GetItemCount("water_resource"));
+		Assert.Equal("eSourceNotReady", Kai.CurrentThought);
+		Assert.Equal("clock", Bubble);
+
+		Play("wait " + Water.GetNextCollectTime().ToString(CultureInfo.InvariantCulture));
+		Send("waterSource");
+		Assert.True(GameSave.GetItemCount("water_resource") > water);
+	}
+
+	[Fact]
+	public void AFirstFoundPickupOpensItsMenuOnceAndGoesWhenTheMenuCloses()
+	{
+		EnterGame();
+		((ResourceGeneratingSpot)Island.instance.GetTarget("claySource")).MakeAvailable();
+		Play("wait 1");
+		GameObject clay = GameObject.Find("clay_resource(Clone)");
+		Send("clay_resource(Clone)");
+		Assert.Equal("Resource_clay_resource", GameObject.Find(MenuName).GetComponent<Text>().text);
+		Assert.Equal(1, GameSave.GetItemCount("clay_resource"));
+		Assert.True(clay != null);
+
+		Play("key Escape");
+		Assert.Null(GameObject.Find(MenuName));
+		Assert.True(clay == null);
+
+		DropClay();
+		Send("clay_resource(Clone)", "Villager1");
+		Assert.Null(GameObject.Find(MenuName));
+		Assert.Equal(2, GameSave.GetItemCount("clay_resource"));
+		Assert.Null(GameObject.Find("clay_resource(Clone)"));
+	}
+
+	[Fact]
+	public void EachGatherGivesTheAmountWithItsBonusAndRollsTheRechargeWithItsRandomPart()
+	{
+		EnterGame();
+		HashSet<int> amounts = new HashSet<int>();
+		HashSet<float> times = new HashSet<float>();
+		string reason = string.Empty, icon = string.Empty;
+		for (int i = 0; i < 30; i++)
+		{
+			int before = GameSave.GetItemCount("water_resource");
+			Water.MakeCollectable();
+			Water.AdvanceState(Kai);
+			Assert.False(Water.CanCollect(ref reason, ref icon));
+			amounts.Add(GameSave.GetItemCount("water_resource") - before);
+			Assert.InRange(Water.GetNextCollectTime(), 120f, 150f);
+			times.Add(Water.GetNextCollectTime());
+		}
+		Assert.Equal(new HashSet<int> { 1, 2 }, amounts);
+		Assert.True(times.Count > 1);
+	}
+
+	[Fact]
+	public void WithoutAFixedCraftHutTheSourceRefusesAndAPickupGoesWithNothingGiven()
+	{
+		EnterGame(false);
+		Send("waterSource");
+		Assert.Equal("eNoCraftHut", Kai.CurrentThought);
+		Assert.Equal("confused", Bubble);
+		Assert.Equal(0, GameSave.GetItemCount("water_resource"));
+
+		GameObject clay = DropClay();
+		Send("clay_resource(Clone)");
+		Play("wait 4");
+		Assert.True(clay == null);
+		Assert.Equal(0, GameSave.GetItemCount("clay_resource"));
+	}
+
+	[Fact]
+	public void AFindWhileAnotherMenuShowsLeavesTheDiscoveryForTheNextFind()
+	{
+		EnterGame();
+		NewCraftingElementMenu.ShowResource(null, "water_resource", string.Empty);
+		DropClay();
+		Send("clay_resource(Clone)");
+		Assert.Equal(1, GameSave.GetItemCount("clay_resource"));
+		Assert.Equal("Resource_water_resource", GameObject.Find(MenuName).GetComponent<Text>().text);
+
+		Play("key Escape");
+		DropClay();
+		Send("clay_resource(Clone)", "Villager1");
+		Assert.Equal("Resource_clay_resource", GameObject.Find(MenuName).GetComponent<Text>().text);
+	}
+}
