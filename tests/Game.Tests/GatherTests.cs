@@ -125,6 +125,25 @@ public class GatherTests : GameTest
 	}
 
 	[Fact]
+	public void FromChapterTwoTheMineRockGivesCharcoalAsWellAsCoal()
+	{
+		EnterGame();
+		ResourceGatheringSpot rock = (ResourceGatheringSpot)Island.instance.GetTarget("minerockb");
+		for (int i = 0; i < 40; i++)
+		{
+			GameSave.IslandGenericSave.chapter = i < 20 ? 0 : 2;
+			rock.MakeCollectable();
+			rock.AdvanceState(Kai);
+			if (i == 19)
+			{
+				Assert.Equal(20, GameSave.GetItemCount("coal_resource"));
+			}
+		}
+		Assert.InRange(GameSave.GetItemCount("charcoal_resource"), 1, 19);
+		Assert.Equal(40, GameSave.GetItemCount("coal_resource") + GameSave.GetItemCount("charcoal_resource"));
+	}
+
+	[Fact]
 	public void WithoutAFixedCraftHutTheSourceRefusesAndAPickupGoesWithNothingGiven()
 	{
 		EnterGame(false);
