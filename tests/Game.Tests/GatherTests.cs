@@ -144,7 +144,7 @@ public class GatherTests : GameTest
 	}
 
 	[Fact]
-	public void WithoutAFixedCraftHutTheSourceRefusesAndAPickupGoesWithNothingGiven()
+	public void WithoutAFixedCraftHutTheSourceAndAPickupRefuseTheVillager()
 	{
 		EnterGame(false);
 		Send("waterSource");
@@ -153,9 +153,9 @@ public class GatherTests : GameTest
 		Assert.Equal(0, GameSave.GetItemCount("water_resource"));
 
 		GameObject clay = DropClay();
-		Send("clay_resource(Clone)");
-		Play("wait 4");
-		Assert.True(clay == null);
+		Send("clay_resource(Clone)", "Villager1");
+		Assert.Equal("eNoCraftHut", ((Villager)Island.instance.GetTarget("Villager1")).CurrentThought);
+		Assert.True(clay != null);
 		Assert.Equal(0, GameSave.GetItemCount("clay_resource"));
 	}
 
