@@ -9,12 +9,12 @@ public static partial class Scenes
 {
 	static void BuildGather(Transform island, Transform canvas)
 	{
-		IslandObject<ResourceGatheringSpot>(island, "waterSource", new Vector3(0f, 200f, 0f));
-		IslandObject<MinerockGatheringSpot>(island, "minerockb", new Vector3(-400f, 200f, 0f));
-		IslandObject<VineResourceGatheringSpot>(island, "vine1", new Vector3(400f, 200f, 0f));
-		IslandObject<ResourceGeneratingSpot>(island, "claySource", new Vector3(-400f, 0f, 0f));
-		IslandObject<ResourceGeneratingSpot>(island, "fireSource", new Vector3(0f, 600f, 0f));
-		IslandObject<ResourceGeneratingSpot>(island, "airSource", new Vector3(400f, 0f, 0f));
+		IslandObject<ResourceGatheringSpot>(island, "waterSource", new Vector3(-200f, -150f, 0f));
+		IslandObject<MinerockGatheringSpot>(island, "minerockb", new Vector3(200f, -150f, 0f));
+		IslandObject<VineResourceGatheringSpot>(island, "vine1", new Vector3(600f, 200f, 0f));
+		IslandObject<ResourceGeneratingSpot>(island, "claySource", new Vector3(-200f, -300f, 0f));
+		IslandObject<ResourceGeneratingSpot>(island, "fireSource", new Vector3(400f, 700f, 0f));
+		IslandObject<ResourceGeneratingSpot>(island, "airSource", new Vector3(-400f, 900f, 0f));
 		Pickup<CollectibleResource>("clay_resource");
 		Pickup<FireAmberResource>("fire_resource");
 		Pickup<WhirlWindResource>("air_resource");
