@@ -125,6 +125,23 @@ public class GatherTests : GameTest
 	}
 
 	[Fact]
+	public void AGatherMarksAllResourcesOnceNoSourcesItemIsMissing()
+	{
+		EnterGame();
+		foreach (string item in new[] { "coal_resource", "bamboo_resource", "fire_resource", "air_resource" })
+		{
+			GameSave.GainItem(item, "resource");
+		}
+		Water.AdvanceState(Kai);
+		Assert.False(GameSave.HasTriggeredOnce("AllResources"));
+
+		GameSave.GainItem("clay_resource", "resource");
+		Water.MakeCollectable();
+		Water.AdvanceState(Kai);
+		Assert.True(GameSave.HasTriggeredOnce("AllResources"));
+	}
+
+	[Fact]
 	public void FromChapterTwoTheMineRockGivesCharcoalAsWellAsCoal()
 	{
 		EnterGame();
