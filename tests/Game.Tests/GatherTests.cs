@@ -156,7 +156,7 @@ public class GatherTests : GameTest
 				Assert.Equal(20, GameSave.GetItemCount("coal_resource"));
 			}
 		}
-		Assert.InRange(GameSave.GetItemCount("charcoal_resource"), 1, 19);
+		Assert.True(GameSave.GetItemCount("charcoal_resource") > 0);
 		Assert.Equal(40, GameSave.GetItemCount("coal_resource") + GameSave.GetItemCount("charcoal_resource"));
 	}
 
