@@ -47,7 +47,8 @@ public static class GameSystem
 
 	/// <summary>
 	/// The game's clock, in UTC: this machine's clock when the game starts, then running on with
-	/// the engine's time, and never behind the village's last processed time in the save.
+	/// the engine's time, and never such that the village's clock is behind the village's last
+	/// processed time in the save.
 	/// </summary>
 	public static DateTime GetGameDateTime()
 	{
@@ -58,20 +59,21 @@ public static class GameSystem
 			s_clockStartTime = time;
 		}
 		DateTime now = s_clockStart.AddSeconds(time - s_clockStartTime);
-		if (now < GameSave.VillagerLastSave)
+		if (now + GameSave.VillageTimeSkipped < GameSave.VillagerLastSave)
 		{
-			s_clockStart = now = GameSave.VillagerLastSave;
+			s_clockStart = now = GameSave.VillagerLastSave - GameSave.VillageTimeSkipped;
 			s_clockStartTime = time;
 		}
 		return now;
 	}
 
 	/// <summary>
-	/// The village's clock, which runs with the game's clock; ages are counted on it.
+	/// The village's clock, which runs with the game's clock, ahead of it by the village time
+	/// skipped; ages are counted on it.
 	/// </summary>
 	public static DateTime GetVillageDateTime()
 	{
-		return GetGameDateTime();
+		return GetGameDateTime() + GameSave.VillageTimeSkipped;
 	}
 
 	/// <summary>
