@@ -48,9 +48,7 @@ public static partial class Scenes
 		DebugButton("DailyRewardsButton", gameScreen, daily, "Display");
 		GameObject open = Make("CollectionsButton", gameScreen, typeof(Button));
 		open.GetComponent<Button>().onClick.AddListener(() => MenuController.Show(collections));
-		GameObject label = Make("Label", open.transform, typeof(Text));
-		label.GetComponent<Text>().text = "CollectionsButton";
-		label.SetActive(true);
+		Label(open.transform, "CollectionsButton");
 		open.SetActive(true);
 	}
 
