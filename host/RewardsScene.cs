@@ -15,9 +15,9 @@ public static partial class Scenes
 	static void BuildRewards(Transform canvas, Transform gameScreen)
 	{
 		Resources.Register("FloatingCurrency", Prefab("FloatingCurrency", typeof(RectTransform), typeof(FloatingCurrency)));
-		Menu("RewardMenu", canvas, typeof(RewardMenu));
-		Menu("DailyRewardCraftingElementMenu", canvas, typeof(DailyRewardCraftingElementMenu));
-		Menu("NewCollectibleMenu", canvas, typeof(NewCollectibleMenu));
+		AdsMenu(typeof(RewardMenu), canvas, null);
+		AdsMenu(typeof(DailyRewardCraftingElementMenu), canvas, null);
+		AdsMenu(typeof(NewCollectibleMenu), canvas, null);
 		DailyRewardsMenu daily = BuildDailyRewardsMenu(canvas);
 		CollectionsMenu collections = BuildCollectionsMenu(canvas);
 
@@ -50,17 +50,6 @@ public static partial class Scenes
 		open.GetComponent<Button>().onClick.AddListener(() => MenuController.Show(collections));
 		Label(open.transform, "CollectionsButton");
 		open.SetActive(true);
-	}
-
-	/// <summary>
-	/// A menu; the back key closes it, and so does its Close button.
-	/// </summary>
-	static GameObject Menu(string name, Transform canvas, params System.Type[] components)
-	{
-		GameObject go = Make(name, canvas, components);
-		DebugButton("Close", go.transform, go.GetComponent<MenuBase>(), "Hide");
-		Activate(go);
-		return go;
 	}
 
 	/// <summary>
