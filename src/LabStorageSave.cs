@@ -5,7 +5,6 @@
 /// </summary>
 public class LabStorageSave : InteractiveObjectSave
 {
-    //Required functions
     //Data to save
     public bool hasNecklacePart2;
 
