@@ -235,14 +235,7 @@ public class Villager : InteractiveObject
 	/// </summary>
 	public void SetIdlePlan(string plan, bool interrupt, bool forgetPredisposed = false)
 	{
-		if (interrupt)
-		{
-			EndPlan(true);
-		}
-		if (forgetPredisposed)
-		{
-			SetPredisposedObject(string.Empty);
-		}
+		ForgetPlans(interrupt, forgetPredisposed);
 		m_idlePlan = plan;
 		m_idleTimer = StepSeconds;
 	}
