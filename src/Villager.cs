@@ -387,12 +387,10 @@ public class Villager : InteractiveObject
 		m_target.InteractionStarted(this);
 		if (m_give)
 		{
-			List<string> items = new List<string>(m_carryingIds);
-			DropCarrying();
-			for (int i = 0; i < items.Count; i++)
+			foreach (string item in DropCarrying())
 			{
-				m_target.HandleGive(this, items[i]);
-				EventManager.Game.OnObjectGiven(items[i]);
+				m_target.HandleGive(this, item);
+				EventManager.Game.OnObjectGiven(item);
 			}
 		}
 		m_stepTimer = StepSeconds;
@@ -451,8 +449,12 @@ public class Villager : InteractiveObject
 		m_carrying.Add(carriedObject);
 	}
 
-	void DropCarrying()
+	/// <summary>
+	/// Takes away what the villager carries; returns the items it carried.
+	/// </summary>
+	List<string> DropCarrying()
 	{
+		List<string> items = new List<string>(m_carryingIds);
 		for (int i = 0; i < m_carrying.Count; i++)
 		{
 			if (m_carrying[i] != null)
@@ -462,6 +464,7 @@ public class Villager : InteractiveObject
 		}
 		m_carrying.Clear();
 		m_carryingIds.Clear();
+		return items;
 	}
 
 	/// <summary>
@@ -469,11 +472,9 @@ public class Villager : InteractiveObject
 	/// </summary>
 	public void Drop()
 	{
-		List<string> items = new List<string>(m_carryingIds);
-		DropCarrying();
-		for (int i = 0; i < items.Count; i++)
+		foreach (string item in DropCarrying())
 		{
-			EventManager.Game.OnObjectDropped(items[i], transform.position);
+			EventManager.Game.OnObjectDropped(item, transform.position);
 		}
 	}
 
