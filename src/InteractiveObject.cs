@@ -91,10 +91,7 @@ public class InteractiveObject : MonoBehaviour
 
 	protected virtual void OnDestroy()
 	{
-		if (isPointOfInterest)
-		{
-			EventManager.Game.OnPointOfInterestRemoved(this);
-		}
+		DisablePointOfInterest(true);
 		AssetLoader.ReturnAsset(this);
 	}
 
