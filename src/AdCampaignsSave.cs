@@ -182,10 +182,7 @@ public class AdCampaignsSave
 		DateTime now = GameSystem.GetRealServerDateTime();
 		if (current == null || (now - group.time).TotalSeconds >= current.groupTime)
 		{
-			float total = 0f;
-			members.ForEach(c => total += c.groupWeight);
-			float pick = RandomController.GetFloat(total);
-			current = members.Find(c => (pick -= c.groupWeight) < 0f) ?? members[members.Count - 1];
+			current = members.GetRandomWeighted(members.ConvertAll(c => c.groupWeight));
 			group.campaign = current.id;
 			group.time = now;
 			Store();
