@@ -42,13 +42,11 @@ public static partial class Scenes
 	/// </summary>
 	static void AdsMenu(System.Type menu, Transform canvas, string title)
 	{
-		GameObject go = Make(menu.Name, canvas, typeof(RectTransform), menu);
-		DebugButton("Close", go.transform, go.GetComponent(menu), "Hide");
+		GameObject go = Menu(menu.Name, canvas, typeof(RectTransform), menu);
 		if (title != null)
 		{
 			Label(go.transform, title);
 		}
-		Activate(go);
 	}
 
 	static void Label(Transform parent, string text)
