@@ -17,7 +17,6 @@ public class VeltaliaBaseAdNetwork : MonoBehaviour
 	public bool canCacheFromPlay;
 
 	protected AdNetworkDefinition definition;
-	protected AdNetworkSecretsDefinition secrets;
 
 	Dictionary<string, Dictionary<string, object>> cached = new Dictionary<string, Dictionary<string, object>>();
 	List<Dictionary<string, object>> played = new List<Dictionary<string, object>>();
@@ -25,7 +24,6 @@ public class VeltaliaBaseAdNetwork : MonoBehaviour
 	public void LoadFromDef(AdNetworkDefinition def, AdNetworkSecretsDefinition secrets)
 	{
 		definition = def;
-		this.secrets = secrets;
 		myId = def.id;
 		myName = def.name;
 		manualInit = def.manualInit;
