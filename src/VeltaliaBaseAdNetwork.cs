@@ -92,15 +92,16 @@ public class VeltaliaBaseAdNetwork : MonoBehaviour
 	/// </summary>
 	public void Cache(string adType, Dictionary<string, object> extra, string then = null)
 	{
+		if (then == "play")
+		{
+			Play(adType, extra);
+			return;
+		}
 		string campaign = extra["campaign_id"] as string;
 		Dictionary<string, object> ad = Tag(adType, extra);
 		if (!AdAvailable(adType))
 		{
-			HandOn(campaign, ad, then == "play");
-		}
-		else if (then == "play")
-		{
-			Play(adType, ad);
+			HandOn(campaign, ad, false);
 		}
 		else
 		{
