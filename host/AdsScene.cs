@@ -16,7 +16,7 @@ public static partial class Scenes
 		gas.AddComponent<VeltaliaAdSystem>();
 		Activate(Make("AdPop", null, typeof(Canvas), typeof(AdPop)));
 
-		AdsMenu(typeof(RewardMenu), canvas, null);
+		Menu(typeof(RewardMenu), canvas, null);
 		GameObject triggers = Make("SwrvePopupTriggers", null, typeof(SwrvePopupTriggers));
 		SwrvePopupTriggers popups = triggers.GetComponent<SwrvePopupTriggers>();
 		Set(popups, "_triggers", new List<SwrvePopupTrigger>
@@ -26,9 +26,9 @@ public static partial class Scenes
 			Trigger("heron_preview_done", popups, "OnHeronPreviewDone")
 		});
 		Activate(triggers);
-		AdsMenu(typeof(StarterPackOfferMenu), canvas, "StarterPackOffer");
-		AdsMenu(typeof(LemurSaleMenu), canvas, "LemurSale");
-		AdsMenu(typeof(HeronSaleMenu), canvas, "HeronSale");
+		Menu(typeof(StarterPackOfferMenu), canvas, "StarterPackOffer");
+		Menu(typeof(LemurSaleMenu), canvas, "LemurSale");
+		Menu(typeof(HeronSaleMenu), canvas, "HeronSale");
 
 		GameObject promo = Make("FishTycoonPromoButton", menuScreen, typeof(RectTransform), typeof(Button), typeof(FishTycoonPromoButton));
 		promo.GetComponent<Button>().onClick.AddPersistentListener(promo.GetComponent<FishTycoonPromoButton>(), "SelectButton");
@@ -40,13 +40,15 @@ public static partial class Scenes
 	/// <summary>
 	/// A menu on the canvas with a Close button and, for a menu with no texts of its own, a title.
 	/// </summary>
-	static void AdsMenu(System.Type menu, Transform canvas, string title)
+	static void Menu(System.Type menu, Transform canvas, string title)
 	{
-		GameObject go = Menu(menu.Name, canvas, typeof(RectTransform), menu);
+		GameObject go = Make(menu.Name, canvas, typeof(RectTransform), menu);
+		DebugButton("Close", go.transform, go.GetComponent(menu), "Hide");
 		if (title != null)
 		{
 			Label(go.transform, title);
 		}
+		Activate(go);
 	}
 
 	static void Label(Transform parent, string text)

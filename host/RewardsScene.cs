@@ -15,9 +15,9 @@ public static partial class Scenes
 	static void BuildRewards(Transform canvas, Transform gameScreen)
 	{
 		Resources.Register("FloatingCurrency", Prefab("FloatingCurrency", typeof(RectTransform), typeof(FloatingCurrency)));
-		AdsMenu(typeof(RewardMenu), canvas, null);
-		AdsMenu(typeof(DailyRewardCraftingElementMenu), canvas, null);
-		AdsMenu(typeof(NewCollectibleMenu), canvas, null);
+		Menu(typeof(RewardMenu), canvas, null);
+		Menu(typeof(DailyRewardCraftingElementMenu), canvas, null);
+		Menu(typeof(NewCollectibleMenu), canvas, null);
 		DailyRewardsMenu daily = BuildDailyRewardsMenu(canvas);
 		CollectionsMenu collections = BuildCollectionsMenu(canvas);
 
