@@ -22,14 +22,12 @@ public static partial class Scenes
 		PickupObject shell = Carryable<PickupObject>(island, "shell", new Vector3(-400f, 300f, 0f));
 		Set(shell, "moveable", true);
 		Set(shell, "giveId", "shell");
-		Activate(shell.gameObject);
 
 		GameObject spawnBox = Make("MushroomSpawn", island, typeof(BoxCollider));
 		spawnBox.transform.position = new Vector3(0f, 600f, 0f);
 		spawnBox.GetComponent<BoxCollider>().size = new Vector3(128f, 64f, 0f);
 		MushroomObject mushroom = Carryable<MushroomObject>(island, "mushroom", new Vector3(0f, 600f, 0f));
 		Set(mushroom, "giveId", "mushrooms");
-		Activate(mushroom.gameObject);
 		GameObject mushrooms = Make("MushroomController", island, typeof(MushroomController));
 		mushrooms.GetComponent<MushroomController>().mushroom = mushroom;
 		mushrooms.GetComponent<MushroomController>().spawnPoints.Add(spawnBox.GetComponent<BoxCollider>());
@@ -39,7 +37,6 @@ public static partial class Scenes
 		Set(crate, "hiddenPos", new Vector3(-600f, 700f, 0f));
 		Set(crate, "shownPos", new Vector3(-600f, 300f, 0f));
 		crate.mySprite.enabled = false;
-		Activate(crate.gameObject);
 
 		BuildShore(island);
 		Activate(Make("Volcano", island, typeof(VolcanoController)));
@@ -48,16 +45,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// An island object shown by its own sprite and collider, built inactive for its fields.
+	/// An island object shown by its own sprite and collider.
 	/// </summary>
 	static T Carryable<T>(Transform island, string id, Vector3 position) where T : InteractiveObject
 	{
-		GameObject go = Make(id, island, typeof(SpriteRenderer), typeof(BoxCollider), typeof(T));
-		go.transform.position = position;
-		T target = go.GetComponent<T>();
-		Set(target, "m_identifier", id);
-		target.mySprite = go.GetComponent<SpriteRenderer>();
-		target.standPoints.Add(new Vector2(0f, -40f));
+		T target = IslandObject<T>(island, id, position);
+		target.mySprite = target.gameObject.AddComponent<SpriteRenderer>();
+		target.gameObject.AddComponent<BoxCollider>();
 		return target;
 	}
 
