@@ -24,7 +24,7 @@ public static partial class Scenes
 		Helper(canvas, "WeatherEffects", typeof(UIWeatherEffects));
 		canvas.Find("CheatUI/Console(Clone)/Editor/Region/MainCheatWindow").gameObject.AddComponent<UIDragAndDrop>();
 		canvas.Find("CheatUI/Console(Clone)/Editor/Region/InventoryEditor/tools").gameObject.AddComponent<DropdownFixer>();
-		Helper(canvas.Find("AlertPop"), "m_textMessage", typeof(I2.Loc.LocalizationParamsManager));
+		canvas.Find("AlertPop/m_textMessage").gameObject.AddComponent<I2.Loc.LocalizationParamsManager>();
 
 		Helper(null, "LoadingEffects", typeof(DestroyOnSceneChange));
 		Helper(null, "Effects", typeof(QuickAnimator), typeof(AnimatorSortOrder));
@@ -39,14 +39,8 @@ public static partial class Scenes
 	/// </summary>
 	static Component Helper(Transform parent, string name, params System.Type[] components)
 	{
-		Transform existing = parent != null ? parent.Find(name) : null;
-		GameObject go = existing != null ? existing.gameObject : Make(name, parent);
-		Component last = null;
-		foreach (System.Type type in components)
-		{
-			last = go.AddComponent(type);
-		}
+		GameObject go = Make(name, parent, components);
 		go.SetActive(true);
-		return last;
+		return go.GetComponent(components[components.Length - 1]);
 	}
 }
