@@ -125,8 +125,7 @@ public static partial class Scenes
 		GameObject tests = Make("Tests", main, typeof(RectTransform));
 		TestComponent<SwrveDeepLinkTest>(tests.transform, "input", "OnButtonPressed");
 		TestComponent<IslandEventTest>(tests.transform, "input", "OnButtonPressed");
-		TestComponent<HQDetect>(tests.transform, "m_strainInput", "StartSceneTest");
-		Set(tests.transform.Find("HQDetect").GetComponent<HQDetect>(), "m_output", true);
+		Set(TestComponent<HQDetect>(tests.transform, "m_strainInput", "StartSceneTest"), "m_output", true);
 		tests.SetActive(true);
 	}
 
@@ -210,13 +209,14 @@ public static partial class Scenes
 	/// <summary>
 	/// A test component with its input field and the button that runs it.
 	/// </summary>
-	static void TestComponent<T>(Transform parent, string field, string handler) where T : MonoBehaviour
+	static T TestComponent<T>(Transform parent, string field, string handler) where T : MonoBehaviour
 	{
 		GameObject go = Make(typeof(T).Name, parent, typeof(RectTransform), typeof(T));
 		T test = go.GetComponent<T>();
 		FieldText((InputField)Get(test, field));
 		DebugButton(handler, go.transform, test, handler);
 		go.SetActive(true);
+		return test;
 	}
 
 	/// <summary>
