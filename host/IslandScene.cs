@@ -62,7 +62,7 @@ public static partial class Scenes
 	/// <summary>
 	/// A hut's sprite names its stages: the name less its last character, then 0 to 2.
 	/// </summary>
-	static void Hut(RepairableHut hut, string sprite)
+	static void Hut(InteractiveObject hut, string sprite)
 	{
 		hut.mySprite.sprite = new Sprite();
 		hut.mySprite.sprite.name = sprite;

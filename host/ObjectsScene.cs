@@ -10,9 +10,7 @@ public static partial class Scenes
 	static void BuildObjects(GameScreen game)
 	{
 		Transform island = game.transform.Find("Island");
-		BreedingHut breedingHut = IslandObject<BreedingHut>(island, "breedinghut", new Vector3(0f, 150f, 0f));
-		breedingHut.mySprite.sprite = new Sprite();
-		breedingHut.mySprite.sprite.name = "breedinghut0";
+		Hut(IslandObject<BreedingHut>(island, "breedinghut", new Vector3(0f, 150f, 0f)), "breedinghut0");
 		IslandObject<ResearchTable>(island, "researchtable", new Vector3(400f, 100f, 0f));
 		IslandObject<ChiefCloak>(island, "chiefcloak", new Vector3(-400f, 100f, 0f));
 		IslandObject<AppleTreeRoot>(island, "appletreeroot", new Vector3(400f, 300f, 0f));
