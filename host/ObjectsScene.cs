@@ -14,8 +14,7 @@ public static partial class Scenes
 		IslandObject<ResearchTable>(island, "researchtable", new Vector3(400f, 100f, 0f));
 		IslandObject<ChiefCloak>(island, "chiefcloak", new Vector3(-400f, 100f, 0f));
 		IslandObject<AppleTreeRoot>(island, "appletreeroot", new Vector3(400f, 300f, 0f));
-		IslandObject<BabySnake>(island, "babysnake", new Vector3(-400f, 500f, 0f));
-		Set(island.Find("babysnake").GetComponent<BabySnake>(), "source", new Vector2(-400f, 500f));
+		Set(IslandObject<BabySnake>(island, "babysnake", new Vector3(-400f, 500f, 0f)), "source", new Vector2(-400f, 500f));
 
 		PickupObject shell = Carryable<PickupObject>(island, "shell", new Vector3(-400f, 300f, 0f));
 		Set(shell, "moveable", true);
