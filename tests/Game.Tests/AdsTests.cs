@@ -7,11 +7,6 @@ using Xunit;
 
 public class AdsTests : GameTest
 {
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<Text>().text;
-	}
-
 	static JsonObject Ask(string function, object arguments)
 	{
 		JsonObject reply = null;

@@ -36,12 +36,6 @@ public class CraftingTests : GameTest
 		}
 	}
 
-	static string Text(string path)
-	{
-		GameObject go = GameObject.Find(path);
-		return go != null ? go.GetComponent<Text>().text : null;
-	}
-
 	[Fact]
 	public void TwoItemsOnATableCraftTheirCombinationWhichShowsAsNew()
 	{

@@ -16,11 +16,6 @@ public class DebugWindowTests : GameTest
 		Play("tap " + Region + "MainCheatWindow/" + window);
 	}
 
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<Text>().text;
-	}
-
 	[Fact]
 	public void CurrencyWindowSetsFoodAndTheTopBarAndTheSaveShowIt()
 	{
@@ -139,9 +134,7 @@ public class DebugWindowTests : GameTest
 	[Fact]
 	public void TimeWindowSkipsAYearInSlicesAndTakesTheDeadOff()
 	{
-		StartGame();
-		Play("tap GotoGame");
-		Play("wait 25");
+		EnterGame();
 		Open("TimeEditor");
 		GameSave.Villagers[1].health = 0;
 		Play("type " + Region + "TimeEditor/gameYears 1");

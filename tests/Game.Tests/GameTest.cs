@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -50,6 +51,25 @@ public abstract class GameTest : IDisposable
 		Engine.Quit();
 		Engine.Reset();
 		StartGame();
+	}
+
+	/// <summary>
+	/// Starts the game, taps the way into it and lets the boat bring the villagers ashore.
+	/// </summary>
+	protected static void EnterGame()
+	{
+		StartGame();
+		Play("tap GotoGame");
+		Play("wait 25");
+	}
+
+	/// <summary>
+	/// The text at this path; null when no active object stands there.
+	/// </summary>
+	protected static string Text(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		return go != null ? go.GetComponent<Text>().text : null;
 	}
 
 	/// <summary>

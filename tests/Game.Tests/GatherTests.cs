@@ -24,19 +24,13 @@ public class GatherTests : GameTest
 	}
 
 	/// <summary>
-	/// Starts the game and lets the boat bring the villagers ashore; with a fixed craft hut unless
-	/// told otherwise.
+	/// Enters the game, with the craft hut fixed.
 	/// </summary>
-	static void EnterGame(bool craftHut = true)
+	static void EnterGameWithCraftHut()
 	{
-		StartGame();
-		Play("tap GotoGame");
-		Play("wait 25");
-		if (craftHut)
-		{
-			GameSave.InteractiveObjects.SetObject(new CraftHutSave { id = "crafthut", progress = 3 });
-			Island.instance.GetTarget("crafthut").LoadInteractiveObjectSave("crafthut");
-		}
+		EnterGame();
+		GameSave.InteractiveObjects.SetObject(new CraftHutSave { id = "crafthut", progress = 3 });
+		Island.instance.GetTarget("crafthut").LoadInteractiveObjectSave("crafthut");
 	}
 
 	/// <summary>
@@ -58,7 +52,7 @@ public class GatherTests : GameTest
 	[Fact]
 	public void AVillagerSentToTheWaterSourceBringsWaterToTheInventory()
 	{
-		EnterGame();
+		EnterGameWithCraftHut();
 		Send("waterSource");
 		Assert.InRange(GameSave.GetItemCount("water_resource"), 1, 2);
 		Assert.True(Water.GetLastCollected() > 0f);
@@ -67,7 +61,7 @@ public class GatherTests : GameTest
 	[Fact]
 	public void TheWaterSourceRefusesUntilItHasRechargedOnTheVillageClock()
 	{
-		EnterGame();
+		EnterGameWithCraftHut();
 		Send("waterSource");
 		int water = GameSave.GetItemCount("water_resource");
 		Send("waterSource");
@@ -83,7 +77,7 @@ public class GatherTests : GameTest
 	[Fact]
 	public void AFirstFoundPickupOpensItsMenuOnceAndGoesWhenTheMenuCloses()
 	{
-		EnterGame();
+		EnterGameWithCraftHut();
 		((ResourceGeneratingSpot)Island.instance.GetTarget("claySource")).MakeAvailable();
 		Play("wait 1");
 		GameObject clay = GameObject.Find("clay_resource(Clone)");
@@ -106,7 +100,7 @@ public class GatherTests : GameTest
 	[Fact]
 	public void EachGatherGivesTheAmountWithItsBonusAndRollsTheRechargeWithItsRandomPart()
 	{
-		EnterGame();
+		EnterGameWithCraftHut();
 		HashSet<int> amounts = new HashSet<int>();
 		HashSet<float> times = new HashSet<float>();
 		string reason = string.Empty, icon = string.Empty;
@@ -127,7 +121,7 @@ public class GatherTests : GameTest
 	[Fact]
 	public void AGatherMarksAllResourcesOnceNoSourcesItemIsMissing()
 	{
-		EnterGame();
+		EnterGameWithCraftHut();
 		foreach (string item in new[] { "coal_resource", "bamboo_resource", "fire_resource", "air_resource" })
 		{
 			GameSave.GainItem(item, "resource");
@@ -144,7 +138,7 @@ public class GatherTests : GameTest
 	[Fact]
 	public void FromChapterTwoTheMineRockGivesCharcoalAsWellAsCoal()
 	{
-		EnterGame();
+		EnterGameWithCraftHut();
 		ResourceGatheringSpot rock = (ResourceGatheringSpot)Island.instance.GetTarget("minerockb");
 		for (int i = 0; i < 40; i++)
 		{
@@ -163,7 +157,7 @@ public class GatherTests : GameTest
 	[Fact]
 	public void WithoutAFixedCraftHutTheSourceAndAPickupRefuseTheVillager()
 	{
-		EnterGame(false);
+		EnterGame();
 		Send("waterSource");
 		Assert.Equal("eNoCraftHut", Kai.CurrentThought);
 		Assert.Equal("confused", Bubble);
@@ -179,7 +173,7 @@ public class GatherTests : GameTest
 	[Fact]
 	public void AFindWhileAnotherMenuShowsLeavesTheDiscoveryForTheNextFind()
 	{
-		EnterGame();
+		EnterGameWithCraftHut();
 		NewCraftingElementMenu.ShowResource(null, "water_resource", string.Empty);
 		DropClay();
 		Send("clay_resource(Clone)");

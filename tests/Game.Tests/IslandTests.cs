@@ -7,16 +7,6 @@ public class IslandTests : GameTest
 {
 	const string Report = "GameSystem/GameScreen/Report/";
 
-	/// <summary>
-	/// Starts the game, taps the way into it and lets the boat bring the villagers ashore.
-	/// </summary>
-	static void EnterGame()
-	{
-		StartGame();
-		Play("tap GotoGame");
-		Play("wait 25");
-	}
-
 	static RepairableHut Hut
 	{
 		get { return (RepairableHut)Island.instance.GetTarget("grasshut"); }
@@ -31,12 +21,6 @@ public class IslandTests : GameTest
 	{
 		GameSave.InteractiveObjects.SetObject(new BreedingHutSave { id = "grasshut", progress = progress });
 		Hut.LoadInteractiveObjectSave("grasshut");
-	}
-
-	static string Text(string name)
-	{
-		GameObject go = GameObject.Find(Report + name);
-		return go != null ? go.GetComponent<Text>().text : null;
 	}
 
 	[Fact]
@@ -61,11 +45,11 @@ public class IslandTests : GameTest
 		EnterGame();
 		int size = VillagerManager.instance.MaxVillageSize();
 		Play("tap Villager0");
-		Assert.Equal("Kai Palani", Text("m_villagerName"));
-		Assert.Equal("20", Text("m_villagerAge"));
+		Assert.Equal("Kai Palani", Text(Report + "m_villagerName"));
+		Assert.Equal("20", Text(Report + "m_villagerAge"));
 
 		Play("tap grasshut");
-		Assert.Equal("grasshut: 0% repaired", Text("m_report"));
+		Assert.Equal("grasshut: 0% repaired", Text(Report + "m_report"));
 		Play("wait 8");
 		Assert.InRange(Hut.GetProgress(), 1, 3);
 		Play("wait 8");
@@ -142,10 +126,10 @@ public class IslandTests : GameTest
 	{
 		EnterGame();
 		Play("tap school");
-		Assert.Equal("observeMessage", Text("m_report"));
-		Assert.Null(Text("m_villagerName"));
+		Assert.Equal("observeMessage", Text(Report + "m_report"));
+		Assert.Null(Text(Report + "m_villagerName"));
 		Play("tap grasshut");
-		Assert.Equal("grasshut: 0% repaired", Text("m_report"));
+		Assert.Equal("grasshut: 0% repaired", Text(Report + "m_report"));
 		Play("wait 4");
 		Assert.Equal(0, Hut.GetProgress());
 		Assert.Equal(string.Empty, Kai.Data.predisposed);

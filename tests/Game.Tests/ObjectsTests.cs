@@ -4,13 +4,6 @@ using Xunit;
 
 public class ObjectsTests : GameTest
 {
-	static void EnterGame()
-	{
-		StartGame();
-		Play("tap GotoGame");
-		Play("wait 25");
-	}
-
 	static T Get<T>(string id) where T : InteractiveObject
 	{
 		return (T)Island.instance.GetTarget(id);

@@ -14,11 +14,6 @@ public class RewardsTests : GameTest
 		get { return GameObject.Find("CanvasRoot").GetComponentInChildren<DailyRewardsMenu>(true); }
 	}
 
-	static string TextAt(string path)
-	{
-		return GameObject.Find(path).GetComponent<Text>().text;
-	}
-
 	static void OpenGameScreen()
 	{
 		if (GameSystem.ActiveGameControl.GameScene == GameScenes.GAME)
@@ -46,9 +41,9 @@ public class RewardsTests : GameTest
 
 		Play(Collect);
 		Assert.Equal(20, GameSave.GetCurrency("FD"));
-		Assert.Equal("20", TextAt("CanvasRoot/RewardMenu/m_fdAmount"));
+		Assert.Equal("20", Text("CanvasRoot/RewardMenu/m_fdAmount"));
 		Play("wait 2");
-		Assert.Equal("20 / 500", TextAt("GameSystem/GameScreen/TopBar/FD/m_text"));
+		Assert.Equal("20 / 500", Text("GameSystem/GameScreen/TopBar/FD/m_text"));
 
 		// Waiting is not enough for the next day; a day on the server clock is.
 		Play("tap CanvasRoot/RewardMenu/Close");
@@ -64,7 +59,7 @@ public class RewardsTests : GameTest
 		// Day two puts the necklace's second piece in the lab's storage.
 		Play(Collect);
 		Assert.True(((LabStorageSave)GameSave.InteractiveObjects.GetObject("labstorage")).hasNecklacePart2);
-		Assert.Equal("Resource_necklacePart2", TextAt("CanvasRoot/DailyRewardCraftingElementMenu/m_itemName"));
+		Assert.Equal("Resource_necklacePart2", Text("CanvasRoot/DailyRewardCraftingElementMenu/m_itemName"));
 		Assert.Equal(2, GameSave.DailyRewards.Day);
 	}
 
@@ -124,7 +119,7 @@ public class RewardsTests : GameTest
 		Play(OpenCalendar);
 		Play(FirstTile);
 		Play(OpenCalendar);
-		Assert.Equal("6", TextAt("CanvasRoot/DailyRewardsMenu/m_totalCheckInsText"));
+		Assert.Equal("6", Text("CanvasRoot/DailyRewardsMenu/m_totalCheckInsText"));
 		Play(Collect);
 		Assert.Equal(45, GameSave.GetCurrency("FD"));
 		Assert.Equal(6, GameSave.DailyRewards.NumCheckIns);
@@ -137,9 +132,9 @@ public class RewardsTests : GameTest
 		OpenGameScreen();
 		GameSave.GainItem("pearl", "resource", 1);
 		Play("tap GameSystem/GameScreen/CollectionsButton");
-		Assert.Equal("Collection_beach", TextAt("CanvasRoot/CollectionsMenu/Collection0/m_name"));
-		Assert.Equal("0/2 ", TextAt("CanvasRoot/CollectionsMenu/Collection0/m_found"));
-		Assert.Equal("1/2 Collectible_pearl", TextAt("CanvasRoot/CollectionsMenu/Collection1/m_found"));
+		Assert.Equal("Collection_beach", Text("CanvasRoot/CollectionsMenu/Collection0/m_name"));
+		Assert.Equal("0/2 ", Text("CanvasRoot/CollectionsMenu/Collection0/m_found"));
+		Assert.Equal("1/2 Collectible_pearl", Text("CanvasRoot/CollectionsMenu/Collection1/m_found"));
 	}
 
 	[Fact]
@@ -164,7 +159,7 @@ public class RewardsTests : GameTest
 		EventManager.System.CurrencySpent += count;
 		Assert.True(GameSave.UseCurrency("LS", 2, "test", source));
 		Play("wait 0");
-		Assert.Equal("-2 LS_Multiple", TextAt("GameSystem/MenuScreen/VersionLabel/FloatingCurrency(Clone)/m_text"));
+		Assert.Equal("-2 LS_Multiple", Text("GameSystem/MenuScreen/VersionLabel/FloatingCurrency(Clone)/m_text"));
 		Play("wait 3");
 		EventManager.System.CurrencySpent -= count;
 		Assert.Equal(1, told);

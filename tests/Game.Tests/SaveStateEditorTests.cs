@@ -44,11 +44,6 @@ public class SaveStateEditorTests : GameTest
 		Play("tap " + Region + "MainCheatWindow/SaveStates");
 	}
 
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<Text>().text;
-	}
-
 	static int Rows()
 	{
 		return Object.FindObjectsOfType<SaveStateEntry>().Length;
