@@ -131,7 +131,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The villager editor: the gender toggles and the preferred-skill toggles each in a group, the
-	/// date fields marking themselves edited, and the likes and dislikes as multi-select dropdowns.
+	/// date fields marking themselves edited, and the likes and dislikes as multi-select dropdowns
+	/// with an option per like number (0 to 20), each toggling its number.
 	/// </summary>
 	static void BuildCharacterEditor(Transform region, Transform main)
 	{
@@ -147,6 +148,10 @@ public static partial class Scenes
 		foreach (string field in new[] { "likes", "dislikes" })
 		{
 			GameObject dropdown = Make(field, editor.transform, typeof(MultiSelectDropdown));
+			for (int like = 0; like <= 20; like++)
+			{
+				DebugButton(like.ToString(), dropdown.transform, dropdown.GetComponent<MultiSelectDropdown>(), "ToggleValue", like);
+			}
 			dropdown.SetActive(true);
 			Set(editor, field, dropdown.GetComponent<MultiSelectDropdown>());
 		}

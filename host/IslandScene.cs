@@ -22,7 +22,8 @@ public static partial class Scenes
 		Hut(IslandObject<CraftHut>(island.transform, "crafthut", new Vector3(-200f, 100f, 0f)), "crafthut0");
 		IslandObject<ClothingHut>(island.transform, "clothinghut", new Vector3(-200f, 300f, 0f));
 		IslandObject<School>(island.transform, "school", new Vector3(200f, 300f, 0f));
-		IslandObject<GroundCrack>(island.transform, "groundcrack", new Vector3(0f, 400f, 0f));
+		GroundCrack crack = IslandObject<GroundCrack>(island.transform, "crack_1", new Vector3(0f, 400f, 0f));
+		Set(crack, "effect", Make("Effect", crack.transform));
 
 		GameObject boat = Make("DropoffBoat", island.transform, typeof(DropoffBoat));
 		Set(boat.GetComponent<DropoffBoat>(), "m_source", new Vector3(0f, -300f, 0f));

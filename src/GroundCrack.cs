@@ -8,6 +8,21 @@ public class GroundCrack : InteractiveObject
 {
 	[SerializeField] GameObject effect;
 
+	public override bool Savable()
+	{
+		return true;
+	}
+
+	public override void LoadInteractiveObjectSave(string id)
+	{
+		base.LoadInteractiveObjectSave(id);
+		if (!(save is CrackObjectSave))
+		{
+			save = new CrackObjectSave();
+			Save();
+		}
+	}
+
 	/// <summary>
 	/// Starts the crack's effect, or stops it with false.
 	/// </summary>

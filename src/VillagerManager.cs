@@ -33,6 +33,7 @@ public class VillagerManager : MonoBehaviour
 
 	bool m_ready = false;
 	float m_simTimer = 0f;
+	int m_savedCount = 0;
 
 	void Awake()
 	{
@@ -108,6 +109,7 @@ public class VillagerManager : MonoBehaviour
 			}
 		}
 		m_ready = true;
+		m_savedCount = GameSave.Villagers.Count;
 		if (dropoff && boatload.Count > 0 && m_dropoffBoat != null)
 		{
 			m_dropoffBoat.Setup(boatload);
@@ -181,8 +183,8 @@ public class VillagerManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Once a second, each villager lives on, babies born since join the island, the dead leave
-	/// it, and the village's last processed time moves on.
+	/// Once a second, each villager lives on, villagers saved since (babies, or ones other code
+	/// stored) join the island, the dead leave it, and the village's last processed time moves on.
 	/// </summary>
 	void Update()
 	{
@@ -192,12 +194,11 @@ public class VillagerManager : MonoBehaviour
 			return;
 		}
 		m_simTimer = 1f;
-		int count = GameSave.Villagers.Count;
 		for (int i = 0; i < villagers.Count; i++)
 		{
 			villagers[i].SubUpdate();
 		}
-		if (GameSave.Villagers.Count != count)
+		if (GameSave.Villagers.Count != m_savedCount)
 		{
 			SetupVillagers(false, false);
 		}

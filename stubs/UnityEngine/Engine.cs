@@ -204,17 +204,11 @@ namespace UnityEngine
 		{
 			if (name.Contains("/"))
 			{
-				string path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				string rootName = slash < 0 ? path : path.Substring(0, slash);
+				string[] names = name.TrimStart('/').Split('/');
 				foreach (GameObject go in SceneObjects())
 				{
-					if ((object)go.transform.parent != null || go.name != rootName)
-					{
-						continue;
-					}
-					Transform found = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
-					if ((object)found != null && found.gameObject.activeInHierarchy)
+					Transform found = (object)go.transform.parent == null ? FindActive(go.transform, names, 0) : null;
+					if ((object)found != null)
 					{
 						return found.gameObject;
 					}
@@ -226,6 +220,30 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy)
 				{
 					return go;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The first active object down the path of names from this one, among all so named.
+		/// </summary>
+		static Transform FindActive(Transform t, string[] names, int index)
+		{
+			if (t.name != names[index] || !t.gameObject.activeInHierarchy)
+			{
+				return null;
+			}
+			if (index == names.Length - 1)
+			{
+				return t;
+			}
+			for (int i = 0; i < t.childCount; i++)
+			{
+				Transform found = FindActive(t.GetChild(i), names, index + 1);
+				if ((object)found != null)
+				{
+					return found;
 				}
 			}
 			return null;

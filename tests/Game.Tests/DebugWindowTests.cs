@@ -127,6 +127,39 @@ public class DebugWindowTests : GameTest
 		Assert.Equal("Mele Palani", GameSave.Villagers[0].name);
 	}
 
+	[Fact]
+	public void CharacterWindowCreatesAVillagerWithItsLikeWhoJoinsTheIslandAtOnce()
+	{
+		const string Window = Region + "CharacterEditor/";
+		EnterGame();
+		Open("CharacterEditor");
+		Play("type " + Window + "firstName Mele");
+		Play("tap " + Window + "likes/3");
+		Play("tap " + Window + "Apply");
+		Play("wait 1");
+		Play("tap Villager2");
+		Assert.Equal("Mele", Text("GameSystem/GameScreen/Report/m_villagerName"));
+		Assert.Equal(new[] { (VillagerLikes)3 }, GameSave.Villagers[2].likes);
+	}
+
+	[Fact]
+	public void CrackButtonShowsTheCrackEffectStampsItsSaveAndPointsTheCamera()
+	{
+		StartGame();
+		Play("tap GotoGame");
+		GroundCrack crack = (GroundCrack)Island.instance.GetTarget("crack_1");
+		GameObject effect = crack.transform.Find("Effect").gameObject;
+		Assert.False(effect.activeSelf);
+		Open("TriggerCrack");
+		Play("wait 2");
+
+		CrackObjectSave save = (CrackObjectSave)GameSave.InteractiveObjects.GetObject("crack_1");
+		Assert.True(effect.activeSelf);
+		Assert.True((GameSystem.GetVillageDateTime() - save.lastShown).TotalSeconds < 3);
+		Assert.Equal(save.lastShown, save.lastChecked);
+		Assert.Equal((Vector2)crack.transform.position, (Vector2)CameraController.instance.transform.position);
+	}
+
 	/// <summary>
 	/// A game year is lived in slices at once: the living are processed up to the new time, the
 	/// dead are taken off, and the skip is saved.
