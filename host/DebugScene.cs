@@ -148,12 +148,13 @@ public static partial class Scenes
 		foreach (string field in new[] { "likes", "dislikes" })
 		{
 			GameObject dropdown = Make(field, editor.transform, typeof(MultiSelectDropdown));
+			MultiSelectDropdown options = dropdown.GetComponent<MultiSelectDropdown>();
 			for (int like = 0; like <= 20; like++)
 			{
-				DebugButton(like.ToString(), dropdown.transform, dropdown.GetComponent<MultiSelectDropdown>(), "ToggleValue", like);
+				DebugButton(like.ToString(), dropdown.transform, options, "ToggleValue", like);
 			}
 			dropdown.SetActive(true);
-			Set(editor, field, dropdown.GetComponent<MultiSelectDropdown>());
+			Set(editor, field, options);
 		}
 		Dropdown skill = (Dropdown)Get(editor, "fathersSkill");
 		skill.AddOptions(new List<string>(System.Enum.GetNames(typeof(SkillType))));
