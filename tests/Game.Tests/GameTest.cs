@@ -64,6 +64,14 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// The new village's first villager on the island.
+	/// </summary>
+	protected static Villager Kai
+	{
+		get { return (Villager)Island.instance.GetTarget("Villager0"); }
+	}
+
+	/// <summary>
 	/// The text at this path; null when no active object stands there.
 	/// </summary>
 	protected static string Text(string path)

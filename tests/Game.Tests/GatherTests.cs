@@ -8,11 +8,6 @@ public class GatherTests : GameTest
 {
 	const string MenuName = "CanvasRoot/NewCraftingElementMenu/m_itemName";
 
-	static Villager Kai
-	{
-		get { return (Villager)Island.instance.GetTarget("Villager0"); }
-	}
-
 	static ResourceGatheringSpot Water
 	{
 		get { return (ResourceGatheringSpot)Island.instance.GetTarget("waterSource"); }

@@ -12,11 +12,6 @@ public class IslandTests : GameTest
 		get { return (RepairableHut)Island.instance.GetTarget("grasshut"); }
 	}
 
-	static Villager Kai
-	{
-		get { return (Villager)Island.instance.GetTarget("Villager0"); }
-	}
-
 	static void SetHutProgress(int progress)
 	{
 		GameSave.InteractiveObjects.SetObject(new BreedingHutSave { id = "grasshut", progress = progress });

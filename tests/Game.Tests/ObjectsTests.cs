@@ -9,11 +9,6 @@ public class ObjectsTests : GameTest
 		return (T)Island.instance.GetTarget(id);
 	}
 
-	static Villager Kai
-	{
-		get { return Get<Villager>("Villager0"); }
-	}
-
 	static Villager Lani
 	{
 		get { return Get<Villager>("Villager1"); }
