@@ -214,15 +214,10 @@ public class AlertPop : MonoBehaviour
     /// <param name="id"></param>
     public static void Hide(string id)
     {
-        // Also removes queued alerts with this id, so they are never shown later. Hiding the
-        // current alert first can pull the next one from the queue.
+        // Also removes queued alerts with this id, so they are never shown later. They are removed
+        // before the current alert hides, which pulls the next one from the queue.
         if (s_instance == null)
             return;
-
-        if (s_instance.m_isShowing && s_instance.m_currentId == id)
-        {
-            s_instance.InternalHide();
-        }
 
         for (int i = 0; i < s_instance.m_alertQueue.Count; i++)
         {
@@ -231,6 +226,11 @@ public class AlertPop : MonoBehaviour
                 s_instance.m_alertQueue.RemoveAt(i);
                 i--;
             }
+        }
+
+        if (s_instance.m_isShowing && s_instance.m_currentId == id)
+        {
+            s_instance.InternalHide();
         }
     }
 
@@ -342,6 +342,11 @@ public class AlertPop : MonoBehaviour
                 {
                     m_buttonTexts[i].text = buttons[i].ToUpper();
                 }
+
+                if (buttonsColor != null && i < buttonsColor.Length)
+                {
+                    m_buttonList[i].GetComponent<Image>().color = buttonsColor[i];
+                }
             }
             else
             {
@@ -407,11 +412,14 @@ public class AlertPop : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the current alert back at the front so Resume shows it again. Calling this with nothing
-    /// open inserts a null entry.
+    /// Puts the current alert back at the front so Resume shows it again. With nothing open it does
+    /// nothing.
     /// </summary>
     void pause()
     {
+        if (m_isShowing == false)
+            return;
+
         m_isShowing = false;
         m_closedAt = Time.time;
         gameObject.SetActive(false);
@@ -433,8 +441,8 @@ public class AlertPop : MonoBehaviour
         {
             AlertQueue aq = m_alertQueue[0];
             m_alertQueue.RemoveAt(0);
-            // Queued alerts come back with green buttons only, and with no priority.
-            Show(aq.id, aq.title, aq.message, aq.buttons, aq.onClose, false, aq.width);
+            // Queued alerts come back with their own button colors, and with no priority.
+            Show(aq.id, aq.title, aq.message, aq.buttons, aq.buttonsColor, aq.onClose, false, aq.width);
         }
     }
 }

@@ -117,10 +117,26 @@ public class StartTests : GameTest
 
 		Play("tap CanvasRoot/AlertPop/m_window/Button0");
 		Assert.Equal("AP_B", GameObject.Find("CanvasRoot/AlertPop/m_textTitle").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal(Color.green, GameObject.Find("CanvasRoot/AlertPop/m_window/Button0").GetComponent<UnityEngine.UI.Image>().color);
+		Assert.Equal(Color.red, GameObject.Find("CanvasRoot/AlertPop/m_window/Button1").GetComponent<UnityEngine.UI.Image>().color);
 		Play("tap CanvasRoot/AlertPop/m_window/Button1");
 		Play("tap CanvasRoot/AlertPop/m_window/Button0");
 
 		Assert.Equal(new List<string> { "first0", "second1", "third0" }, closed);
+		Assert.Null(GameObject.Find("CanvasRoot/AlertPop"));
+	}
+
+	[Fact]
+	public void APauseWithNoneOpenShowsNothingOnResumeAndHidingAnIdDropsItsQueuedAlerts()
+	{
+		StartGame();
+		AlertPop.Pause();
+		AlertPop.Resume();
+		Assert.Null(GameObject.Find("CanvasRoot/AlertPop"));
+
+		AlertPop.ShowBlocker("loading", "AP_A", "AP_A");
+		AlertPop.ShowBlocker("loading", "AP_B", "AP_B");
+		AlertPop.Hide("loading");
 		Assert.Null(GameObject.Find("CanvasRoot/AlertPop"));
 	}
 
