@@ -257,7 +257,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The alert: each message text in the holder of its layout, and three buttons in the window,
-	/// each wired to ButtonTap with its index.
+	/// each with the image its color tints and wired to ButtonTap with its index.
 	/// </summary>
 	static GameObject BuildAlertWindowPrefab()
 	{
@@ -271,6 +271,7 @@ public static partial class Scenes
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject button = DebugButton("Button" + i, window, alert, "ButtonTap", i);
+			button.AddComponent<Image>();
 			((List<RectTransform>)Get(alert, "m_buttonList")).Add((RectTransform)button.transform);
 			((List<Text>)Get(alert, "m_buttonTexts")).Add(button.transform.Find("Label").GetComponent<Text>());
 		}

@@ -111,7 +111,7 @@ namespace Perception
                 buttons = new string[0];
             }
 
-            // Here buttonsColor may be null, and the shown code of show never reads it.
+            // Here buttonsColor may be null, and show then leaves the buttons' colors as they are.
             show(title, message, buttons, buttonsColor, onClose, type, blocker, size);
         }
 
@@ -164,6 +164,10 @@ namespace Perception
                 {
                     m_buttonList[i].gameObject.SetActive(true);
                     m_buttonTexts[i].text = buttons[i];
+                    if (buttonsColor != null && i < buttonsColor.Length)
+                    {
+                        m_buttonList[i].GetComponent<Image>().color = buttonsColor[i];
+                    }
                 }
                 else
                 {
@@ -207,16 +211,17 @@ namespace Perception
 
         void ButtonTapped(int button)
         {
-            // Guards against double taps: the callback fires once per showing.
+            // Guards against double taps: the callback fires once per showing. The window closes
+            // first, so the callback may open another alert on it.
             if (!Showing)
                 return;
+
+            Showing = false;
 
             if (m_onCloseAction != null)
             {
                 m_onCloseAction(button);
             }
-
-            Showing = false;
         }
     }
 }

@@ -52,11 +52,11 @@ namespace Perception
         public void OnPointerClick(PointerEventData data)
         {
             if(m_parent != null) {
-                // A second click on the entry that is already selected runs the dialog action.
-                // With a folder sprite assigned this happens in both modes.
+                // A second click on the entry that is already selected runs the dialog action: in
+                // load mode always, in save mode only on a folder, which it opens.
                 if(m_parent.m_file.text == m_text.text) {
                     //If we select the file again, load it
-                    if(m_type == FileDialogueWindow.Type.LoadFile || m_folder != null)
+                    if(m_type == FileDialogueWindow.Type.LoadFile || m_isFolder)
                     {
                         m_parent.DoAction();
                         return;

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using Perception;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -193,5 +196,37 @@ public class DebugWindowTests : GameTest
 		Assert.Equal(0, GameSave.VillageTimeSkipped.Days);
 		Play("tap " + Region + "Alert_Warning!/m_window/Button0");
 		Assert.Equal(4, GameSave.VillageTimeSkipped.Days);
+	}
+
+	[Fact]
+	public void AnAlertTintsItsButtonsAndItsCallbackMayOpenTheNextAlertInIt()
+	{
+		StartGame();
+		Play("key L D W");
+		AlertWindow window = null;
+		window = CheatsMain.SShowAlert("First", "first", false, new Vector2(240f, 128f), new string[] { "Confirm", "Cancel" },
+			new Color[] { Color.green, Color.red }, b => window.ShowAlert("Second", "second"), AlertType.NoScroll);
+		Assert.Equal(Color.red, GameObject.Find(Region + "Alert_First/m_window/Button1").GetComponent<Image>().color);
+
+		Play("tap " + Region + "Alert_First/m_window/Button0");
+		Assert.Equal("second", Text(Region + "Alert_First/m_holderCentered/m_textCentered"));
+	}
+
+	[Fact]
+	public void ASecondTapOnAFileWhenSavingSelectsItAndOnlyTheSaveButtonSavesOverIt()
+	{
+		StartGame();
+		Play("key L D W");
+		string file = Path.Combine(DataDir, "old.txt");
+		File.WriteAllText(file, "old");
+		string saved = null;
+		FileDialogueWindow.Show(FileDialogueWindow.Type.SaveFile, DataDir, (ok, path) => saved = path);
+		FileEntry entry = Array.Find(UnityEngine.Object.FindObjectsOfType<FileEntry>(), e => e.name == file);
+
+		entry.OnPointerClick(null);
+		entry.OnPointerClick(null);
+		Assert.Null(saved);
+		Play("tap " + Region + "FileDialogueWindow/DoAction");
+		Assert.Equal(file, saved);
 	}
 }
