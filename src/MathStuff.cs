@@ -30,7 +30,7 @@ public static class MathStuff
             return target;
         // Requires a SpriteRenderer on the collider or a child, whose size sets the obstacle box.
         // A null scaler counts as a scale factor of 1.
-        Bounds a = new Bounds(collider.transform.position - parent.position / (scaler == null ? 1 : scaler.scaleFactor), collider.transform.GetComponentInChildren<SpriteRenderer>().bounds.size);
+        Bounds a = new Bounds((collider.transform.position - parent.position) / (scaler == null ? 1 : scaler.scaleFactor), collider.transform.GetComponentInChildren<SpriteRenderer>().bounds.size);
         // The source box has zero depth, so putting it at the obstacle's z keeps the z axis from
         // failing the overlap test.
         target.z = a.center.z;
@@ -65,7 +65,7 @@ public static class MathStuff
     {
         if(collider == null)
             return target;
-        Bounds a = new Bounds(collider.transform.position - parent.position / (scaler == null ? 1 : scaler.scaleFactor), collider.transform.GetComponentInChildren<SpriteRenderer>().bounds.size);
+        Bounds a = new Bounds((collider.transform.position - parent.position) / (scaler == null ? 1 : scaler.scaleFactor), collider.transform.GetComponentInChildren<SpriteRenderer>().bounds.size);
         target.z = a.center.z;
         Bounds b = new Bounds(target, source.sizeDelta / (scaler == null ? 1 : scaler.scaleFactor));
         if (a.Intersects(b))
@@ -108,7 +108,7 @@ public static class MathStuff
     {
         if(collider == null)
             return target;
-        Bounds a = new Bounds(collider.transform.position - parent.position / (scaler == null ? 1 : scaler.scaleFactor), collider.transform.GetComponentInChildren<SpriteRenderer>().bounds.size);
+        Bounds a = new Bounds((collider.transform.position - parent.position) / (scaler == null ? 1 : scaler.scaleFactor), collider.transform.GetComponentInChildren<SpriteRenderer>().bounds.size);
         target.z = a.center.z;
         Bounds b = new Bounds(target, source.sizeDelta / (scaler == null ? 1 : scaler.scaleFactor));
         if (a.Intersects(b))

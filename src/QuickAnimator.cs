@@ -138,14 +138,14 @@ public class QuickAnimator : UnityEngine.MonoBehaviour {
         } else {
             // Resuming after Pause shifts both start times forward by the paused span so elapsed
             // time excludes it; m_totalPauseTime only accumulates and is not read for timing.
-            m_stepStartedAt -= pauseDelta;
+            m_stepStartedAt += pauseDelta;
         }
         if( m_startedAt == -1 ) {
             m_currentStep = 0;
             m_nextStep = 1;
             m_startedAt = UnityEngine.Time.time;
         } else {
-            m_startedAt -= pauseDelta;
+            m_startedAt += pauseDelta;
         }
 
         // Playback is flagged as running only when at least one more node follows, yet

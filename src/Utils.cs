@@ -457,9 +457,9 @@ public static class Utils
 				switch(scaler.screenMatchMode)
 				{
 					case CanvasScaler.ScreenMatchMode.Expand:
-						return wider ? x : y;
-					case CanvasScaler.ScreenMatchMode.Shrink:
 						return wider ? y : x;
+					case CanvasScaler.ScreenMatchMode.Shrink:
+						return wider ? x : y;
 					case CanvasScaler.ScreenMatchMode.MatchWidthOrHeight:
 						// matchWidthOrHeight 0 follows width, 1 follows height, values between
 						// blend linearly.
@@ -498,9 +498,9 @@ public static class Utils
 				switch(scaler.screenMatchMode)
 				{
 					case CanvasScaler.ScreenMatchMode.Expand:
-						return wider ? x : y;
-					case CanvasScaler.ScreenMatchMode.Shrink:
 						return wider ? y : x;
+					case CanvasScaler.ScreenMatchMode.Shrink:
+						return wider ? x : y;
 					case CanvasScaler.ScreenMatchMode.MatchWidthOrHeight:
 						return x * (1.0f - scaler.matchWidthOrHeight) + y * scaler.matchWidthOrHeight;
 				}
@@ -733,7 +733,8 @@ public static class Utils
 
 	public static string NumberFormat(float number)
 	{
-		if (number == 0)
+		// "#,#" would print an empty string for anything that rounds to zero, such as 0.3.
+		if (number > -0.5f && number < 0.5f)
 		{
 			return "0";
 		}
@@ -982,8 +983,8 @@ public static class Utils
 
 		for(var i = 0; i < directories.Length; i++)
 		{
-			// A leading separator leaves an empty first entry; it is skipped without adding a
-			// separator.
+			// A leading separator leaves an empty first entry; it stands for the root, so only the
+			// separator is added.
 			current += directories[i];
 
 			if(!string.IsNullOrEmpty(current))
@@ -993,6 +994,10 @@ public static class Utils
 					System.IO.Directory.CreateDirectory(current);
 				}
 
+				current += System.IO.Path.DirectorySeparatorChar;
+			}
+			else
+			{
 				current += System.IO.Path.DirectorySeparatorChar;
 			}
 		}

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.IO;
 using TinyDictionary;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class UtilityTests : GameTest
@@ -113,13 +115,69 @@ public class UtilityTests : GameTest
 		Assert.Equal(0, animator.CurrentStep);
 		Assert.InRange(animator.Position.x, 0.1f, 9.9f);
 
+		// A pause of two seconds leaves the clip where it was.
+		float pausedAt = animator.Position.x;
+		animator.Pause();
+		Frames(20, 0.1f);
+		animator.Play();
+		Assert.True(animator.IsPlaying);
+		Assert.Equal(0, animator.CurrentStep);
+		Assert.Equal(pausedAt, animator.Position.x, 3);
+
 		Frames(10, 0.1f);
 		Assert.Equal(1, animator.CurrentStep);
 		Assert.Equal(10f, animator.Position.x, 3);
 
 		Frames(10, 0.1f);
 		Assert.False(animator.IsPlaying);
-		Assert.Equal(new List<int> { 2 }, stopped);
+		Assert.Equal(new List<int> { 0, 2 }, stopped);
 		Assert.Equal(new Vector2(10f, 20f), animator.Position);
+	}
+
+	[Fact]
+	public void CanvasScaleFormatsAndFoldersFollowTheEngineAndTheFileSystem()
+	{
+		// The screen is 1920 x 1080: against 800 x 600 that is 2.4 across and 1.8 down. Expand
+		// takes the smaller, so the whole reference fits; Shrink the larger.
+		CanvasScaler scaler = new GameObject("Scaler").AddComponent<CanvasScaler>();
+		scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
+		scaler.screenMatchMode = CanvasScaler.ScreenMatchMode.Expand;
+		Assert.Equal(1.8f, Utils.GetOutputScale(scaler), 3);
+		scaler.screenMatchMode = CanvasScaler.ScreenMatchMode.Shrink;
+		Assert.Equal(2.4f, Utils.GetOutputScale(scaler), 3);
+
+		// A camera 20 x 10 units wide over a 10 x 10 rect: 2 across and 1 down.
+		Camera camera = new GameObject("Camera").AddComponent<Camera>();
+		camera.aspect = 2f;
+		Assert.Equal(2f, Utils.GetOutputScaleForRect(scaler, camera, new Rect(0f, 0f, 10f, 10f)), 3);
+		scaler.screenMatchMode = CanvasScaler.ScreenMatchMode.Expand;
+		Assert.Equal(1f, Utils.GetOutputScaleForRect(scaler, camera, new Rect(0f, 0f, 10f, 10f)), 3);
+
+		Assert.Equal("0", Utils.NumberFormat(0.3f));
+		Assert.Equal("1,235", Utils.NumberFormat(1234.6f));
+
+		string folder = Path.Combine(DataDir, "made", "here");
+		Utils.EnsureDirectory(folder);
+		Assert.True(Directory.Exists(folder));
+	}
+
+	[Fact]
+	public void AnOverlappedBoxIsPushedOutOfTheObstacleMeasuredFromItsParentOnAScaledCanvas()
+	{
+		Transform parent = new GameObject("Parent").transform;
+		parent.position = new Vector3(100f, 0f, 0f);
+		GameObject obstacle = new GameObject("Obstacle");
+		obstacle.transform.position = new Vector3(120f, 0f, 0f);
+		obstacle.AddComponent<SpriteRenderer>().sprite = new Sprite();
+		RectTransform source = new GameObject("Source", typeof(RectTransform)).GetComponent<RectTransform>();
+		source.sizeDelta = new Vector2(2f, 2f);
+		CanvasScaler scaler = new GameObject("Scaler").AddComponent<CanvasScaler>();
+		scaler.scaleFactor = 2f;
+
+		// The obstacle is 20 right of the parent, 10 on the canvas at scale 2: its unit box spans
+		// 9.5 to 10.5, and a box at 10.2 is pushed right until its edge meets 10.5.
+		Vector3 moved = MathStuff.GetClosestPosition(new Vector3(10.2f, 0f, 0f), parent, source, obstacle, scaler);
+		Assert.Equal(11f, moved.x, 3);
+		Assert.Equal(11f, MathStuff.GetClosestHorizontal(new Vector3(10.2f, 0f, 0f), parent, source, obstacle, scaler).x, 3);
 	}
 }
