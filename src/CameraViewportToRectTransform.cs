@@ -191,8 +191,8 @@ public class CameraViewportToRectTransform : MonoBehaviour
 
 		//Convert our control's attributes
 		float x = minPixelCoord.x + padding.left;
-		// This reduces to minPixelCoord.y minus top padding; pixelRect y counts from the bottom.
-		float y = maxPixelCoord.y - (maxPixelCoord.y - minPixelCoord.y)  - padding.top;
+		// This reduces to minPixelCoord.y plus bottom padding; pixelRect y counts from the bottom.
+		float y = maxPixelCoord.y - (maxPixelCoord.y - minPixelCoord.y)  + padding.bottom;
 		float width = maxPixelCoord.x - minPixelCoord.x - padding.horizontal;
 		float height = maxPixelCoord.y - minPixelCoord.y - padding.vertical;
 		float aspect = width / height;
@@ -214,8 +214,8 @@ public class CameraViewportToRectTransform : MonoBehaviour
 		else if (aspect < aspectRatio)
 		{
 			float calculatedHeight = width * (1f / aspectRatio);
-			// Works out to y minus half the unused height.
-			float calculatedY = y - (height - (calculatedHeight + height) * 0.5f);
+			// Works out to y plus half the unused height.
+			float calculatedY = y + (height - (calculatedHeight + height) * 0.5f);
 
 			newRect = new Rect(x, calculatedY, width, calculatedHeight);
 
@@ -227,7 +227,7 @@ public class CameraViewportToRectTransform : MonoBehaviour
 		else
 		{
 			float calculatedWidth = height * aspectRatio;
-			// Works out to x minus half the unused width.
+			// Works out to x plus half the unused width.
 			float calculatedX = x + (width - (calculatedWidth + width) * 0.5f);
 
 			newRect = new Rect(calculatedX, y, calculatedWidth, height);

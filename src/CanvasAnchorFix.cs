@@ -20,7 +20,7 @@ public class CanvasAnchorFix : MonoBehaviour
         me.anchorMin = Min;
         me.anchorMax = Max;
 
-        me.offsetMax = new Vector2(padding.left, padding.top);
-        me.offsetMin = new Vector2(padding.right, padding.bottom);
+        me.offsetMax = new Vector2(-padding.right, -padding.top);
+        me.offsetMin = new Vector2(padding.left, padding.bottom);
     }
 }

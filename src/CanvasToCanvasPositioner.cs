@@ -81,7 +81,7 @@ public class CanvasToCanvasPositioner : MonoBehaviour
         m_size.y = m_size.y / m_scale.y;
         m_rect.sizeDelta = m_size;
 
-        m_rect.anchoredPosition = (m_max + m_min + m_offset) * 0.5f * m_scaleConvert;//works for anchor min/max offset 0.5,0.5, pivot 0.5,0.5
+        m_rect.anchoredPosition = ((m_max + m_min) * 0.5f + m_offset) * m_scaleConvert;//works for anchor min/max offset 0.5,0.5, pivot 0.5,0.5
         m_rect.localScale = m_scale;
     }
 }

@@ -87,12 +87,6 @@ public class RenderTextureToRectTransform : MonoBehaviour
         // Clears the main camera's target so WorldToScreenPoint measures against the screen.
         mainCamera.targetTexture = null;
 
-        if (renderTexture != null)
-        {
-            // The old texture is destroyed before the new one is made, so resizing does not leak
-            // GPU memory.
-            Destroy(renderTexture);
-        }
         Vector3[] corners = new Vector3[4];
         myTrans.GetWorldCorners(corners);
 
@@ -101,13 +95,20 @@ public class RenderTextureToRectTransform : MonoBehaviour
         Vector2 min = mainCamera.WorldToScreenPoint(new Vector2(Mathf.Min(corners[0].x, corners[1].x, corners[2].x, corners[3].x), Mathf.Min(corners[0].y, corners[1].y, corners[2].y, corners[3].y)));
 
         Vector2 size = max - min;
-        // A rect of one pixel or less cannot hold a texture, so the image is hidden instead.
+        // A rect of one pixel or less cannot hold a texture, so the image is hidden instead; the
+        // preview camera keeps its old texture, so it never draws on the screen.
         if ((size.x) <= 1 || (size.y) <= 1)
         {
             myImage.color = Color.clear;
             return;
         }
 
+        if (renderTexture != null)
+        {
+            // The old texture is destroyed before the new one is made, so resizing does not leak
+            // GPU memory.
+            Destroy(renderTexture);
+        }
         renderTexture                = new RenderTexture((int)size.x, ((int)size.y), 24);
         renderTexture.autoGenerateMips = false;
         renderTexture.depth            = 0;
@@ -133,15 +134,16 @@ public class RenderTextureToRectTransform : MonoBehaviour
             previewCamera = GetComponentInChildren<Camera>();
         }
 
-        // Builds and configures a camera only when none is found as a child and an object is given
-        // to hold one.
-        if (previewCamera != null || previewCameraObject == null)
+        // Builds and configures the camera of the object given to hold one, unless the preview
+        // camera already is that object's (or, with no object given, a child's).
+        if (previewCameraObject == null || (previewCamera != null && previewCamera.gameObject == previewCameraObject))
         {
             return;
         }
 
         previewCameraObject.SetActive(true);
 
+        previewCamera = previewCameraObject.GetComponent<Camera>();
         if (previewCamera == null)
         {
             previewCamera = previewCameraObject.AddComponent<Camera>();

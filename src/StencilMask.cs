@@ -93,7 +93,8 @@ public class StencilMask : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Restores the default sprite material only in the editor outside play mode.
+        // Restores the default sprite material only in the editor outside play mode; otherwise the
+        // materials made here go with the object.
         if (!Application.isPlaying && Application.isEditor)
         {
             if (tempMaterial != null)
@@ -108,6 +109,18 @@ public class StencilMask : MonoBehaviour
                     GetComponent<Renderer>().sharedMaterial     = defaultMaterial;
                     GetComponent<Renderer>().sharedMaterial.hideFlags = HideFlags.None;
                 }
+            }
+        }
+        else
+        {
+            if (tempMaterial != null)
+            {
+                Destroy(tempMaterial);
+            }
+
+            if (defaultMaterial != null)
+            {
+                Destroy(defaultMaterial);
             }
         }
     } //OnDestroy
@@ -134,6 +147,11 @@ public class StencilMask : MonoBehaviour
         if (ForceMaterial == null)
         {
             ActiveChange        = true;
+
+            if (tempMaterial != null)
+            {
+                DestroyImmediate(tempMaterial);
+            }
 
             tempMaterial        = new Material(Shader.Find(shader));
             tempMaterial.hideFlags = HideFlags.None;
