@@ -402,8 +402,8 @@ public class DailyRewardsMenu : MenuBase
 		});
 		GameSystem.InputLock();
 		EventManager.Cloud.CloudScriptResponse += this.HandleCloudScriptResponse;
-		// Input stays locked until the cloud script replies with itemgranted. Only then is the
-		// handler removed and the totem trigger recorded.
+		// Input stays locked until the cloud script replies. Then the handler is removed, and the
+		// totem trigger is recorded if the reply has itemgranted.
 		EventManager.Cloud.OnCloudScriptRequest("Deeplinking", "gift^" + itemId);
 	}
 
@@ -413,12 +413,12 @@ public class DailyRewardsMenu : MenuBase
 		{
 			string text = ((JsonObject)arguments).ToString();
 			Rewards.DeepLinkingResponse deepLinkingResponse = JsonWrapper.DeserializeObject<Rewards.DeepLinkingResponse>(text);
-			// A reply without itemgranted leaves both the handler subscribed and input locked.
+			// Any reply removes the handler and unlocks input; only a granted item records the totem.
+			EventManager.Cloud.CloudScriptResponse -= this.HandleCloudScriptResponse;
+			GameSystem.InputUnlock();
 			if (deepLinkingResponse.itemgranted)
 			{
-				EventManager.Cloud.CloudScriptResponse -= this.HandleCloudScriptResponse;
 				GameSave.TriggerOnce("DailyRewardsTotem");
-				GameSystem.InputUnlock();
 			}
 		}
 	}

@@ -156,4 +156,9 @@ public class DailyRewardsWheelSlice : MonoBehaviour
 		// Crafting art is drawn at native size and scaled down to 40%.
 		m_itemImage.transform.localScale = new Vector3(0.4f, 0.4f, 1f);
 	}
+
+	private void OnDestroy()
+	{
+		AssetLoader.ReturnAsset(this);
+	}
 }

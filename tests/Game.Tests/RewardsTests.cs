@@ -91,6 +91,12 @@ public class RewardsTests : GameTest
 			GameSave.SetCurrency(won, 0);
 			GameSave.SetItem(won, "resource", 0);
 		}
+
+		// A new game gives back the art of the old wheel's item slices.
+		Sprite art = Calendar.GetComponentsInChildren<DailyRewardsWheelSlice>(true)[2].transform.Find("m_itemImage").GetComponent<Image>().sprite;
+		GameControlAccess.ResetGame();
+		Program.Run(1f);
+		Assert.NotSame(art, AssetLoader.GetSprite(art.name, Calendar));
 	}
 
 	[Fact]
@@ -196,5 +202,30 @@ public class RewardsTests : GameTest
 		Play(Collect);
 		Assert.Equal(50, GameSave.GetCurrency("FD"));
 		Assert.Equal(6, GameSave.DailyRewards.Day);
+	}
+
+	[Fact]
+	public void ATotemTheServerRefusesLeavesNoListenerForALaterGift()
+	{
+		StartGame();
+		OpenGameScreen();
+		LastCollected(19, 25, 1);
+		EventManager.StringObjectDelegate refuse = (function, arguments) => EventManager.Cloud.OnCloudScriptResponse(function, new PlayFab.Json.JsonObject { { "error", "Server busy" } });
+		EventManager.Cloud.CloudScriptRequest -= LocalGameServer.HandleCloudScriptRequest;
+		EventManager.Cloud.CloudScriptRequest += refuse;
+		try
+		{
+			Play(OpenCalendar);
+			Play(Collect);
+		}
+		finally
+		{
+			EventManager.Cloud.CloudScriptRequest -= refuse;
+			EventManager.Cloud.CloudScriptRequest += LocalGameServer.HandleCloudScriptRequest;
+		}
+		Assert.False(GameSave.HasTriggeredOnce(DailyRewardsMenu.TotemTriggerOnce));
+
+		EventManager.Cloud.OnCloudScriptRequest("Deeplinking", "gift^Totem1");
+		Assert.False(GameSave.HasTriggeredOnce(DailyRewardsMenu.TotemTriggerOnce));
 	}
 }
