@@ -176,14 +176,15 @@ public class CurrencyDisplay : MonoBehaviour
 		// Duration grows with the size of the change and is capped: a change of 8 gives (1 + 1) *
 		// 0.5 = 1 times m_animationTime, a change of 24 or more gives (3 + 1) * 0.5 = 2 times.
 		float length = (Mathf.Clamp(Mathf.Abs(end - start) * 0.125f, 0f, 3f) + 1f) * 0.5f * m_animationTime;
-		// Mathf.Sign returns 1 for zero, so an unchanged value counts as an add.
-		int operation = (int)Mathf.Sign(end - start);
+		// Mathf.Sign returns 1 for zero, so an unchanged value is set apart: it is neither an add
+		// nor a subtraction.
+		int operation = end == start ? 0 : (int)Mathf.Sign(end - start);
 		
 		if (operation > 0)
 		{
 			m_currencyAnimationAdd = true;
 		}
-		else if (operation < 1)
+		else if (operation < 0)
 		{
 			m_currencyAnimationSubstract = true;
 		}

@@ -23,7 +23,7 @@ public class CurrencySpendButton : MonoBehaviour
 	public string m_reason = string.Empty;
 
 	/// <summary>
-	/// Price after any discount for m_id; the spend and balance checks below use m_cost without it.
+	/// Price after any discount for m_id; the spend and balance checks below use it too.
 	/// </summary>
 	public int Cost { get { return GameSave.CalculateDiscount(m_id, m_cost); } }
 	[SerializeField] private Text m_text = null;
@@ -119,6 +119,7 @@ public class CurrencySpendButton : MonoBehaviour
 			m_assigned = false;
 			m_button.onClick.RemoveListener(HandleButton);
 		}
+		EventManager.System.CurrencyUpdated -= HandleCurrencyUpdated;
 	}
 
 	private void OnDestroy()
@@ -145,12 +146,11 @@ public class CurrencySpendButton : MonoBehaviour
 		}
 		
 		// m_onSuccess waits for the next spent event of this currency, raised after the display or
-		// floating effect finishes.
-		EventManager.System.CurrencySpent += HandleCurrencySpent;
-		
+		// floating effect finishes. Only a spend or a passed check waits, and clicks before that
+		// event share one wait.
 		if(m_handleSpend)
 		{
-			if(GameSave.UseCurrency(m_currency, m_cost, m_reason, gameObject) == false)
+			if(GameSave.UseCurrency(m_currency, Cost, m_reason, gameObject) == false)
 			{
 				if(m_onFailure != null)
 				{
@@ -159,6 +159,8 @@ public class CurrencySpendButton : MonoBehaviour
 			}
 			else
 			{
+				EventManager.System.CurrencySpent -= HandleCurrencySpent;
+				EventManager.System.CurrencySpent += HandleCurrencySpent;
                 if (m_onButtonClicked != null)
                 {
                     m_onButtonClicked.Invoke();
@@ -168,7 +170,7 @@ public class CurrencySpendButton : MonoBehaviour
 		else
 		{
 			// Real-money purchases skip the balance check.
-			if(m_currency != "RM" && GameSave.GetCurrency(m_currency) < m_cost)
+			if(m_currency != "RM" && GameSave.GetCurrency(m_currency) < Cost)
 			{
 				if(m_onFailure != null)
 				{
@@ -177,6 +179,8 @@ public class CurrencySpendButton : MonoBehaviour
 			}
 			else
 			{
+				EventManager.System.CurrencySpent -= HandleCurrencySpent;
+				EventManager.System.CurrencySpent += HandleCurrencySpent;
                 if (m_onButtonClicked != null)
                 {
                     m_onButtonClicked.Invoke();

@@ -82,7 +82,10 @@ public class CurrencyTopBar : MonoBehaviour
 	
 	private void OnDisable()
 	{
-		// Clears the instance even if another top bar enabled afterwards.
-		s_instance = null;
+		// Another top bar enabled afterwards stays the instance.
+		if (s_instance == this)
+		{
+			s_instance = null;
+		}
 	}
 }

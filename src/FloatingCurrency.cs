@@ -8,6 +8,7 @@ public class FloatingCurrency : MonoBehaviour
 	[SerializeField] private Text m_text = null;
     
 	private bool m_setup;
+	private bool m_triggered;
 	private bool m_isSpending;
 	private string m_currency = string.Empty;
 
@@ -54,24 +55,29 @@ public class FloatingCurrency : MonoBehaviour
 			yield return null;
 		}
 
-		Vector3 original = transform.position;
+		Vector3 original = transform.localPosition;
         Vector3 dest = original + new Vector3(0f, 50f, 0f);
         float started = Time.time;
         float length = 2f;
         while (Time.time - started <= length)
         {
-            transform.position = Vector3.Lerp(original, dest, (Time.time - started) / length);
+            transform.localPosition = Vector3.Lerp(original, dest, (Time.time - started) / length);
             yield return null;
         }
 		
-		// Destroying raises the event through OnDisable.
+		Trigger();
 		Destroy(gameObject);
     }
 
 	private void Trigger()
 	{
-		// Raises the event only if no display of this currency will raise it after its own
-		// animation.
+		// Raises the event once, so the disable that destroying brings adds none, and only if no
+		// display of this currency will raise it after its own animation.
+		if(m_triggered)
+		{
+			return;
+		}
+		m_triggered = true;
 		if(CurrencyDisplay.CanTriggerEventForCurrency(m_currency) == false)
 		{
 			if(m_isSpending)

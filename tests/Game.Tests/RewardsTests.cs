@@ -166,6 +166,11 @@ public class RewardsTests : GameTest
 		Assert.True(GameSave.UseCurrency("LS", 2, "test", source));
 		Play("wait 0");
 		Assert.Equal("-2 LS_Multiple", Text("GameSystem/MenuScreen/VersionLabel/FloatingCurrency(Clone)/m_text"));
+		Transform floating = GameObject.Find("GameSystem/MenuScreen/VersionLabel/FloatingCurrency(Clone)").transform;
+		source.transform.position += new Vector3(100f, 0f, 0f);
+		Frames(1);
+		Assert.Equal(source.transform.position.x, floating.position.x);
+		Assert.True(floating.position.y > source.transform.position.y);
 		Play("wait 3");
 		EventManager.System.CurrencySpent -= count;
 		Assert.Equal(1, told);
@@ -227,5 +232,48 @@ public class RewardsTests : GameTest
 
 		EventManager.Cloud.OnCloudScriptRequest("Deeplinking", "gift^Totem1");
 		Assert.False(GameSave.HasTriggeredOnce(DailyRewardsMenu.TotemTriggerOnce));
+	}
+
+	[Fact]
+	public void ASpendButtonShortOfItsPriceSucceedsOnNoLaterSpend()
+	{
+		StartGame();
+		GameSave.SetCurrency("LS", 3);
+		GameObject go = new GameObject("SpendButton", typeof(RectTransform), typeof(Button), typeof(CurrencySpendButton));
+		go.transform.SetParent(GameObject.Find("GameSystem/MenuScreen").transform);
+		CurrencySpendButton button = go.GetComponent<CurrencySpendButton>();
+		button.m_currency = "LS";
+		button.m_cost = 5;
+		button.m_handleSpend = true;
+		int succeeded = 0, failed = 0;
+		button.m_onSuccess.AddListener(() => succeeded++);
+		button.m_onFailure.AddListener(() => failed++);
+
+		Play("tap GameSystem/MenuScreen/SpendButton");
+		Play("tap GameSystem/MenuScreen/SpendButton");
+		Assert.Equal(2, failed);
+		Assert.True(GameSave.UseCurrency("LS", 2, "test", GameObject.Find("GameSystem/MenuScreen/VersionLabel")));
+		Play("wait 3");
+		Assert.Equal(0, succeeded);
+		Assert.Equal(1, GameSave.GetCurrency("LS"));
+	}
+
+	[Fact]
+	public void TheTopBarCountsNoEarningWhenLockedIdleAndStaysFoundBehindAnother()
+	{
+		StartGame();
+		OpenGameScreen();
+		int earned = 0;
+		EventManager.StringDelegate count = currency => earned++;
+		EventManager.System.CurrencyEarned += count;
+		CurrencyDisplay.LockCurrency("FD", true);
+		CurrencyDisplay.LockCurrency("FD", false);
+		Play("wait 2");
+		EventManager.System.CurrencyEarned -= count;
+		Assert.Equal(0, earned);
+
+		GameObject second = new GameObject("SecondTopBar", typeof(CurrencyTopBar));
+		Play("tap GameSystem/GameScreen/GotoMenu");
+		Assert.Same(second.GetComponent<CurrencyTopBar>(), CurrencyTopBar.instance);
 	}
 }
