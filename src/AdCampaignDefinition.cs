@@ -87,9 +87,13 @@ public class AdCampaignDefinition {
 			if (item.Bundle.BundledVirtualCurrencies != null && item.Bundle.BundledVirtualCurrencies.Count > 0) {
 				List<string> currKeys = new List<string>(item.Bundle.BundledVirtualCurrencies.Keys);
 				for (int i=0; i<currKeys.Count; ++i) {
-					// Add throws if a currency key is already in the JSON rewards. The value is
-					// cast through uint before widening to float.
-					this.rewards.Add(currKeys[i], (uint)item.Bundle.BundledVirtualCurrencies[currKeys[i]]);
+					// A currency already in the JSON rewards gets the bundled amount on top. The value
+					// is cast through uint before widening to float.
+					if (this.rewards.ContainsKey(currKeys[i])) {
+						this.rewards[currKeys[i]] += (uint)item.Bundle.BundledVirtualCurrencies[currKeys[i]];
+					} else {
+						this.rewards.Add(currKeys[i], (uint)item.Bundle.BundledVirtualCurrencies[currKeys[i]]);
+					}
 				}
 			}
 

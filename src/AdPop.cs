@@ -365,21 +365,20 @@ public class AdPop : MonoBehaviour
                 }
 
                 // Runs after any server outcome; reports when this play used up a daily or session
-                // cap. It reads "network" from the saved extra, which throws if that key is
-                // absent.
+                // cap, with the "network" of the saved extra, empty when that key is absent.
                 switch(VeltaliaAdSystem.CanPlay(adLastPlayedId))
                 {
                     case VeltaliaAdSystem.CanPlayResult.MaxInterstitialPerDayReached:
-                        AnalyticSystem.ReportEvent("VVO2.ADS.DAILY_AD_CAP_REACHED", new Dictionary<string, object>() { { "network", adLastPlayedExtra["network"] }, { "placement", adLastPlayedId }, { "dailyCap", VeltaliaAdSystem.AdControl.maxInterstitialPerDay } });
+                        AnalyticSystem.ReportEvent("VVO2.ADS.DAILY_AD_CAP_REACHED", new Dictionary<string, object>() { { "network", adLastPlayedExtra.ContainsKey("network") ? adLastPlayedExtra["network"] : string.Empty }, { "placement", adLastPlayedId }, { "dailyCap", VeltaliaAdSystem.AdControl.maxInterstitialPerDay } });
                         break;
                     case VeltaliaAdSystem.CanPlayResult.MaxInterstitialPerSessionReached:
-                        AnalyticSystem.ReportEvent("VVO2.ADS.SESSION_AD_CAP_REACHED", new Dictionary<string, object>() { { "network", adLastPlayedExtra["network"] }, { "placement", adLastPlayedId }, { "dailyCap", VeltaliaAdSystem.AdControl.maxInterstitialPerSession } });
+                        AnalyticSystem.ReportEvent("VVO2.ADS.SESSION_AD_CAP_REACHED", new Dictionary<string, object>() { { "network", adLastPlayedExtra.ContainsKey("network") ? adLastPlayedExtra["network"] : string.Empty }, { "placement", adLastPlayedId }, { "dailyCap", VeltaliaAdSystem.AdControl.maxInterstitialPerSession } });
                         break;
                     case VeltaliaAdSystem.CanPlayResult.MaxVideoPerDayReached:
-                        AnalyticSystem.ReportEvent("VVO2.ADS.DAILY_AD_CAP_REACHED", new Dictionary<string, object>() { { "network", adLastPlayedExtra["network"] }, { "placement", adLastPlayedId }, { "dailyCap", VeltaliaAdSystem.AdControl.maxVideoPerDay } });
+                        AnalyticSystem.ReportEvent("VVO2.ADS.DAILY_AD_CAP_REACHED", new Dictionary<string, object>() { { "network", adLastPlayedExtra.ContainsKey("network") ? adLastPlayedExtra["network"] : string.Empty }, { "placement", adLastPlayedId }, { "dailyCap", VeltaliaAdSystem.AdControl.maxVideoPerDay } });
                         break;
                     case VeltaliaAdSystem.CanPlayResult.MaxVideoPerSessionReached:
-                        AnalyticSystem.ReportEvent("VVO2.ADS.SESSION_AD_CAP_REACHED", new Dictionary<string, object>() { { "network", adLastPlayedExtra["network"] }, { "placement", adLastPlayedId }, { "dailyCap", VeltaliaAdSystem.AdControl.maxVideoPerSession } });
+                        AnalyticSystem.ReportEvent("VVO2.ADS.SESSION_AD_CAP_REACHED", new Dictionary<string, object>() { { "network", adLastPlayedExtra.ContainsKey("network") ? adLastPlayedExtra["network"] : string.Empty }, { "placement", adLastPlayedId }, { "dailyCap", VeltaliaAdSystem.AdControl.maxVideoPerSession } });
                         break;
                 }
             }

@@ -480,8 +480,7 @@ public class VeltaliaAdSystem : MonoBehaviour
 	{
 
 		AdCampaignDefinition campaignDef = GetAdCampaignDefinitionByID(id);
-		// This branch does not return. Before start a "not initialized" response is sent, and then
-		// the request goes on to be handled.
+		// Before start a "not initialized" response is sent, and the request ends there.
 		if(!_started)
 		{
 			Dictionary<string, object> err_extra = new Dictionary<string, object>( extra);;
@@ -489,6 +488,7 @@ public class VeltaliaAdSystem : MonoBehaviour
 			else err_extra.Add("error", "GAS has not been initialized.");
 
 			VeltaliaAdEvents.OnCanShowAdResponse(campaignDef == null ? id : campaignDef.id, false, err_extra);
+			return;
 		}
 
 
@@ -604,14 +604,14 @@ public class VeltaliaAdSystem : MonoBehaviour
 		AdCampaignDefinition campaignDef = GetAdCampaignDefinitionByID(id);
 
 
-		// As in canShowAdRequest, this does not return, so a failure is reported and the request
-		// still goes on.
+		// As in canShowAdRequest, before start a failure is reported and the request ends there.
 		if(!_started)
 		{
 			Dictionary<string, object> err_extra = new Dictionary<string, object>( extra);
 			if(extra.ContainsKey("error")) err_extra["error"] = "GAS has not been initialized.";
 			else err_extra.Add("error", "GAS has not been initialized.");
 			VeltaliaAdEvents.OnAdFailedResponse(campaignDef == null ? id : campaignDef.id, err_extra["error"] as string, err_extra);
+			return;
 		}
 
 		if(campaignDef == null)

@@ -83,6 +83,27 @@ public class AdsTests : GameTest
 		Assert.False(AdPop.Instance.gameObject.activeSelf);
 		Assert.Equal(5, GameSave.GetCurrency("TP"));
 		Assert.Equal(volume, AudioListener.volume);
+
+		AdPop.ShowAd("ADC004", true);
+		Assert.Null(GameObject.Find("CanvasRoot/AlertPop/m_window"));
+		Assert.Equal(volume, AudioListener.volume);
+	}
+
+	[Fact]
+	public void ARequestBeforeTheAdSystemStartsIsAnsweredOnce()
+	{
+		new GameObject("GasImplementation", typeof(VeltaliaAdSystem));
+		int played = 0, shown = 0;
+		VeltaliaAdEvents.StringStringStringObjectDictionaryDelegate failed = (id, error, extra) => played++;
+		VeltaliaAdEvents.StringBoolStringObjectDictionaryDelegate answered = (id, available, extra) => shown++;
+		VeltaliaAdEvents.AdFailedResponse += failed;
+		VeltaliaAdEvents.CanShowAdResponse += answered;
+		VeltaliaAdEvents.OnPlayAdRequest("ADC001", new Dictionary<string, object>());
+		VeltaliaAdEvents.OnCanShowAdRequest("ADC001", new Dictionary<string, object>());
+		VeltaliaAdEvents.AdFailedResponse -= failed;
+		VeltaliaAdEvents.CanShowAdResponse -= answered;
+		Assert.Equal(1, played);
+		Assert.Equal(1, shown);
 	}
 
 	[Fact]
