@@ -63,7 +63,8 @@ public class SoundController : MonoBehaviour
 			if ( s_instance.m_soundDefinitions[i].Music )
 				defs.Add( s_instance.m_soundDefinitions[i] );
 
-		// The random index is taken with an upper bound of Count.
+		// The random index is taken with an upper bound of Count; with no music there is none.
+		if ( defs.Count == 0 ) return null;
 		return defs[ RandomController.GetInt( defs.Count ) ];
 	}
 
@@ -494,12 +495,11 @@ public class SoundController : MonoBehaviour
 	
 	public void UnMute ()
 	{
-		// Extra UnMute calls are ignored once the count reaches zero. Any single UnMute restores
-		// the stored volume while the listener is silent, so volume comes back before the count
-		// returns to zero.
+		// Extra UnMute calls are ignored once the count reaches zero. The stored volume comes back
+		// only when the last Mute is matched, while the listener is silent.
 		if( m_mute_request == 0 ) return ;
 		m_mute_request--;
-		if( AudioListener.volume == 0 ) {
+		if( m_mute_request == 0 && AudioListener.volume == 0 ) {
 			AudioListener.volume = m_defaultVolume;
 		}
 	}
@@ -904,17 +904,18 @@ public class SoundController : MonoBehaviour
 
         for (int i = 0; i < fileEntries.Length; i++)
         {
-            // The extension check is case-sensitive and matches plain endings without a dot. For
-            // example, "track.MP3" is skipped, while any name ending in "it" is accepted.
-            if (fileEntries[i].EndsWith("mp3") || 
-				fileEntries[i].EndsWith("ogg") || 
-				fileEntries[i].EndsWith("wav") || 
-				fileEntries[i].EndsWith("aiff") || 
-				fileEntries[i].EndsWith("aif") || 
-				fileEntries[i].EndsWith("mod") || 
-				fileEntries[i].EndsWith("it") || 
-				fileEntries[i].EndsWith("s3m") || 
-				fileEntries[i].EndsWith("xm") )
+            // The extension check is case-insensitive and matches whole extensions. For example,
+            // "track.MP3" is accepted, while "notes.kit" is not.
+            string fileName = fileEntries[i].ToLower();
+            if (fileName.EndsWith(".mp3") || 
+				fileName.EndsWith(".ogg") || 
+				fileName.EndsWith(".wav") || 
+				fileName.EndsWith(".aiff") || 
+				fileName.EndsWith(".aif") || 
+				fileName.EndsWith(".mod") || 
+				fileName.EndsWith(".it") || 
+				fileName.EndsWith(".s3m") || 
+				fileName.EndsWith(".xm") )
             {
                 list.Add(fileEntries[i]);
             }

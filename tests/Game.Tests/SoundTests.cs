@@ -132,4 +132,52 @@ public class SoundTests : GameTest
 		}
 		Assert.Equal(new HashSet<string> { "splash_a", "splash_b" }, played);
 	}
+
+	[Fact]
+	public void SoundComesBackOnlyOnceEveryMuteIsUndone()
+	{
+		StartGame();
+		float volume = AudioListener.volume;
+		SoundController sound = Object.FindObjectOfType<SoundController>();
+		sound.Mute();
+		sound.Mute();
+		sound.UnMute();
+		Assert.Equal(0f, AudioListener.volume);
+		sound.UnMute();
+		Assert.Equal(volume, AudioListener.volume);
+	}
+
+	[Fact]
+	public void DeviceMusicIsTheAudioFilesOfAnyCaseAndWithoutMusicNoneIsPicked()
+	{
+		EventManager.VoidDelegate drop = () => DataStorage.Audios.def.RemoveAll(def => def.Music);
+		EventManager.Load.DefinitionLoaded += drop;
+		try
+		{
+			StartGame();
+		}
+		finally
+		{
+			EventManager.Load.DefinitionLoaded -= drop;
+		}
+		Assert.Null(SoundController.GetRandomMusicDef());
+
+		// The device's folders are looked for beside the working folder, under its name and "mnt".
+		string working = Directory.GetCurrentDirectory();
+		Directory.CreateDirectory(Path.Combine(DataDir, "device"));
+		Directory.CreateDirectory(Path.Combine(DataDir, "devicemnt", "Music"));
+		File.WriteAllText(Path.Combine(DataDir, "devicemnt", "Music", "Song.MP3"), "");
+		File.WriteAllText(Path.Combine(DataDir, "devicemnt", "Music", "notes.kit"), "");
+		Directory.SetCurrentDirectory(Path.Combine(DataDir, "device"));
+		try
+		{
+			SoundController.AddDeviceMusic();
+		}
+		finally
+		{
+			Directory.SetCurrentDirectory(working);
+		}
+		Assert.Equal("Song", SoundController.GetRandomMusicDef().name);
+		Assert.Single(SoundController.GetMusicDefs());
+	}
 }
