@@ -165,7 +165,7 @@ public class TotemManager : MonoBehaviour
 		for( int j = 0; j < allTotems.Count; j++)
 		{
 			max = Mathf.Min(allTotems[j].totems.Count, validIds.Count);
-			index = max - 1;
+			index = validIds.Count - 1;
 			// Slots beyond the number of remaining ids are hidden.
 			for(var k = max; k<allTotems[j].totems.Count; ++k)
 			{

@@ -131,6 +131,15 @@ public class ObjectsTests : GameTest
 		Assert.Equal(Vector3.zero, holder.localPosition);
 		EventManager.Cloud.OnServerInventoryUpdated();
 		Assert.Single(GameSave.Totems);
+
+		// With more totems than the row has places, the row shows the newest.
+		foreach (string id in new[] { "Totem1", "Totem2", "Totem3" })
+		{
+			GameSave.ServerInventory.Add(new ServerInventoryItem { ItemId = id, RemainingUses = 1 });
+		}
+		EventManager.Cloud.OnServerInventoryUpdated();
+		Assert.Equal("Totems-Totem3", holder.Find("Totem0").GetComponent<SpriteRenderer>().sprite.name);
+		Assert.Equal("Totems-Totem1", holder.Find("Totem2").GetComponent<SpriteRenderer>().sprite.name);
 	}
 
 	[Fact]
