@@ -107,6 +107,8 @@ public class EagleOfSpeedPerch : InteractiveObject
 
 	void HandleAdWatched( bool success )
 	{
+		// Only a watched ad earns the boost.
+		if( !success ) return;
 		// Sets the target speed; Update then ramps timeScale toward it.
 		currentSpeed = 2f;
 		speedUpDuration = durationOfBoost;
