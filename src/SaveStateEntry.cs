@@ -66,12 +66,13 @@ public class SaveStateEntry : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each edit round-trips the whole save through GameSaveData and rewrites the file at once.
+	/// Each edit round-trips the whole save through GameSaveData and rewrites the file at once; a
+	/// new save state without a file starts from an empty save.
 	/// </summary>
 	public void UpdateName(string text)
 	{
 		dataID = text;
-		GameSaveSerializer.GameSaveData data = JsonConvert.DeserializeObject<GameSaveSerializer.GameSaveData>(this.data);
+		GameSaveSerializer.GameSaveData data = this.data == null ? new GameSaveSerializer.GameSaveData() : JsonConvert.DeserializeObject<GameSaveSerializer.GameSaveData>(this.data);
 		data.id = text;
 		this.data = JsonConvert.SerializeObject(data);
 		File.WriteAllText(path, this.data);

@@ -89,6 +89,21 @@ public class SaveStateEditorTests : GameTest
 	}
 
 	[Fact]
+	public void ANewSaveStateIsWrittenOnceNamed()
+	{
+		StartGame();
+		OpenSaveStates();
+		Play("tap " + Window + "Add");
+		Assert.Equal("<color=yellow>New SaveState</color>", Text(Row + "/nameText"));
+		Play("type " + Window + "nameEntry fresh");
+		Play("type " + Window + "nameEntry fresh start");
+
+		GameSaveSerializer.GameSaveData saved = JsonConvert.DeserializeObject<GameSaveSerializer.GameSaveData>(File.ReadAllText(StatePath("0")));
+		Assert.Equal("fresh start", saved.id);
+		Assert.Equal("fresh start", Text(Row + "/nameText"));
+	}
+
+	[Fact]
 	public void DeletingRemovesTheFileOnlyOnConfirm()
 	{
 		WriteState("0", "keep?");
