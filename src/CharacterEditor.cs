@@ -253,7 +253,13 @@ public class CharacterEditor : FloatingWindow
 						aux = 0;
 						float.TryParse (impregnated.text, out aux);
 						
-						currentSave.impregnated = GameSystem.GetVillageDateTimeFromYears (aux);
+						// As with the death date, an empty field clears it to the tick-0 "not set"
+						// value.
+						if (impregnated.text == string.Empty) {
+								currentSave.impregnated = new DateTime (0);
+						} else {
+								currentSave.impregnated = GameSystem.GetVillageDateTimeFromYears (aux);
+						}
 						
 						updateImpregnated = false;
 				}
@@ -296,13 +302,19 @@ public class CharacterEditor : FloatingWindow
 						
 						currentSave.id = aID;
 						currentSave.uniqueId = GameSave.GetFreeVillagerUniqueID ();
-						
-						// Live villagers are rebuilt only inside the game scene.
-						if (GameSystem.ActiveGameControl.GameScene == GameScenes.GAME)
-								VillagerManager.instance.SetupVillagers (false, false);
 				}
 				
 				GameSave.Villagers.SetObject (currentSave);
+				
+				if (creationMode.isOn) {
+						// Live villagers are rebuilt only inside the game scene, once the new one is
+						// stored.
+						if (GameSystem.ActiveGameControl.GameScene == GameScenes.GAME)
+								VillagerManager.instance.SetupVillagers (false, false);
+						
+						// A further Create stores a copy, not the stored record again.
+						currentSave = new VillagerSave (currentSave);
+				}
 				
 				// Persists immediately so edits survive without waiting for a regular save.
 				SaveController.ForceSave (false);
