@@ -79,7 +79,7 @@ public class TimeEditor : FloatingWindow
 		float sec = 0;
 		float.TryParse(seconds.text, out sec);
 		TimeSpan sim = new TimeSpan(0, 0, (int)sec);
-		CheckTimeSpan(sim, () => { StartCoroutine(ProcessAge(sim)); });
+		CheckTimeSpan(sim, () => { simulation = StartCoroutine(ProcessAge(sim)); });
 		seconds.text = string.Empty;
 	}
 
@@ -88,7 +88,7 @@ public class TimeEditor : FloatingWindow
 		float min = 0;
 		float.TryParse(minutes.text, out min);
 		TimeSpan sim = new TimeSpan(0, (int)min, 0);
-		CheckTimeSpan(sim, () => { StartCoroutine(ProcessAge(sim)); });
+		CheckTimeSpan(sim, () => { simulation = StartCoroutine(ProcessAge(sim)); });
 		minutes.text = string.Empty;
 	}
 
@@ -97,7 +97,7 @@ public class TimeEditor : FloatingWindow
 		float hour = 0;
 		float.TryParse(hours.text, out hour);
 		TimeSpan sim = new TimeSpan((int)hour, 0, 0);
-		CheckTimeSpan(sim, () => { StartCoroutine(ProcessAge(sim)); });
+		CheckTimeSpan(sim, () => { simulation = StartCoroutine(ProcessAge(sim)); });
 		hours.text = string.Empty;
 	}
 
@@ -106,7 +106,7 @@ public class TimeEditor : FloatingWindow
 		float day = 0;
 		float.TryParse(days.text, out day);
 		TimeSpan sim = new TimeSpan((int)day, 0, 0, 0);
-		CheckTimeSpan(sim, () => { StartCoroutine(ProcessAge(sim)); });
+		CheckTimeSpan(sim, () => { simulation = StartCoroutine(ProcessAge(sim)); });
 		days.text = string.Empty;
 	}
 
@@ -116,7 +116,7 @@ public class TimeEditor : FloatingWindow
 		float.TryParse(gameYears.text, out year);
 		// Converts game years to real seconds, e.g. 0.5 years is half of gameYearToRealSeconds.
 		TimeSpan sim = new TimeSpan(0, 0, (int)(year * GameSettings.gameYearToRealSeconds));
-		CheckTimeSpan(sim, () => { StartCoroutine(ProcessAge(sim)); });
+		CheckTimeSpan(sim, () => { simulation = StartCoroutine(ProcessAge(sim)); });
 		gameYears.text = string.Empty;
 	}
 
@@ -131,6 +131,10 @@ public class TimeEditor : FloatingWindow
 
 	private IEnumerator ProcessAge(TimeSpan timePassed)
 	{
+		// Waits a frame first, so simulation is set before it is cleared, even for a span
+		// simulated without a pause.
+		yield return null;
+
 		// Moving the pause and last-save times back by the span makes the game see that much time
 		// as already passed.
 		GameSave.SimulationPauseTime = GameSave.SimulationPauseTime.Subtract(timePassed);
@@ -140,6 +144,7 @@ public class TimeEditor : FloatingWindow
 		if (VillagerManager.instance == null)
 		{
 			SaveController.ForceSave();
+			simulation = null;
 			yield break;
 		}
 
