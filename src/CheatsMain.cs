@@ -219,7 +219,9 @@ public class CheatsMain : FloatingWindow
 				if (SaveController.ShouldSave ()) {
 						m_alert = SShowAlert ("Saving...", "Please wait while the game is being saved...", true, new Vector2 (240, 128));
 			
+						// A save of the currencies alone raises only CurrenciesSaved, so either ends the wait.
 						EventManager.Save.GameSaved += HandleSaved;
+						EventManager.Save.CurrenciesSaved += HandleSaved;
 						SaveController.ForceSave (true);
 				}
 		}
@@ -229,6 +231,7 @@ public class CheatsMain : FloatingWindow
 				// Unsubscribes before calling back in, which may subscribe again, so the handler
 				// is never attached twice.
 				EventManager.Save.GameSaved -= HandleSaved;
+				EventManager.Save.CurrenciesSaved -= HandleSaved;
 				// The save is done, so its "Saving..." alert closes.
 				m_alert.ButtonTap (0);
 				GotoPlayfabProfile ();
