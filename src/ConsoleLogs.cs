@@ -137,19 +137,19 @@ public class ConsoleLogs : FloatingWindow
 	private void UpdateConsoleLogs()
 	{
 		//Adjust count of log entries if necessary
-		if (maxEntries < consoleLogHolder.childCount)
+		// Counted by logEntries, not the holder's children: a destroyed row stays a child until the
+		// end of the frame.
+		if (maxEntries < logEntries.Count)
 		{
-			// Children and logEntries are kept index-aligned, so the same index is removed from
-			// both.
-			for (int i = consoleLogHolder.childCount - 1; i >= maxEntries; i--)
+			for (int i = logEntries.Count - 1; i >= maxEntries; i--)
 			{
+				Destroy(logEntries[i].gameObject);
 				logEntries.RemoveAt(i);
-				Destroy(consoleLogHolder.GetChild(i).gameObject);
 			}
 		}
-		else if (maxEntries > consoleLogHolder.childCount)
+		else if (maxEntries > logEntries.Count)
 		{
-			for (int i = consoleLogHolder.childCount; i < maxEntries; i++)
+			for (int i = logEntries.Count; i < maxEntries; i++)
 			{
 				GameObject el = Instantiate(consoleEntryPrefab);
 				el.transform.SetParent(consoleLogHolder, false);

@@ -60,6 +60,13 @@ public class DebugWindowTests : GameTest
 		Play("type " + Tests + "IslandEventTest/input Big Storm");
 		Play("tap " + Tests + "IslandEventTest/OnButtonPressed");
 		Assert.Equal("island event id is Big Storm", Text(Region + "ConsoleLogs/consoleLogHolder/consoleEntryPrefab(Clone)/message"));
+
+		// A message in the frame the cap is lowered shows in the one row left.
+		Assert.Null(Program.Input("type " + Region + "ConsoleLogs/maxEntryField 1"));
+		Debug.Log("capped");
+		Program.Run(0.5f);
+		Assert.Equal("capped", Text(Region + "ConsoleLogs/consoleLogHolder/consoleEntryPrefab(Clone)/message"));
+		Assert.Single(GameObject.Find(Region + "ConsoleLogs/consoleLogHolder").GetComponentsInChildren<LogEntry>(true));
 	}
 
 	[Fact]
@@ -135,11 +142,72 @@ public class DebugWindowTests : GameTest
 		Open("CharacterEditor");
 		Play("type " + Window + "firstName Mele");
 		Play("tap " + Window + "likes/3");
-		Play("tap " + Window + "Apply");
-		Play("wait 1");
+		Assert.Null(Program.Input("tap " + Window + "Apply"));
+		Assert.NotNull(GameObject.Find("Villager2"));
 		Play("tap Villager2");
 		Assert.Equal("Mele", Text("GameSystem/GameScreen/Report/m_villagerName"));
 		Assert.Equal(new[] { (VillagerLikes)3 }, GameSave.Villagers[2].likes);
+
+		// A second Create makes another villager and leaves the first as it was.
+		Play("type " + Window + "firstName Nalu");
+		Play("tap " + Window + "Apply");
+		Assert.Equal(4, GameSave.Villagers.Count);
+		Assert.Equal("Mele", GameSave.Villagers[2].name);
+		Assert.Equal(2, GameSave.Villagers[2].id);
+		Assert.Equal("Nalu", GameSave.Villagers[3].name);
+		Assert.Equal(3, GameSave.Villagers[3].id);
+	}
+
+	/// <summary>
+	/// A copy of a pregnant villager keeps the father; an emptied impregnated field clears the date.
+	/// </summary>
+	[Fact]
+	public void CharacterWindowCopiesTheFatherAndClearsAnEmptiedImpregnatedDate()
+	{
+		const string Window = Region + "CharacterEditor/";
+		StartGame();
+		Play("tap GotoGame");
+		VillagerSave lani = GameSave.Villagers[1];
+		lani.isPregnant = true;
+		lani.impregnated = GameSystem.GetVillageDateTime();
+		lani.fatherLastName = "Kahale";
+		lani.fatherSkill = SkillType.farming;
+		lani.fatherSkillValue = 40;
+		Open("CharacterEditor");
+		Play("tap " + Window + "HandleNext");
+		Play("tap " + Window + "HandleNext");
+		Play("tap " + Window + "creationMode");
+		Assert.Equal("Kahale", GameObject.Find(Window + "fathersLastName").GetComponent<InputField>().text);
+		Play("tap " + Window + "Apply");
+		Assert.Equal("Kahale", GameSave.Villagers[2].fatherLastName);
+		Assert.Equal(SkillType.farming, GameSave.Villagers[2].fatherSkill);
+		Assert.Equal(40, GameSave.Villagers[2].fatherSkillValue);
+
+		Play("tap " + Window + "HandleNext");
+		Play("tap " + Window + "HandleNext");
+		Assert.Equal("Lani", GameObject.Find(Window + "firstName").GetComponent<InputField>().text);
+		Play("type " + Window + "impregnated");
+		Play("tap " + Window + "Apply");
+		Assert.Equal(new System.DateTime(0), GameSave.Villagers[1].impregnated);
+	}
+
+	[Fact]
+	public void ProfileButtonSavesWhatIsPendingAndClosesItsSavingAlert()
+	{
+		StartGame();
+		Play("key L D W");
+		GameSave.TriggerOnce("profileShown");
+		Assert.True(SaveController.ShouldSave());
+		Assert.Null(Program.Input("tap " + Region + "MainCheatWindow/GotoPlayfabProfile"));
+		Assert.False(SaveController.ShouldSave());
+		Assert.Null(GameObject.Find(Region + "Alert_Saving..."));
+
+		// Only a currency to save.
+		GameSave.SetCurrency("FD", 250);
+		Assert.True(SaveController.ShouldSave());
+		Assert.Null(Program.Input("tap " + Region + "MainCheatWindow/GotoPlayfabProfile"));
+		Assert.False(SaveController.ShouldSave());
+		Assert.Null(GameObject.Find(Region + "Alert_Saving..."));
 	}
 
 	[Fact]
@@ -171,13 +239,19 @@ public class DebugWindowTests : GameTest
 		Open("TimeEditor");
 		GameSave.Villagers[1].health = 0;
 		Play("type " + Region + "TimeEditor/gameYears 1");
-		Play("tap " + Region + "TimeEditor/AddGameYear");
+		Assert.Null(Program.Input("tap " + Region + "TimeEditor/AddGameYear"));
+		// The window stays open while the skip is lived, and closes once it is done.
+		Assert.Null(Program.Input("tap " + Region + "TimeEditor/Close"));
+		Assert.NotNull(GameObject.Find(Region + "TimeEditor"));
+		Program.Run(0.5f);
 
 		VillagerSave kai = GameSave.Villagers[0];
 		Assert.Equal(21, kai.age);
 		Assert.True((GameSystem.GetVillageDateTime() - kai.lastProcessed).TotalSeconds < 2);
 		Assert.Single(VillagerManager.instance.villagers);
 		Assert.Null(GameObject.Find(Region + "Alert_Simulating..."));
+		Play("tap " + Region + "TimeEditor/Close");
+		Assert.Null(GameObject.Find(Region + "TimeEditor"));
 
 		RestartGame();
 		Assert.Equal(21, GameSave.Villagers[0].age);
@@ -193,5 +267,7 @@ public class DebugWindowTests : GameTest
 		Assert.Equal(0, GameSave.VillageTimeSkipped.Days);
 		Play("tap " + Region + "Alert_Warning!/m_window/Button0");
 		Assert.Equal(4, GameSave.VillageTimeSkipped.Days);
+		Play("tap " + Region + "TimeEditor/Close");
+		Assert.Null(GameObject.Find(Region + "TimeEditor"));
 	}
 }
