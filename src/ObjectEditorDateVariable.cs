@@ -18,8 +18,7 @@ public class ObjectEditorDateVariable : ObjectEditorVariable
 
 	protected override void HandleChanged()
 	{
-		// Unparsable or empty fields become 0, and month or day 0 makes the DateTime constructor
-		// throw, so a half-typed date raises here.
+		// Unparsable or empty fields become 0; HasChange has already checked that they make a date.
 		int y = 0;
 		int.TryParse(year.text, out y);
 		int mo = 0;
@@ -55,7 +54,16 @@ public class ObjectEditorDateVariable : ObjectEditorVariable
 		int.TryParse(second.text, out s);
 		int ms = 0;
 		int.TryParse(millisecond.text, out ms);
-		DateTime date = new DateTime(y,mo,d,h,mi,s,ms);
+		DateTime date;
+		try
+		{
+			date = new DateTime(y,mo,d,h,mi,s,ms);
+		}
+		catch (ArgumentOutOfRangeException)
+		{
+			// A half-typed date, such as month or day 0, is no change yet.
+			return false;
+		}
 		// Rebuilds the same tick string as HandleChanged so only a real value difference counts as
 		// a change.
 		return stringValue != date.Ticks.ToString();

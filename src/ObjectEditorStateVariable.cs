@@ -58,8 +58,7 @@ public class ObjectEditorStateVariable : ObjectEditorVariable
 		this.states = new List<string>(states);
 		this.states.Add("N/A");
 		dropdown.ClearOptions();
-		// The options come from the params array, which lacks the appended "N/A", so the dropdown
-		// only has "N/A" if the caller passed it.
-		dropdown.AddOptions(new List<string>(states));
+		// The options are the states with the appended "N/A" last, so a state's index is its value.
+		dropdown.AddOptions(new List<string>(this.states));
 	}
 }
