@@ -17,6 +17,10 @@ public class ItemPicker : FloatingWindow
 
 	public void Show(string title, Dictionary<string, string> entries, Action<string> onClose)
 	{
+		// The rows of an earlier showing go first.
+		for (int i = itemsList.childCount - 1; i >= 0; i--)
+			Destroy(itemsList.GetChild(i).gameObject);
+
 		// Keys are copied to a list first, so the entries are read by key rather than enumerated
 		// directly.
 		List<string> keys = new List<string>(entries.Keys);
