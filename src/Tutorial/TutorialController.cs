@@ -1189,6 +1189,12 @@ namespace Tutorial {
                 {
                     if(target.GetComponent<Selectable>() != null || forceUI)
                     {
+                        // The proxy of an earlier lock, kept while unlocked, gives way to the new one.
+                        if(existing.proxy != null)
+                        {
+                            Destroy(existing.proxy);
+                        }
+
                         GameObject proxy = Instantiate(target, m_lockHolder);
                         CanvasToCanvasPositioner proxyPosition = proxy.AddComponent<CanvasToCanvasPositioner>();
                         proxyPosition.Setup(target.GetComponent<RectTransform>(), Vector2.zero);

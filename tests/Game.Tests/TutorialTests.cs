@@ -213,4 +213,31 @@ public class TutorialTests : GameTest
 		Assert.Null(button.GetComponent<TutorialTarget>());
 		Assert.False(GameObject.Find(Panel + "m_animator").GetComponent<Animator>().GetBool("Open"));
 	}
+
+	/// <summary>
+	/// Three tutorials at once lock, unlock and lock again the same button: one proxy stands for it.
+	/// </summary>
+	[Fact]
+	public void ALockTakenAgainKeepsOneProxy()
+	{
+		TutorialDefinition[] tutorials = new TutorialDefinition[3];
+		for (int i = 0; i < 3; i++)
+		{
+			TutorialStepDefinition press = Step("Message", "Key_Press", string.Empty);
+			press.target.Add("//" + Cheats + "SaveStates");
+			press.lockInput = i != 1;
+			press.forceInput = true;
+			tutorials[i] = Definition("Press" + i, "Go" + i, press);
+		}
+		StartWith(tutorials);
+		Play("key L D W");
+		for (int i = 0; i < 3; i++)
+		{
+			GameSave.TriggerOnce("Go" + i);
+		}
+		Play("wait 1");
+
+		Assert.True(TutorialController.TutorialActive("Press2"));
+		Assert.Single(GameObject.Find(Panel + "m_lockHolder").GetComponentsInChildren<Button>(true));
+	}
 }
