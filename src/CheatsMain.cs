@@ -219,7 +219,8 @@ public class CheatsMain : FloatingWindow
 				if (SaveController.ShouldSave ()) {
 						m_alert = SShowAlert ("Saving...", "Please wait while the game is being saved...", true, new Vector2 (240, 128));
 			
-						// A save of the currencies alone raises only CurrenciesSaved, so either ends the wait.
+						// A save of the currencies alone raises only CurrenciesSaved, so either ends the
+						// wait.
 						EventManager.Save.GameSaved += HandleSaved;
 						EventManager.Save.CurrenciesSaved += HandleSaved;
 						SaveController.ForceSave (true);
