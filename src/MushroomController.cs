@@ -95,7 +95,7 @@ public class MushroomController : MonoBehaviour {
         }
         else if (this.activeMushroom == 1) {
             if (DateTime.Now > mushroomTimer) {
-                this.activeMushroom = 0;
+                this.ResetMushroom();
                 this.mushroom.Hide();
             }
         }

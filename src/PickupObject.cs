@@ -83,7 +83,7 @@ public class PickupObject : InteractiveObject
 	public override bool AdvanceState(Villager source)
 	{
 		// A carried pickup is hidden rather than destroyed, and stays subscribed until the item is
-		// given or dropped.
+		// given or dropped, or the pickup is destroyed.
 		if(moveable)
 		{
 			Hide();
@@ -99,6 +99,14 @@ public class PickupObject : InteractiveObject
 	{
 		// Matching depends on Identifier being equal to giveId; otherwise this call does nothing.
 		Game_ObjectGiven(Identifier);
+	}
+
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		// A pickup destroyed while carried, before it is given or dropped, leaves the events.
+		EventManager.Game.ObjectDropped -= Game_ObjectDropped;
+		EventManager.Game.ObjectGiven -= Game_ObjectGiven;
 	}
 
 	void Game_ObjectGiven(string value)

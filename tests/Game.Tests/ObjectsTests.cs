@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -90,6 +91,22 @@ public class ObjectsTests : GameTest
 	}
 
 	[Fact]
+	public void APickupDestroyedWhileCarriedNoLongerListensForItsGiveOrDrop()
+	{
+		EnterGame();
+		PickupObject shell = Get<PickupObject>("shell");
+		Send("Villager0", "shell", 14);
+		Assert.Equal(new[] { "shell" }, Kai.GetCarryingObjectIds());
+		UnityEngine.Object.Destroy(shell.gameObject);
+		Frames(1);
+		foreach (string name in new[] { "ObjectDropped", "ObjectGiven" })
+		{
+			Delegate handlers = (Delegate)typeof(EventManager.Game).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			Assert.DoesNotContain(handlers == null ? new Delegate[0] : handlers.GetInvocationList(), d => ReferenceEquals(d.Target, shell));
+		}
+	}
+
+	[Fact]
 	public void AMushroomSpawnsInItsBoxAndAVillagerPicksItUntilTheDropStartsTheWaitAgain()
 	{
 		EnterGame();
@@ -100,6 +117,15 @@ public class ObjectsTests : GameTest
 		Assert.True(mushroom.gameObject.activeSelf);
 		Assert.InRange(mushroom.transform.position.x, 0f - 64f, 64f);
 		Assert.InRange(mushroom.transform.position.y, 600f - 32f, 632f);
+
+		// Unpicked until its time is up, it goes, and the next one waits its delay.
+		controller.mushroomTimer = DateTime.Now;
+		Play("wait 0.5");
+		Assert.False(mushroom.gameObject.activeSelf);
+		Assert.True(controller.mushroomSpawnTimer > DateTime.Now.AddSeconds(2));
+		controller.mushroomSpawnTimer = DateTime.Now;
+		Play("wait 0.5");
+		Assert.True(mushroom.gameObject.activeSelf);
 
 		Send("Villager0", "mushroom", 20);
 		Assert.False(mushroom.gameObject.activeSelf);
