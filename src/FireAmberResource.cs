@@ -58,12 +58,12 @@ public class FireAmberResource : CollectibleResource
 			base.DestroySelf(forced);
 			return;
 		}
-		// A non-forced destroy keeps the object and restarts its flight clock at 5 seconds
-		// instead, so an aborted gather can retry.
+		// A non-forced destroy keeps the object, shown and free again, and restarts its flight
+		// clock at 5 seconds when it is younger, so an aborted gather can retry.
+		mySprite.enabled = true;
+		objectInteracting = false;
 		if (lifeTime <= 5f)
 		{
-			mySprite.enabled = true;
-			objectInteracting = false;
 			lifeTime = 5f;
 		}
 	}

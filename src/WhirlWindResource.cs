@@ -45,11 +45,11 @@ public class WhirlWindResource : CollectibleResource
         }
         else
         {
-            // A non-forced destroy doesn't remove it; it jumps to the 14.5 s mark so it plays its
-            // shrink-out and expires.
+            // A non-forced destroy doesn't remove it; it is free again and jumps to the 14.5 s mark,
+            // unless already past it, so it plays its shrink-out and expires.
+            objectInteracting = false;
             if (lifeTime <= 14.5f)
             {
-                objectInteracting = false;
                 lifeTime = 14.5f;
             }
         }

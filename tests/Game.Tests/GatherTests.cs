@@ -166,6 +166,23 @@ public class GatherTests : GameTest
 	}
 
 	[Fact]
+	public void AWhirlwindPushesAVillagerLessAsItShrinksAway()
+	{
+		EnterGame();
+		Transform wind = Island.instance.CreatePrefab("air_resource", "CraftingResources").transform;
+		// Into its last half second, more than half shrunk, it pushes a villager beside it weakly.
+		Frames(140);
+		while (wind.localScale.y > 0.5f)
+		{
+			Frames(1);
+		}
+		Kai.transform.position = wind.position + new Vector3(0.5f, 0f, 0f);
+		Vector3 before = Kai.transform.position;
+		Frames(1);
+		Assert.InRange((Kai.transform.position - before).magnitude, 0.01f, 20f);
+	}
+
+	[Fact]
 	public void AFindWhileAnotherMenuShowsLeavesTheDiscoveryForTheNextFind()
 	{
 		EnterGameWithCraftHut();
@@ -174,6 +191,16 @@ public class GatherTests : GameTest
 		Send("clay_resource(Clone)");
 		Assert.Equal(1, GameSave.GetItemCount("clay_resource"));
 		Assert.Equal("Resource_water_resource", GameObject.Find(MenuName).GetComponent<Text>().text);
+
+		// Fire amber over five seconds old, found as well, is let go again and still ends its life
+		// (the fire source drops no other one meanwhile).
+		Island.instance.GetTarget("fireSource").gameObject.SetActive(false);
+		GameObject amber = Island.instance.CreatePrefab("fire_resource", "CraftingResources");
+		Play("wait 6");
+		Send("fire_resource(Clone)", "Villager1");
+		Assert.NotEqual(0, GameSave.GetItemCount("fire_resource"));
+		Play("wait 60");
+		Assert.True(amber == null);
 
 		Play("key Escape");
 		DropClay();
