@@ -73,8 +73,14 @@ public class CraftingFailedPrompt : MonoBehaviour
             }
             else
             {
-                // Objects are activated before the animator bool is set so the open animation can
-                // play.
+                // Opening again while closing stops the watcher, so it does not hide the new
+                // window. Objects are activated before the animator bool is set so the open
+                // animation can play.
+                if(waitForClose != null)
+                {
+                    StopCoroutine(waitForClose);
+                    waitForClose = null;
+                }
                 blocker.SetActive(true);
                 windowHolder.SetActive(true);
             }

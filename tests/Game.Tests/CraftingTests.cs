@@ -91,6 +91,16 @@ public class CraftingTests : GameTest
 		Put("coal_resource", "clay_resource");
 		Play("tap " + Menu + "tablesHolder/Table0/Start");
 		Assert.Equal("Crafting_MixFail_Already", Text(Failed + "info"));
+
+		// The mix tried again as the prompt closes opens it again, and it stays.
+		Assert.Null(Program.Input("tap " + Failed + "Button1"));
+		Frames(1);
+		foreach (string tap in new[] { "Row0/coal_resource", "Row0/clay_resource", "tablesHolder/Table0/Start" })
+		{
+			Assert.Null(Program.Input("tap " + Menu + tap));
+		}
+		Play("wait 1");
+		Assert.Equal("Crafting_MixFail_Already", Text(Failed + "info"));
 	}
 
 	[Fact]
