@@ -47,6 +47,11 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
     private bool fromVillager;
 
     /// <summary>
+    /// The holder's own width while the magic concentrate has it widened; below zero otherwise.
+    /// </summary>
+    private float normalWidth = -1f;
+
+    /// <summary>
     /// Empty string stands for an empty slot.
     /// </summary>
     public string ID
@@ -93,10 +98,21 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
 
         if(item != null && item.id == "magicconcentrate_resource")
         {
-            // This one item widens the holder to 240; nothing here resets the width on rebinding.
+            // This one item widens the holder to 240; its own width is kept for the next item.
             var size = holderImage.rectTransform.sizeDelta;
+            if (normalWidth < 0f)
+            {
+                normalWidth = size.x;
+            }
             size.x = 240f;
             holderImage.rectTransform.sizeDelta = size;
+        }
+        else if (normalWidth >= 0f)
+        {
+            var size = holderImage.rectTransform.sizeDelta;
+            size.x = normalWidth;
+            holderImage.rectTransform.sizeDelta = size;
+            normalWidth = -1f;
         }
 
         if (currentItem == null)
