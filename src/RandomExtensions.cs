@@ -53,8 +53,8 @@ public static class RandomExtensions
     }//T GetRandom
 
     /// <summary>
-    /// Draws one more item than there are exclusions. If every excluded value is in the list, at
-    /// least one drawn item must fall outside them.
+    /// Draws the whole list in random order and returns the first item not excluded, so an allowed
+    /// item is found whenever the list holds one, even with an excluded value in it more than once.
     /// </summary>
     public static T GetRandomNot<T>(this List<T> list, List<T> exclude)
     {
@@ -65,8 +65,8 @@ public static class RandomExtensions
             return default(T);
         }
 
-        // Reads exclude.Count, so this overload needs a non-null exclude list.
-        returnList = GetRandom(list, exclude.Count + 1);
+        // Each draw is looked up in exclude, so this overload needs a non-null exclude list.
+        returnList = GetRandom(list, list.Count);
 
         for (int i = 0; i < returnList.Count; i++)
         {
@@ -80,8 +80,8 @@ public static class RandomExtensions
     }//T GetRandomNot
 
     /// <summary>
-    /// Same rule as the list overload: draw exclude.Length + 1 distinct items and return the first
-    /// one not excluded.
+    /// Same rule as the list overload: draw the whole list in random order and return the first
+    /// item not excluded.
     /// </summary>
     public static T GetRandomNot<T>(this List<T> list, params T[] exclude)
     {
@@ -92,7 +92,7 @@ public static class RandomExtensions
             return default(T);
         }
 
-        returnList = GetRandom(list, exclude.Length + 1);
+        returnList = GetRandom(list, list.Count);
 
         for (int i = 0; i < returnList.Count; i++)
         {

@@ -77,6 +77,7 @@ public class UtilityTests : GameTest
 			int n = RandomController.GetInt(3, 8);
 			Assert.InRange(n, 3, 7);
 			Assert.InRange(RandomController.GetFloat(2f, 4f), 2f, 4f);
+			Assert.Equal(2, new List<int> { 1, 1, 1, 2 }.GetRandomNot(1));
 		}
 		Assert.Equal(5, RandomController.GetInt(5, 5));
 		List<int> unique = RandomController.GetRandomUniqueNumbers(21, 21);
