@@ -439,7 +439,7 @@ public class DinnerTable : InteractiveObject
 				return true;
 			}
 		}
-		return defaultTrue;
+		return false;
 	}
 
 	public override void HandleGive (Villager source, string item)
