@@ -202,6 +202,8 @@ public class Docks : InteractiveObject
 			if (GetWoodNeededToFix () > 0) {
 				saveRef.woodFixed ++;
 			}
+			// The piece the villager picked up, and hid, is nailed in now.
+			hiddenWood = Mathf.Max(0, hiddenWood - 1);
 		
 			Save ();
 			UpdateState ();
