@@ -103,7 +103,8 @@ public class ObservatoryWoodLog : InteractiveObject
             }
             else
             {
-                Villager v = VillagerInteractingWith(0);
+                // The other carrier, whichever of the two asks.
+                Villager v = VillagerInteractingWith(VillagerInteractingWith(0) == source ? 1 : 0);
                 if(v != null)
                 {
                     // Records the other carrier so that Update and AdvanceState can steer and
