@@ -135,7 +135,8 @@ public class VillagerSlotController : MonoBehaviour {
     var skins = m_skeleton.Skeleton.Data.Skins.Items;
 
     int skinIdx = -1;
-    for (int i = 0; i < skins.Length; ++i) {
+    // Items is the list's buffer, longer than its Count; only the first Count are skins.
+    for (int i = 0; i < m_skeleton.Skeleton.Data.Skins.Count; ++i) {
       // With skinToAttachment set, the first skin in the data is used whatever skinName is.
       if (skinToAttachment || skins[i].Name == skinName) {
         skinIdx = i;
