@@ -333,7 +333,7 @@ public class FirePit : ResourceGeneratingSpot
 			}
 		
 		}
-		return defaultTrue;
+		return false;
 	}
 
 
