@@ -37,9 +37,7 @@ public class CoconutTreeSave : InteractiveObjectSave
     /// </summary>
     protected override InteractiveObjectSave CreateInstanceForClone()
     {
-        var obj = new CoconutTreeSave();
-        var cprs = (CoconutTreeSave)obj;
-        return cprs;
+        return new CoconutTreeSave();
     }
 
     public override InteractiveObjectSave Clone()

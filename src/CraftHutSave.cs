@@ -32,9 +32,7 @@ public class CraftHutSave : InteractiveObjectSave
     /// </summary>
     protected override InteractiveObjectSave CreateInstanceForClone()
     {
-        var obj = new CraftHutSave();
-        var cprs = (CraftHutSave)obj;
-        return cprs;
+        return new CraftHutSave();
     }
 
     public override InteractiveObjectSave Clone()

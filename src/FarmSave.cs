@@ -32,9 +32,7 @@ public class FarmSave : InteractiveObjectSave
     /// </summary>
     protected override InteractiveObjectSave CreateInstanceForClone()
     {
-        var obj = new FarmSave();
-        var cprs = (FarmSave)obj;
-        return cprs;
+        return new FarmSave();
     }
 
     public override InteractiveObjectSave Clone()
