@@ -87,12 +87,12 @@ public class AdCampaignDefinition {
 			if (item.Bundle.BundledVirtualCurrencies != null && item.Bundle.BundledVirtualCurrencies.Count > 0) {
 				List<string> currKeys = new List<string>(item.Bundle.BundledVirtualCurrencies.Keys);
 				for (int i=0; i<currKeys.Count; ++i) {
-					// A currency already in the JSON rewards gets the bundled amount on top. The value
-					// is cast through uint before widening to float.
+					// A currency already in the JSON rewards gets the bundled amount on top. The uint
+					// amount widens to float.
 					if (this.rewards.ContainsKey(currKeys[i])) {
-						this.rewards[currKeys[i]] += (uint)item.Bundle.BundledVirtualCurrencies[currKeys[i]];
+						this.rewards[currKeys[i]] += item.Bundle.BundledVirtualCurrencies[currKeys[i]];
 					} else {
-						this.rewards.Add(currKeys[i], (uint)item.Bundle.BundledVirtualCurrencies[currKeys[i]]);
+						this.rewards.Add(currKeys[i], item.Bundle.BundledVirtualCurrencies[currKeys[i]]);
 					}
 				}
 			}
