@@ -73,9 +73,9 @@ public class GlobalCreator : MonoBehaviour
          // kept across scene loads here.
          if (FindObjectOfType(typeof(SwrveComponent)) == null)
          {
-        	var prefab = Instantiate(m_swrveComponentPrefab);
-         	prefab.transform.name = "SwrveComponent";
-         	DontDestroyOnLoad (prefab);
+        	var swrveComponent = Instantiate(m_swrveComponentPrefab);
+         	swrveComponent.transform.name = "SwrveComponent";
+         	DontDestroyOnLoad (swrveComponent);
          }
 
         if (!OfferwallController.Exists())
@@ -160,8 +160,8 @@ public class GlobalCreator : MonoBehaviour
         // run.
         if(GameObject.Find("GasImplementation") == null)
         {
-			GameObject tmp = Instantiate(m_gasPrefab);
-			tmp.transform.name = "GasImplementation";
+			GameObject gasImplementation = Instantiate(m_gasPrefab);
+			gasImplementation.transform.name = "GasImplementation";
         }
 
         // Listeners are told only after every service exists; the creator then removes itself
