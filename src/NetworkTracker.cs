@@ -30,7 +30,7 @@ public class NetworkTracker : MonoBehaviour
 
     private void Networking_NetworkCallFinished(string callID, DateTime time)
     {
-		bool save = false;
+		bool found = false;
 		int index = -1;
         // A finish moves the matching call to expired with its end time; an unknown id is only
         // logged.
@@ -38,7 +38,7 @@ public class NetworkTracker : MonoBehaviour
         {
             if(current[i].id == callID)
             {
-				save = true;
+				found = true;
 				index = i;
 				current[i].running = false;
 				current[i].endTime = time;
@@ -47,7 +47,7 @@ public class NetworkTracker : MonoBehaviour
             }
         }
 
-		if(!save)
+		if(!found)
         {
 			DebugTool.LogError("network call ended without starting " + callID);
         }
@@ -64,18 +64,18 @@ public class NetworkTracker : MonoBehaviour
 		network.startTime = time;
 		network.running = true;
 
-		bool save = false;
+		bool found = false;
         // A start whose id is already open is logged and dropped, so ids in current stay unique.
         for (int i = 0; i < current.Count; i++)
         {
             if(current[i].id == callID)
             {
-				save = true;
+				found = true;
 				break;
             }
         }
 
-        if (!save)
+        if (!found)
         {
 			current.Add(network);
 		}
