@@ -50,17 +50,17 @@ public class PuzzleLogicDefinition
 		{
 			return this.steps.Count;
 		}
-		int num = 0;
+		int stepsMet = 0;
 		// Steps are counted on their own, not in order, so a later step can count before an
 		// earlier one is met.
 		for (int i = 0; i < this.steps.Count; i++)
 		{
 			if (this.steps[i].ConditionMet())
 			{
-				num++;
+				stepsMet++;
 			}
 		}
-		return num;
+		return stepsMet;
 	}
 
 	/// <summary>
@@ -68,7 +68,7 @@ public class PuzzleLogicDefinition
 	/// </summary>
 	public float GetProgress()
 	{
-		return (float)this.GetSteps() / (float)this.steps.Count;
+		return (float)this.GetSteps() / this.steps.Count;
 	}
 
 	public string puzzleId;
