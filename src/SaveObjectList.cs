@@ -68,8 +68,7 @@ public class SaveObjectList<K, V> where V : class, ISaveObjectListObject, ICompa
 
 	int Search(V value)
 	{
-		int index = m_objects.BinarySearch(value, Comparer<V>.Create((a, b) => a.CompareTo(b)));
-		return index;
+		return m_objects.BinarySearch(value, Comparer<V>.Create((a, b) => a.CompareTo(b)));
 	}
 
 	public bool HasObjectKey(K key)
