@@ -336,7 +336,7 @@ public class VillagerSave : IComparable<VillagerSave>, IComparable<int>, ISaveOb
 
         // Gender value 0 takes a male name, anything else a female one. The source's last name is
         // appended after a space.
-        this.name = (((int)(gender)) == 0 ? DataStorage.VillagerNameCollection.MaleNames.GetRandom() : DataStorage.VillagerNameCollection.FemaleNames.GetRandom()) + " " + original.lastName;
+        this.name = (gender == VillagerGender.male ? DataStorage.VillagerNameCollection.MaleNames.GetRandom() : DataStorage.VillagerNameCollection.FemaleNames.GetRandom()) + " " + original.lastName;
 
         this.likes = new List<VillagerLikes>(original.likes);
 
@@ -362,18 +362,18 @@ public class VillagerSave : IComparable<VillagerSave>, IComparable<int>, ISaveOb
     }
 
     /// <summary>
-    /// Rerolls likes and dislikes with fixed odds: 50% for a first like, 30% for a second. The
-    /// GameSettings chances are not used here.
+    /// Rerolls likes and dislikes with the GameSettings odds: 50% for a first like, 30% for a
+    /// second.
     /// </summary>
     public void SetNewLikesAndDislikes()
     {
         likes.Clear();
         dislikes.Clear();
         int likingAmount = 0;
-        if (RandomController.GetInt(100) < 50)
+        if (RandomController.GetInt(100) < GameSettings.chanceOfFirstLike)
         {
             likingAmount = 1;
-            if (RandomController.GetInt(100) < 30)
+            if (RandomController.GetInt(100) < GameSettings.chanceOfSecondLike)
             {
                 likingAmount++;
             }
@@ -393,10 +393,10 @@ public class VillagerSave : IComparable<VillagerSave>, IComparable<int>, ISaveOb
             pool.Remove(selected[i]);
         }
         likingAmount = 0;
-        if (RandomController.GetInt(100) < 50)
+        if (RandomController.GetInt(100) < GameSettings.chanceOfFirstLike)
         {
             likingAmount = 1;
-            if (RandomController.GetInt(100) < 30)
+            if (RandomController.GetInt(100) < GameSettings.chanceOfSecondLike)
             {
                 likingAmount++;
             }
