@@ -53,7 +53,7 @@ public class CheatsMain : FloatingWindow
 		
 		public AlertWindow ShowAlert (string title, string message, bool blocker, Vector2 size, string[] buttons = null, Color[] buttonsColor = null, Action<int> onClose = null, AlertType type = AlertType.NoScroll)
 		{
-				GameObject instance = (GameObject)Instantiate (prefabAlertPop);
+				GameObject instance = Instantiate (prefabAlertPop);
 				
 				instance.transform.SetParent (rootRegion, false);
 				instance.transform.name = "Alert_" + title;
@@ -75,7 +75,7 @@ public class CheatsMain : FloatingWindow
 		
 		public void ShowItemPicker (string title, Dictionary<string, string> entries, Action<string> onClose)
 		{
-				GameObject instance = (GameObject)Instantiate (prefabItemPicker);
+				GameObject instance = Instantiate (prefabItemPicker);
 				instance.transform.SetParent (rootRegion, false);
 				instance.transform.name = "ItemPicker_" + title;
 				instance.gameObject.SetActive (true);
