@@ -215,50 +215,50 @@ public class CharacterEditor : FloatingWindow
 				
 				// A failed float parse yields 0, which becomes a date zero years from the village
 				// date.
-				float aux = 0;
+				float years = 0;
 				
 				if (updateAge) {
-						float.TryParse (age.text, out aux);
+						float.TryParse (age.text, out years);
 						
-						currentSave.birthDay = GameSystem.GetVillageDateTimeFromYears (aux);
+						currentSave.birthDay = GameSystem.GetVillageDateTimeFromYears (years);
 						
 						updateAge = false;
 				}
 				
 				if (updateDied) {
-						aux = 0;
-						float.TryParse (died.text, out aux);
+						years = 0;
+						float.TryParse (died.text, out years);
 						
 						// An empty field clears the death date back to the tick-0 "not set" value
 						// rather than converting 0 years.
 						if (died.text == string.Empty) {
 								currentSave.deathDay = new DateTime (0);
 						} else {
-								currentSave.deathDay = GameSystem.GetVillageDateTimeFromYears (aux);
+								currentSave.deathDay = GameSystem.GetVillageDateTimeFromYears (years);
 						}
 						
 						updateDied = false;
 				}
 				
 				if (updateLastAge) {
-						aux = 0;
-						float.TryParse (lastSaved.text, out aux);
+						years = 0;
+						float.TryParse (lastSaved.text, out years);
 						
-						currentSave.lastProcessed = GameSystem.GetVillageDateTimeFromYears (aux);
+						currentSave.lastProcessed = GameSystem.GetVillageDateTimeFromYears (years);
 						
 						updateLastAge = false;
 				}
 				
 				if (updateImpregnated) {
-						aux = 0;
-						float.TryParse (impregnated.text, out aux);
+						years = 0;
+						float.TryParse (impregnated.text, out years);
 						
 						// As with the death date, an empty field clears it to the tick-0 "not set"
 						// value.
 						if (impregnated.text == string.Empty) {
 								currentSave.impregnated = new DateTime (0);
 						} else {
-								currentSave.impregnated = GameSystem.GetVillageDateTimeFromYears (aux);
+								currentSave.impregnated = GameSystem.GetVillageDateTimeFromYears (years);
 						}
 						
 						updateImpregnated = false;
@@ -298,9 +298,7 @@ public class CharacterEditor : FloatingWindow
 				// New ids are taken only now, after all fields are copied, so a copied record
 				// never keeps the id of the one it came from.
 				if (creationMode.isOn) {
-						int aID = GameSave.GetFreeVillagerID ();
-						
-						currentSave.id = aID;
+						currentSave.id = GameSave.GetFreeVillagerID ();
 						currentSave.uniqueId = GameSave.GetFreeVillagerUniqueID ();
 				}
 				
