@@ -126,7 +126,7 @@ public class CameraViewport : MonoBehaviour
     {
         get
         {
-            float scaleX = (float)Screen.width / (float)Screen.height;
+            float scaleX = (float)Screen.width / Screen.height;
             return Mathf.CeilToInt(scaleX * mainCamera.orthographicSize * 2);
         }
     }
@@ -153,7 +153,7 @@ public class CameraViewport : MonoBehaviour
     {
         get
         {
-            float scaleX = (float)Screen.width / (float)Screen.height;
+            float scaleX = (float)Screen.width / Screen.height;
             return Mathf.CeilToInt(scaleX * mainCamera.orthographicSize * 2 * cameraToControl.rect.width);
         }
     }
@@ -180,7 +180,7 @@ public class CameraViewport : MonoBehaviour
     /// <param name="height">desired height</param>
     public void SetAspectRatio(int width, int height)
     {
-        aspectRatio = (float)width / (float)height;
+        aspectRatio = (float)width / height;
         UpdateSize();
     }
 

@@ -241,8 +241,8 @@ public class CameraViewportToRectTransform : MonoBehaviour
 		cameraToControl.pixelRect = newRect;
 
 		// Remembered so Update only recomputes when the screen size changes.
-		lastHeight = Mathf.RoundToInt(Screen.height);
-		lastWidth = Mathf.RoundToInt(Screen.width);
+		lastHeight = Screen.height;
+		lastWidth = Screen.width;
 
 		// Listeners hear of every recompute, including those caused by setters, not only screen
 		// size changes.
