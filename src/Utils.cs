@@ -331,29 +331,27 @@ public static class Utils
 		
 		if(bounds.Intersects(rect))
 		{
-			// The names do not follow compass sense: north and south are X overlaps, east and west
-			// are Y overlaps.
-			var north = Mathf.Abs(bounds.max.x - rect.min.x);
-			var south = Mathf.Abs(bounds.min.x - rect.max.x);
-			var east = Mathf.Abs(bounds.max.y - rect.min.y);
-			var west = Mathf.Abs(bounds.min.y - rect.max.y);
-			var min = Mathf.Min(north, south, west, east);
+			var right = Mathf.Abs(bounds.max.x - rect.min.x);
+			var left = Mathf.Abs(bounds.min.x - rect.max.x);
+			var up = Mathf.Abs(bounds.max.y - rect.min.y);
+			var down = Mathf.Abs(bounds.min.y - rect.max.y);
+			var min = Mathf.Min(right, left, down, up);
 			
-			if(min == north)
+			if(min == right)
 			{
-				target.x += north;
+				target.x += right;
 			}
-			else if(min == south)
+			else if(min == left)
 			{
-				target.x -= south;
+				target.x -= left;
 			}
-			else if(min == west)
+			else if(min == down)
 			{
-				target.y -= west;
+				target.y -= down;
 			}
 			else
 			{
-				target.y += east;
+				target.y += up;
 			}
 		}
 		
@@ -378,17 +376,17 @@ public static class Utils
 		
 		if(bounds.Intersects(rect))
 		{
-			var north = Mathf.Abs(bounds.max.x - rect.min.x);
-			var south = Mathf.Abs(bounds.min.x - rect.max.x);
-			var min = Mathf.Min(north, south);
+			var right = Mathf.Abs(bounds.max.x - rect.min.x);
+			var left = Mathf.Abs(bounds.min.x - rect.max.x);
+			var min = Mathf.Min(right, left);
 			
-			if(min == north)
+			if(min == right)
 			{
-				target.x += north;
+				target.x += right;
 			}
 			else
 			{
-				target.x -= south;
+				target.x -= left;
 			}
 		}
 		
@@ -412,17 +410,17 @@ public static class Utils
 		
 		if(bounds.Intersects(rect))
 		{
-			var east = Mathf.Abs(bounds.max.y - rect.min.y);
-			var west = Mathf.Abs(bounds.min.y - rect.max.y);
-			var min = Mathf.Min(west, east);
+			var up = Mathf.Abs(bounds.max.y - rect.min.y);
+			var down = Mathf.Abs(bounds.min.y - rect.max.y);
+			var min = Mathf.Min(down, up);
 			
-			if(min == west)
+			if(min == down)
 			{
-				target.y -= west;
+				target.y -= down;
 			}
 			else
 			{
-				target.y += east;
+				target.y += up;
 			}
 		}
 		
@@ -448,8 +446,8 @@ public static class Utils
 			}
 			case CanvasScaler.ScaleMode.ScaleWithScreenSize:
 			{
-				var x = (float)Screen.width / scaler.referenceResolution.x;
-				var y = (float)Screen.height / scaler.referenceResolution.y;
+				var x = Screen.width / scaler.referenceResolution.x;
+				var y = Screen.height / scaler.referenceResolution.y;
 				// Compares screen aspect with the reference aspect to pick the axis for Expand and
 				// Shrink.
 				var wider = ((float)Screen.width / Screen.height) >= (scaler.referenceResolution.x / scaler.referenceResolution.y);
@@ -959,14 +957,14 @@ public static class Utils
 		
 		if(files != null)
 		{
-			System.IO.FileInfo surface;
+			System.IO.FileInfo file;
 			
 			for(var i = 0; i < files.Length; i++)
 			{
-				surface = new System.IO.FileInfo(files[i]);
+				file = new System.IO.FileInfo(files[i]);
 				// Strips the old extension by length: "a.png" with from "png" becomes "a" plus "."
 				// plus to.
-				System.IO.File.Move(files[i], surface.Directory.FullName + System.IO.Path.DirectorySeparatorChar + surface.Name.Substring(0, surface.Name.Length - from.Length - 1) + "." + to);
+				System.IO.File.Move(files[i], file.Directory.FullName + System.IO.Path.DirectorySeparatorChar + file.Name.Substring(0, file.Name.Length - from.Length - 1) + "." + to);
 			}
 		}
 	}
