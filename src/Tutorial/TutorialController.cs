@@ -274,7 +274,7 @@ namespace Tutorial {
             if(s_instance == null || !AnyTutorialActive()) return true;
 
             //See if this one is allowed
-            bool lockd = false;
+            bool anyLocked = false;
             for(int i = 0; i < s_instance.m_targetLocks.Count; i++)
             {
                 if(s_instance.m_targetLocks[i].locked)
@@ -283,13 +283,13 @@ namespace Tutorial {
                     {
                         return true;
                     }
-                    lockd = true;
+                    anyLocked = true;
                 }
             }
 
             // Reaching this point means the object matched no locked entry. It is blocked only if
             // at least one lock was actually locked.
-            return !lockd;
+            return !anyLocked;
         }
 
         //Called from things like BuildOption so that it doesn't just send them back to the shop, but can stay in open for tutorial trigger
@@ -308,16 +308,16 @@ namespace Tutorial {
         {
             if(go == m_replayMessage) return true;
 
-            bool part = false;
+            bool forced = false;
             for(int i = 0; i < m_tutorials.Count; i++)
             {
                 if(m_tutorials[i].IsActive && m_tutorials[i].ForcedInteraction())
                 {
-                    part = true;
+                    forced = true;
                     break;
                 }
             }
-            if(!part) return true;
+            if(!forced) return true;
 
             // Unlike CanTouch, this ignores the locked flag, so an unlocked TargetLock still
             // counts as a permitted target here.
@@ -617,9 +617,9 @@ namespace Tutorial {
 
                     if(tut.allowedStates.Count > 0)
                     {
-                        for(int i2 = 0; i2 < states.Length; i2++)
+                        for(int t = 0; t < states.Length; t++)
                         {
-                            if(!tut.allowedStates.Contains(states[i2].ToStringName()))
+                            if(!tut.allowedStates.Contains(states[t].ToStringName()))
                             {
                                 haltedTut.Add(tut.id);
                                 isHalted = true;
@@ -735,7 +735,6 @@ namespace Tutorial {
 
             List<TutorialDefinition> tutorialsToCheck = new List<TutorialDefinition>();
             for (int i = 0; i < m_otherTutorials.Count; i++)
-
             {
                 // This is a prefix match, so every other-type tutorial whose triggerType begins
                 // with the currency code or "Villager" is considered.
@@ -747,7 +746,7 @@ namespace Tutorial {
 
             //Remove the ones that haven't hit the amount yet
             float current = 0.0F;
-            float number = 0.0F;
+            float threshold = 0.0F;
 
             // Types other than the three currency codes and "Villager" leave current at 0.
             switch(type)
@@ -768,20 +767,20 @@ namespace Tutorial {
             // LS and is dropped at 99. Iterating backwards keeps indices valid while removing.
             for(int i = tutorialsToCheck.Count - 1; i >= 0; i--)
             {
-                string[] hits = tutorialsToCheck[i].triggerType.Split('_');
+                string[] parts = tutorialsToCheck[i].triggerType.Split('_');
 
-                if(float.TryParse(tutorialsToCheck[i].triggerFrom, out number))
+                if(float.TryParse(tutorialsToCheck[i].triggerFrom, out threshold))
                 {
-                    switch(hits[1])
+                    switch(parts[1])
                     {
                         case "less":
-                            if(number < current)
+                            if(threshold < current)
                             {
                                 tutorialsToCheck.RemoveAt(i);
                             }
                             break;
                         case "more":
-                            if(number > current)
+                            if(threshold > current)
                             {
                                 tutorialsToCheck.RemoveAt(i);
                             }
@@ -1026,17 +1025,17 @@ namespace Tutorial {
         }
 
         /// <summary>
-        /// fromPlan dismissals, from skipping, cleanup or code, also drop the replay text and hide
+        /// fromCode dismissals, from skipping, cleanup or code, also drop the replay text and hide
         /// the replay button. Tap dismissals keep it.
         /// </summary>
-        public void DismissMessage(bool fromPlan = false)
+        public void DismissMessage(bool fromCode = false)
         {
             if(m_messageRoutine != null) StopCoroutine(m_messageRoutine);
             m_messageRoutine = null;
 
             m_messageRoutine = StartCoroutine(_Dismiss());
 
-            if(fromPlan)
+            if(fromCode)
             {
                 m_replayableMessage = string.Empty;
                 m_replayableMessageTutorial = string.Empty;
