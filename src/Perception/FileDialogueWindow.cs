@@ -113,7 +113,7 @@ namespace Perception
             // treats a name that is not a folder as a new file.
             if(m_folderSelected)
             {
-                string temp = m_currentPath;
+                string previousPath = m_currentPath;
 
                 if(m_file.text == "..")
                 {
@@ -132,12 +132,12 @@ namespace Perception
                         }
                         catch
                         {
-                            m_currentPath = temp;
+                            m_currentPath = previousPath;
                         }
                     }
                     else
                     {
-                        m_currentPath = temp;
+                        m_currentPath = previousPath;
                     }
                 }
                 else
@@ -170,7 +170,7 @@ namespace Perception
 
                     // In Load mode a path that is not a folder is ignored and the current folder
                     // stays.
-                    m_currentPath = temp;
+                    m_currentPath = previousPath;
                     
                 }
             }
