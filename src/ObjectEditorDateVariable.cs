@@ -81,8 +81,7 @@ public class ObjectEditorDateVariable : ObjectEditorVariable
 		month.text = date.Month.ToString();
 		day.text = date.Day.ToString();
 
-		int h = date.Hour;
-		hour.text = h.ToString();
+		hour.text = date.Hour.ToString();
 
 		minute.text = date.Minute.ToString();
 		second.text = date.Second.ToString();
@@ -99,8 +98,7 @@ public class ObjectEditorDateVariable : ObjectEditorVariable
 		month.text = date.Month.ToString();
 		day.text = date.Day.ToString();
 
-		int h = date.Hour;
-		hour.text = h.ToString();
+		hour.text = date.Hour.ToString();
 
 		minute.text = date.Minute.ToString();
 		second.text = date.Second.ToString();
