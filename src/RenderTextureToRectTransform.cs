@@ -97,7 +97,7 @@ public class RenderTextureToRectTransform : MonoBehaviour
         Vector2 size = max - min;
         // A rect of one pixel or less cannot hold a texture, so the image is hidden instead; the
         // preview camera keeps its old texture, so it never draws on the screen.
-        if ((size.x) <= 1 || (size.y) <= 1)
+        if (size.x <= 1 || size.y <= 1)
         {
             myImage.color = Color.clear;
             return;
@@ -109,7 +109,7 @@ public class RenderTextureToRectTransform : MonoBehaviour
             // GPU memory.
             Destroy(renderTexture);
         }
-        renderTexture                = new RenderTexture((int)size.x, ((int)size.y), 24);
+        renderTexture                = new RenderTexture((int)size.x, (int)size.y, 24);
         renderTexture.autoGenerateMips = false;
         renderTexture.depth            = 0;
         renderTexture.format           = RenderTextureFormat.ARGB32;
