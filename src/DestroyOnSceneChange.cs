@@ -14,7 +14,7 @@ public class DestroyOnSceneChange : MonoBehaviour {
 	{
 		if (GameSystem.ActiveGameControl != null)
 		{
-			currentScene = (GameSystem.ActiveGameControl).GameScene;
+			currentScene = GameSystem.ActiveGameControl.GameScene;
 		}
 		EventManager.System.SceneChanged += new EventManager.GameScenesGameScenesDelegate(HandleGameSceneChanged);
 	}
