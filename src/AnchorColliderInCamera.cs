@@ -61,8 +61,7 @@ public class AnchorColliderInCamera : MonoBehaviour
 		else
 			myColliderBounds = my2DCollider.bounds;
 
-		Vector3 myPosition;
-		myPosition = myTransform.position;
+		Vector3 myPosition = myTransform.position;
 
 		// At 0 the collider's left edge sits on the camera's left edge and at 1 its right edge
 		// sits on the right edge; at 0.5 it is centred. Same for vertical.
