@@ -58,9 +58,9 @@ public class VillagerSlotController : MonoBehaviour {
   /// Tints every Spine slot listed under the named entry; entries with the same name are all
   /// tinted.
   /// </summary>
-  public void SetSlotColor(string genericSlkotName, Color color) {
+  public void SetSlotColor(string genericSlotName, Color color) {
     for (int i = 0; i < m_slots.Count; ++i) {
-      if (m_slots[i].genericSlotName == genericSlkotName) {
+      if (m_slots[i].genericSlotName == genericSlotName) {
         for (int j = 0; j < m_slots[i].list.Count; ++j) {
           var slot = m_skeleton.Skeleton.FindSlot(m_slots[i].list[j].slot);
           if (slot != null) {
