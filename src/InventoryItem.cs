@@ -27,9 +27,9 @@ public class InventoryItem : IComparable<InventoryItem>, IComparable<string>, IS
 
     public InventoryItem() {}
 
-    public InventoryItem(string item, string type, int count = 0)
+    public InventoryItem(string id, string type, int count = 0)
     {
-        this.id = item;
+        this.id = id;
         this.type = type;
         this.count = count;
     }
