@@ -176,32 +176,32 @@ public class DailyRewardsMenu : MenuBase
 
 	private void HandleDailyRewardItemSelected(DailyRewardsItemDefinition itemDef)
 	{
-		int num = -1;
+		int amount = -1;
 		switch (itemDef.rewardType)
 		{
 			case DailyRewardsItemDefinition.RewardType.TechPoints:
-				num = itemDef.GetParameterAsInt(-1);
-				if (num != -1)
+				amount = itemDef.GetParameterAsInt(-1);
+				if (amount != -1)
 				{
 					this.Hide();
-					this.AwardTechPoints(num);
+					this.AwardTechPoints(amount);
 				}
 				break;
 			case DailyRewardsItemDefinition.RewardType.Food:
-				num = itemDef.GetParameterAsInt(-1);
-				if (num != -1)
+				amount = itemDef.GetParameterAsInt(-1);
+				if (amount != -1)
 				{
 					this.Hide();
-					this.AwardFood(num);
+					this.AwardFood(amount);
 				}
 				break;
 			case DailyRewardsItemDefinition.RewardType.CraftItem:
 			{
-				DailyRewardsRewardPoolItemDefinition randomRewardItemFromRewardPool = this.GetRandomRewardItemFromRewardPool(itemDef.parameter);
-				if (randomRewardItemFromRewardPool != null)
+				DailyRewardsRewardPoolItemDefinition rewardItem = this.GetRandomRewardItemFromRewardPool(itemDef.parameter);
+				if (rewardItem != null)
 				{
 					this.Hide();
-					this.AwardCraftItem(randomRewardItemFromRewardPool.id, randomRewardItemFromRewardPool.amount);
+					this.AwardCraftItem(rewardItem.id, rewardItem.amount);
 				}
 				break;
 			}
@@ -210,11 +210,11 @@ public class DailyRewardsMenu : MenuBase
 				break;
 
 			case DailyRewardsItemDefinition.RewardType.LavaStone:
-				num = itemDef.GetParameterAsInt(-1);
-				if (num != -1)
+				amount = itemDef.GetParameterAsInt(-1);
+				if (amount != -1)
 				{
 					this.Hide();
-					this.AwardLavaStone(num);
+					this.AwardLavaStone(amount);
 				}
 				break;
 			case DailyRewardsItemDefinition.RewardType.Special:
@@ -230,8 +230,7 @@ public class DailyRewardsMenu : MenuBase
 	private void HandleDailyRewardWheelSpinComplete(string rewardId, int rewardAmount)
 	{
 		this.Hide();
-		string text = rewardId;
-		switch (text)
+		switch (rewardId)
 		{
 			case "TP":
 				this.AwardTechPoints(rewardAmount);
@@ -252,7 +251,7 @@ public class DailyRewardsMenu : MenuBase
 	{
 		// The multiplier scales the amount and the result is floored. For example, 15 x 1.5 gives
 		// 22.
-		amount = Mathf.FloorToInt((float)amount * this.m_currentMultiplier);
+		amount = Mathf.FloorToInt(amount * this.m_currentMultiplier);
 		GameSave.GainCurrency("TP", amount, "daily_rewards", null, false, false);
 		AnalyticSystem.VirtualCurrencyGiven("TP", amount);
 		RewardMenu.ShowReward(false, 0, amount, 0, false);
@@ -275,7 +274,7 @@ public class DailyRewardsMenu : MenuBase
 
 	private void AwardFood(int amount)
 	{
-		amount = Mathf.FloorToInt((float)amount * this.m_currentMultiplier);
+		amount = Mathf.FloorToInt(amount * this.m_currentMultiplier);
 		GameSave.GainCurrency("FD", amount, "daily_rewards", null, false, false);
 		AnalyticSystem.VirtualCurrencyGiven("FD", amount);
 		RewardMenu.ShowReward(false, 0, 0, amount, false);
@@ -298,7 +297,7 @@ public class DailyRewardsMenu : MenuBase
 
 	private void AwardCraftItem(string itemId, int amount)
 	{
-		amount = Mathf.FloorToInt((float)amount * this.m_currentMultiplier);
+		amount = Mathf.FloorToInt(amount * this.m_currentMultiplier);
 		GameSave.GainItem(itemId, "resource", amount);
 		DailyRewardCraftingElementMenu.ShowResource(itemId, amount);
 		AnalyticSystem.ReportEvent("VVO2.DAILY_REWARDS.COLLECT_DAILY_REWARD", new Dictionary<string, object>
@@ -320,7 +319,7 @@ public class DailyRewardsMenu : MenuBase
 
 	private void AwardLavaStone(int amount)
 	{
-		amount = Mathf.FloorToInt((float)amount * this.m_currentMultiplier);
+		amount = Mathf.FloorToInt(amount * this.m_currentMultiplier);
 		GameSave.GainCurrency("LS", amount, "daily_rewards", null, false, false);
 		AnalyticSystem.VirtualCurrencyGiven("LS", amount);
 		RewardMenu.ShowReward(false, amount, 0, 0, false);
@@ -343,15 +342,14 @@ public class DailyRewardsMenu : MenuBase
 
 	private void AwardSpecialItem(string itemId)
 	{
-		string text = itemId;
-		if (text != null)
+		if (itemId != null)
 		{
-			if (text == "necklacePart2")
+			if (itemId == "necklacePart2")
 			{
 				this.AwardSpecialNecklace(itemId);
 				return;
 			}
-			if (text == "Totem5")
+			if (itemId == "Totem5")
 			{
 				this.AwardSpecialTotem(itemId);
 				return;
@@ -361,7 +359,7 @@ public class DailyRewardsMenu : MenuBase
 
 	private void AwardSpecialNecklace(string itemId)
 	{
-		global::LabStorage labStorage = Island.instance.GetTarget("labstorage") as global::LabStorage;
+		LabStorage labStorage = Island.instance.GetTarget("labstorage") as LabStorage;
 		labStorage.HandleGetNecklacePart2();
 		GameSave.DailyRewards.NecklaceState = DailyRewardsData.SpecialDayState.Acquired;
 		DailyRewardCraftingElementMenu.ShowResource(itemId, 1);
@@ -411,8 +409,8 @@ public class DailyRewardsMenu : MenuBase
 	{
 		if (function == "Deeplinking")
 		{
-			string text = ((JsonObject)arguments).ToString();
-			Rewards.DeepLinkingResponse deepLinkingResponse = JsonWrapper.DeserializeObject<Rewards.DeepLinkingResponse>(text);
+			string json = ((JsonObject)arguments).ToString();
+			Rewards.DeepLinkingResponse deepLinkingResponse = JsonWrapper.DeserializeObject<Rewards.DeepLinkingResponse>(json);
 			// Any reply removes the handler and unlocks input; only a granted item records the totem.
 			EventManager.Cloud.CloudScriptResponse -= this.HandleCloudScriptResponse;
 			GameSystem.InputUnlock();
@@ -430,30 +428,29 @@ public class DailyRewardsMenu : MenuBase
 		{
 			return null;
 		}
-		return rewardPool.items.GetRandom<DailyRewardsRewardPoolItemDefinition>();
+		return rewardPool.items.GetRandom();
 	}
 
 	private void CreateRewardItems()
 	{
 		// Earlier slots are destroyed before rebuilding, because Setup runs on every show.
-		for (int num = this.m_rewardItems.Count - 1; num >= 0; num--)
+		for (int i = this.m_rewardItems.Count - 1; i >= 0; i--)
 		{
-			if (this.m_rewardItems[num] != null)
+			if (this.m_rewardItems[i] != null)
 			{
-				UnityEngine.Object.Destroy(this.m_rewardItems[num].gameObject);
+				UnityEngine.Object.Destroy(this.m_rewardItems[i].gameObject);
 			}
 		}
 		this.m_rewardItems.Clear();
 		List<DailyRewardsItemDefinition> items = DataStorage.DailyRewards.Items;
 		int count = items.Count;
-		Vector3 vector = Vector3.zero;
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.m_rewardItemPrefab);
-			gameObject.transform.SetParent(this.m_rewardItemsRoot);
+			GameObject rewardItem = UnityEngine.Object.Instantiate(this.m_rewardItemPrefab);
+			rewardItem.transform.SetParent(this.m_rewardItemsRoot);
 			// Every slot is placed at the origin, so the root's layout handles positioning.
-			gameObject.transform.localPosition = vector;
-			this.m_rewardItems.Add(gameObject.GetComponent<DailyRewardsMenuItem>());
+			rewardItem.transform.localPosition = Vector3.zero;
+			this.m_rewardItems.Add(rewardItem.GetComponent<DailyRewardsMenuItem>());
 		}
 	}
 
@@ -467,8 +464,7 @@ public class DailyRewardsMenu : MenuBase
 	{
 		List<DailyRewardsItemDefinition> items = DataStorage.DailyRewards.Items;
 		int count = items.Count;
-		int count2 = this.m_rewardItems.Count;
-		for (int i = 0; i < count2; i++)
+		for (int i = 0; i < this.m_rewardItems.Count; i++)
 		{
 			// Index 1 and index 19 show the one-time necklace and totem until they are hidden.
 			// Their slots replace the data-driven items there.
@@ -500,8 +496,7 @@ public class DailyRewardsMenu : MenuBase
 		if ((GameSystem.GetRealServerDateTime() - GameSave.DailyRewards.TimeLastCollected).TotalSeconds > 86400.0 && this.m_checkInCountedSince != GameSave.DailyRewards.TimeLastCollected)
 		{
 			this.m_checkInCountedSince = GameSave.DailyRewards.TimeLastCollected;
-			DailyRewardsData numCheckIns = GameSave.DailyRewards;
-			numCheckIns.NumCheckIns++;
+			GameSave.DailyRewards.NumCheckIns++;
 		}
 		List<DailyRewardsMultiplierDefinition> multipliers = DataStorage.DailyRewards.Multipliers;
 		int count = multipliers.Count;
@@ -516,28 +511,28 @@ public class DailyRewardsMenu : MenuBase
 		}
 		else
 		{
-			int num = 0;
+			int index = 0;
 			// The first entry whose day is at least NumCheckIns sets the tier. For example, with
 			// thresholds 5, 10 and 20 and 7 check-ins, the tier is index 1.
 			for (int i = 0; i < count - 1; i++)
 			{
 				if (GameSave.DailyRewards.NumCheckIns <= multipliers[i].day)
 				{
-					num = i;
+					index = i;
 					break;
 				}
 			}
-			this.m_currentMultiplier = multipliers[num].multiplier;
-			this.m_currentMultiplierIndex = num;
-			int num2 = (num <= 0) ? 0 : multipliers[num - 1].day;
-			int day2 = multipliers[num].day;
+			this.m_currentMultiplier = multipliers[index].multiplier;
+			this.m_currentMultiplierIndex = index;
+			int previousDay = (index <= 0) ? 0 : multipliers[index - 1].day;
+			int day = multipliers[index].day;
 			// This is the fraction through the current tier. In the example above, (7-5)/(10-5) =
 			// 0.4.
-			float num3 = (float)(GameSave.DailyRewards.NumCheckIns - num2) / (float)(day2 - num2);
-			float num4 = 1f / (float)(count - 1);
+			float fraction = (float)(GameSave.DailyRewards.NumCheckIns - previousDay) / (day - previousDay);
+			float tierWidth = 1f / (count - 1);
 			// Each of the count-1 tiers takes an equal slice of the bar. With 4 entries, index 1
 			// and fraction 0.4 gives 1/3 + 0.4/3, which is about 0.47.
-			float percent = num4 * (float)num + num4 * num3;
+			float percent = tierWidth * index + tierWidth * fraction;
 			this.m_prizeMultiplierProgress.percent = percent;
 			this.m_totalCheckInsText.text = GameSave.DailyRewards.NumCheckIns.ToString();
 		}
@@ -546,8 +541,8 @@ public class DailyRewardsMenu : MenuBase
 	private void SpinTheWheel()
 	{
 		// Days 0 to 4 use pool "wheelspin_week1", days 5 to 9 use "wheelspin_week2", and so on.
-		int num = GameSave.DailyRewards.Day / 5 + 1;
-		DailyRewardsRewardPoolDefinition rewardPool = DataStorage.DailyRewards.GetRewardPool("wheelspin_week" + num);
+		int week = GameSave.DailyRewards.Day / 5 + 1;
+		DailyRewardsRewardPoolDefinition rewardPool = DataStorage.DailyRewards.GetRewardPool("wheelspin_week" + week);
 		this.m_wheelControl.Open(rewardPool);
 		this.m_wheelControl.Spin();
 	}
@@ -577,14 +572,14 @@ public class DailyRewardsMenu : MenuBase
 	/// </summary>
 	private static void NextDay()
 	{
-		int num = GameSave.DailyRewards.Day;
-		num++;
-		if (num >= DataStorage.DailyRewards.GetNumDays())
+		int day = GameSave.DailyRewards.Day;
+		day++;
+		if (day >= DataStorage.DailyRewards.GetNumDays())
 		{
-			num = 0;
+			day = 0;
 			DailyRewardsMenu.HideSpecialItemsIfRequired();
 		}
-		GameSave.SetDailyRewardsState(num, GameSystem.GetRealServerDateTime(), GameSave.DailyRewards.NumCheckIns);
+		GameSave.SetDailyRewardsState(day, GameSystem.GetRealServerDateTime(), GameSave.DailyRewards.NumCheckIns);
 	}
 
 	/// <summary>
