@@ -130,14 +130,14 @@ public class DailyRewardsMenu : MenuBase
 	{
 		this.m_necklaceItemDef = new DailyRewardsItemDefinition
 		{
-			day = 1,
+			day = DailyRewardsMenu.SpecialDayNecklace,
 			rewardType = DailyRewardsItemDefinition.RewardType.Special,
 			parameter = "necklacePart2",
 			sprite = "Daily-Necklace.Icon"
 		};
 		this.m_totemItemDef = new DailyRewardsItemDefinition
 		{
-			day = 19,
+			day = DailyRewardsMenu.SpecialDayTotem,
 			rewardType = DailyRewardsItemDefinition.RewardType.Special,
 			parameter = "Totem5",
 			sprite = "Store-Icon.Totem.Population"
@@ -416,7 +416,7 @@ public class DailyRewardsMenu : MenuBase
 			GameSystem.InputUnlock();
 			if (deepLinkingResponse.itemgranted)
 			{
-				GameSave.TriggerOnce("DailyRewardsTotem");
+				GameSave.TriggerOnce(DailyRewardsMenu.TotemTriggerOnce);
 			}
 		}
 	}
@@ -468,11 +468,11 @@ public class DailyRewardsMenu : MenuBase
 		{
 			// Index 1 and index 19 show the one-time necklace and totem until they are hidden.
 			// Their slots replace the data-driven items there.
-			if (i == 1 && GameSave.DailyRewards.NecklaceState != DailyRewardsData.SpecialDayState.Hide)
+			if (i == DailyRewardsMenu.SpecialDayNecklace && GameSave.DailyRewards.NecklaceState != DailyRewardsData.SpecialDayState.Hide)
 			{
 				this.m_rewardItems[i].Setup(this.m_necklaceItemDef, this);
 			}
-			else if (i == 19 && GameSave.DailyRewards.TotemState != DailyRewardsData.SpecialDayState.Hide)
+			else if (i == DailyRewardsMenu.SpecialDayTotem && GameSave.DailyRewards.TotemState != DailyRewardsData.SpecialDayState.Hide)
 			{
 				this.m_rewardItems[i].Setup(this.m_totemItemDef, this);
 			}
