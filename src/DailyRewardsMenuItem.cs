@@ -78,17 +78,17 @@ public class DailyRewardsMenuItem : MonoBehaviour
 			m_itemImage.rectTransform.sizeDelta = new Vector2(70f, 70f);
 		}
 		m_itemImage.color = ((m_state != State.Unavailable) ? Color.white : new Color(1f, 1f, 1f, 0.4f));
-		Image component = GetComponent<Image>();
-		if (component != null)
+		Image background = GetComponent<Image>();
+		if (background != null)
 		{
-			component.color = ((m_state != State.Unavailable) ? Color.white : new Color(0.65f, 0.65f, 0.65f, 1f));
+			background.color = ((m_state != State.Unavailable) ? Color.white : new Color(0.65f, 0.65f, 0.65f, 1f));
 		}
 		m_checkmarkImage.gameObject.SetActive(m_state == State.Acquired);
 		// Days are stored zero-based and shown one-based, so day 0 reads "1".
 		m_dayNumText.text = (m_itemDef.day + 1).ToString();
-		int parameterAsInt = itemDef.GetParameterAsInt();
+		int amount = itemDef.GetParameterAsInt();
 		// The amount label stays empty for a count of 0 or 1.
-		m_amountText.text = ((parameterAsInt > 1) ? Utils.Localize("DailyReward_AmountCounter", parameterAsInt.ToString()) : string.Empty);
+		m_amountText.text = ((amount > 1) ? Utils.Localize("DailyReward_AmountCounter", amount.ToString()) : string.Empty);
 	}
 
 	private void Update()
