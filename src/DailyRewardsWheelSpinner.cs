@@ -17,7 +17,7 @@ public class DailyRewardsWheelSpinner : MonoBehaviour
 
 	private Transform m_myTrans;
 
-	private Quaternion myRom_t = Quaternion.identity;
+	private Quaternion m_rotation = Quaternion.identity;
 
 	private bool m_bAnimating;
 
@@ -53,13 +53,13 @@ public class DailyRewardsWheelSpinner : MonoBehaviour
 	{
 		// Each full overspin adds 8 units, one whole turn; a target of 3 with 5 overspins animates
 		// over 43 units.
-		m_animationTime = r + (float)overSpin * 8f;
+		m_animationTime = r + overSpin * 8f;
 		m_currentAnimationTime = 0f;
 		m_bAnimating = true;
 		// The start is wrapped into 0..8 so the next spin begins from the resting angle, not from
 		// the accumulated total.
 		m_currentSource = Mathf.Repeat(m_currentDestination, 8f);
-		m_currentDestination = r + (float)overSpin * 8f;
+		m_currentDestination = r + overSpin * 8f;
 	}
 
 	public int GetIndexForRotation(float r)
@@ -70,7 +70,7 @@ public class DailyRewardsWheelSpinner : MonoBehaviour
 
 	public float GetRotationForIndex(int i)
 	{
-		return Mathf.Repeat(8f - (float)i, 8f);
+		return Mathf.Repeat(8f - i, 8f);
 	}
 
 	private void Awake()
@@ -81,8 +81,7 @@ public class DailyRewardsWheelSpinner : MonoBehaviour
 	private void SetupImp(DailyRewardsRewardPoolDefinition rewardPoolDef)
 	{
 		int count = rewardPoolDef.items.Count;
-		int num = m_slices.Count;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < m_slices.Count; i++)
 		{
 			if (i < count)
 			{
@@ -126,8 +125,8 @@ public class DailyRewardsWheelSpinner : MonoBehaviour
 
 	private void SetAt(float r)
 	{
-		myRom_t = Quaternion.Euler(0f, 0f, r * 45f);
-		m_myTrans.localRotation = myRom_t;
+		m_rotation = Quaternion.Euler(0f, 0f, r * 45f);
+		m_myTrans.localRotation = m_rotation;
 		if (m_bAnimating)
 		{
 			int indexForRotation = GetIndexForRotation(r);
@@ -139,8 +138,8 @@ public class DailyRewardsWheelSpinner : MonoBehaviour
 				m_currentSlice = indexForRotation;
 			}
 			// The ticker deflects only near slice borders, up to 8 degrees.
-			float num = Mathf.Max(0f, Mathf.Abs(Mathf.Sin(r * (float)Math.PI)) * 2f - 1f);
-			m_ticker.localRotation = Quaternion.Euler(0f, 0f, num * 8f);
+			float deflection = Mathf.Max(0f, Mathf.Abs(Mathf.Sin(r * (float)Math.PI)) * 2f - 1f);
+			m_ticker.localRotation = Quaternion.Euler(0f, 0f, deflection * 8f);
 		}
 	}
 }
