@@ -81,11 +81,11 @@ public class DailyRewardsWheelSlice : MonoBehaviour
 			return 0f;
 		}
 		// Integer division: 7 visible characters on 2 lines gives 3.
-		float num = text.cachedTextGenerator.characterCountVisible / text.cachedTextGenerator.lineCount;
-		float num2 = text.fontSize;
-		num2 *= num2;
+		float charsPerLine = text.cachedTextGenerator.characterCountVisible / text.cachedTextGenerator.lineCount;
+		float size = text.fontSize;
+		size *= size;
 		// Size 20 with 3 characters per line gives 400 / 200 * 3 = 6.
-		return num2 / 200f * num;
+		return size / SkewForText * charsPerLine;
 	}
 
 	private void SetupText()
@@ -145,8 +145,7 @@ public class DailyRewardsWheelSlice : MonoBehaviour
 		DailyRewardsRewardPoolDefinition rewardPool = DataStorage.DailyRewards.GetRewardPool(m_itemDef.id);
 		// A pool id is replaced by a random item from that pool, so the item shown can change each
 		// time Setup runs.
-		DailyRewardsRewardPoolItemDefinition random = rewardPool.items.GetRandom();
-		m_rewardItemId = random.id;
+		m_rewardItemId = rewardPool.items.GetRandom().id;
 		if (m_itemImage.sprite != null)
 		{
 			AssetLoader.ReturnAsset(this);
