@@ -67,30 +67,29 @@ public class TechSet
 	{
 		get
 		{
-			string text = type;
-			if (text != null)
+			if (type != null)
 			{
-				if (text == "breeding")
+				if (type == "breeding")
 				{
 					return breeding;
 				}
-				if (text == "construction")
+				if (type == "construction")
 				{
 					return construction;
 				}
-				if (text == "farming")
+				if (type == "farming")
 				{
 					return farming;
 				}
-				if (text == "healing")
+				if (type == "healing")
 				{
 					return healing;
 				}
-				if (text == "research")
+				if (type == "research")
 				{
 					return research;
 				}
-				if (text == "crafting")
+				if (type == "crafting")
 				{
 					return crafting;
 				}
