@@ -185,65 +185,65 @@ public class AdPop : MonoBehaviour
                     //in new formula we'll give them whatever we told them they'd get for watching
                     int reward = 0;
                     //and lets send along some rewards data to update the next amount in our db
-                    int studyId = GameSave.GetResearchState(SkillType.research);
-                    int studyCost = TechHolder.GetTechCost(SkillType.research, studyId);
-                    int farmId = GameSave.GetResearchState(SkillType.farming);
-                    int farmCost = TechHolder.GetTechCost(SkillType.farming, farmId);
+                    int lowestLevel = GameSave.GetResearchState(SkillType.research);
+                    int lowestCost = TechHolder.GetTechCost(SkillType.research, lowestLevel);
+                    int level = GameSave.GetResearchState(SkillType.farming);
+                    int cost = TechHolder.GetTechCost(SkillType.farming, level);
 
                     // Keeps the skill with the lowest research level, and on a tie the cheaper
                     // one; the same test runs for each of the five skills, e.g. levels 2,1,1,3,4
                     // with costs 50,40,30,.. pick level 1 at cost 30.
-                    if ((farmId == studyId && studyCost > farmCost) || farmId < studyId)
+                    if ((level == lowestLevel && lowestCost > cost) || level < lowestLevel)
                     {
-                        studyId = farmId;
-                        studyCost = farmCost;
+                        lowestLevel = level;
+                        lowestCost = cost;
                     }
 
-                    farmId = GameSave.GetResearchState(SkillType.healing);
-                    farmCost = TechHolder.GetTechCost(SkillType.healing, farmId);
+                    level = GameSave.GetResearchState(SkillType.healing);
+                    cost = TechHolder.GetTechCost(SkillType.healing, level);
 
-                    if ((farmId == studyId && studyCost > farmCost) || farmId < studyId)
+                    if ((level == lowestLevel && lowestCost > cost) || level < lowestLevel)
                     {
-                        studyId = farmId;
-                        studyCost = farmCost;
+                        lowestLevel = level;
+                        lowestCost = cost;
                     }
 
-                    farmId = GameSave.GetResearchState(SkillType.construction);
-                    farmCost = TechHolder.GetTechCost(SkillType.construction, farmId);
+                    level = GameSave.GetResearchState(SkillType.construction);
+                    cost = TechHolder.GetTechCost(SkillType.construction, level);
 
-                    if ((farmId == studyId && studyCost > farmCost) || farmId < studyId)
+                    if ((level == lowestLevel && lowestCost > cost) || level < lowestLevel)
                     {
-                        studyId = farmId;
-                        studyCost = farmCost;
+                        lowestLevel = level;
+                        lowestCost = cost;
                     }
 
-                    farmId = GameSave.GetResearchState(SkillType.crafting);
-                    farmCost = TechHolder.GetTechCost(SkillType.crafting, farmId);
+                    level = GameSave.GetResearchState(SkillType.crafting);
+                    cost = TechHolder.GetTechCost(SkillType.crafting, level);
 
-                    if ((farmId == studyId && studyCost > farmCost) || farmId < studyId)
+                    if ((level == lowestLevel && lowestCost > cost) || level < lowestLevel)
                     {
-                        studyId = farmId;
-                        studyCost = farmCost;
+                        lowestLevel = level;
+                        lowestCost = cost;
                     }
 
                     // Reward is the cost divided by the divisor for that level, rounded up: cost
                     // 30 with divisor 4 gives 8. Levels of 4 and above all share level5.
-                    switch (studyId)
+                    switch (lowestLevel)
                     {
                         case 0:
-                            reward = Mathf.CeilToInt((float)studyCost / GameSwrveBridge.techAdRes.level1);
+                            reward = Mathf.CeilToInt(lowestCost / GameSwrveBridge.techAdRes.level1);
                             break;
                         case 1:
-                            reward = Mathf.CeilToInt((float)studyCost / GameSwrveBridge.techAdRes.level2);
+                            reward = Mathf.CeilToInt(lowestCost / GameSwrveBridge.techAdRes.level2);
                             break;
                         case 2:
-                            reward = Mathf.CeilToInt((float)studyCost / GameSwrveBridge.techAdRes.level3);
+                            reward = Mathf.CeilToInt(lowestCost / GameSwrveBridge.techAdRes.level3);
                             break;
                         case 3:
-                            reward = Mathf.CeilToInt((float)studyCost / GameSwrveBridge.techAdRes.level4);
+                            reward = Mathf.CeilToInt(lowestCost / GameSwrveBridge.techAdRes.level4);
                             break;
                         default:
-                            reward = Mathf.CeilToInt((float)studyCost / GameSwrveBridge.techAdRes.level5);
+                            reward = Mathf.CeilToInt(lowestCost / GameSwrveBridge.techAdRes.level5);
                             break;
                     }
 
@@ -273,9 +273,7 @@ public class AdPop : MonoBehaviour
 
             string jsonString = js.ToString();
 
-            AdWatchedReturn arm = null;
-
-            arm = PlayFab.Json.JsonWrapper.DeserializeObject<AdWatchedReturn>(jsonString);
+            AdWatchedReturn arm = PlayFab.Json.JsonWrapper.DeserializeObject<AdWatchedReturn>(jsonString);
 
             if (arm != null)
             {
