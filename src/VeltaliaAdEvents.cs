@@ -12,10 +12,10 @@ public class VeltaliaAdEvents : MonoBehaviour
 	public delegate void VoidDelegate();
 	public delegate void StringListStringDelegate(string network, List<string> ids);
 	public delegate void StringDelegate(string network);
-	public delegate void StringBoolStringObjectDictionaryDelegate(string v1, bool v2, Dictionary<string, object> v3);
-	public delegate void StringStringObjectDictionaryDelegate(string value1, Dictionary<string, object> value2);
-	public delegate void StringBoolStringFloatDictionaryStringObjectDictionaryDelegate(string v1, bool v2, Dictionary<string, float> v3, Dictionary<string, object> v4);
-	public delegate void StringStringStringObjectDictionaryDelegate(string v1, string v2, Dictionary<string, object> v3);
+	public delegate void StringBoolStringObjectDictionaryDelegate(string id, bool ad_available, Dictionary<string, object> extra);
+	public delegate void StringStringObjectDictionaryDelegate(string id, Dictionary<string, object> extra);
+	public delegate void StringBoolStringFloatDictionaryStringObjectDictionaryDelegate(string id, bool played_successfully, Dictionary<string, float> rewards, Dictionary<string, object> extra);
+	public delegate void StringStringStringObjectDictionaryDelegate(string id, string response, Dictionary<string, object> extra);
 	public delegate void StringStringDelegate(string group, string campaign);
 
 	public static event BoolListStringDelegate Initialized;
@@ -67,7 +67,7 @@ public class VeltaliaAdEvents : MonoBehaviour
 		{
 			// Sets "campaign_id" to the id being reported, so subscribers can read the campaign
 			// from either argument.
-			if(extra.ContainsKey("campaign_id")) ((Dictionary<string, object>)extra)["campaign_id"] = id;
+			if(extra.ContainsKey("campaign_id")) extra["campaign_id"] = id;
 			else extra.Add("campaign_id", id);
 
 			CanShowAdResponse(id, ad_available, extra);

@@ -430,15 +430,15 @@ public class VeltaliaAdSystem : MonoBehaviour
 				extra.Add(key, def.arguments[key]);
 			}
 		}
-		if(extra.ContainsKey("campaign_id")) ((Dictionary<string, object>)extra)["campaign_id"] = def.id;
+		if(extra.ContainsKey("campaign_id")) extra["campaign_id"] = def.id;
 		else extra.Add("campaign_id", def.id);
 
-		if(extra.ContainsKey("rewards")) ((Dictionary<string, object>)extra)["rewards"] = JsonConvert.SerializeObject(def.rewards);
+		if(extra.ContainsKey("rewards")) extra["rewards"] = JsonConvert.SerializeObject(def.rewards);
 		else extra.Add("rewards", JsonConvert.SerializeObject(def.rewards));
 
 		if(def.forceCampaignReward)
 		{
-			if(extra.ContainsKey("force_campaign_reward")) ((Dictionary<string, object>)extra)["force_campaign_reward"] = "true";
+			if(extra.ContainsKey("force_campaign_reward")) extra["force_campaign_reward"] = "true";
 			else extra.Add("force_campaign_reward", "true");
 		}
 		return extra;
@@ -466,7 +466,7 @@ public class VeltaliaAdSystem : MonoBehaviour
 
 		if(def.forceCampaignReward || (def.arguments.ContainsKey("force_campaign_reward") && def.arguments["force_campaign_reward"] as string == "true"))
 		{
-			if(extra.ContainsKey("force_campaign_reward")) ((Dictionary<string, object>)extra)["force_campaign_reward"] = "true";
+			if(extra.ContainsKey("force_campaign_reward")) extra["force_campaign_reward"] = "true";
 			else extra.Add("force_campaign_reward", "true");
 		}
 		return extra;
