@@ -203,33 +203,33 @@ public class CraftingMenu : MenuBase
 
                 villager.ForgetPlans(true, false);
                 villager.SetCarrying("CraftingItem", false, false, item.id);
-                InteractiveObject item2v = villager.GetCarryingObject();
-                item2v.GetComponent<SpriteRenderer>().sprite = AssetLoader.GetSprite(item.gameSprite, item2v);
+                InteractiveObject carried = villager.GetCarryingObject();
+                carried.GetComponent<SpriteRenderer>().sprite = AssetLoader.GetSprite(item.gameSprite, carried);
 
                 string currentThought = string.Empty;
-                InteractiveObject item2 = Island.instance.GetInteractibleObjectForCraftedObject(item.id, villager, ref currentThought);
+                InteractiveObject target = Island.instance.GetInteractibleObjectForCraftedObject(item.id, villager, ref currentThought);
 
                 // No object can use this item. The villager takes it back to the craft hut and
                 // shows a bad_action thought for 4.5 seconds.
-                if (item2 == null)
+                if (target == null)
                 {
                     AnalyticSystem.ReportEvent("VVO2.GATHERING.USE_RESOURCE", new Dictionary<string, object>
                     {
                         { "itemID", item.id },
                         { "objectID",  "invalid"} });
 
-                    villager.SetCurrentObject(item2v, false, false, true, false, true);
+                    villager.SetCurrentObject(carried, false, false, true, false, true);
                     villager.SetIdlePlan("return_crafthut", false, true);
                     villager.ShowBubble("bad_action", 4.5f);//Show this thought for villager.
                 }
                 else
                 {
-                    villager.SetCurrentObject(item2, false, false, true, true, true);
+                    villager.SetCurrentObject(target, false, false, true, true, true);
 
                     AnalyticSystem.ReportEvent("VVO2.GATHERING.USE_RESOURCE", new Dictionary<string, object>
                     {
                         { "itemID", item.id },
-                        { "objectID", item2.Identifier } });
+                        { "objectID", target.Identifier } });
                 }
 
                 if (!string.IsNullOrEmpty(currentThought))
