@@ -157,12 +157,12 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
                 notFoundCombo.SetActive(false);
                 // Available count is inventory minus what the tables already hold, and may fall
                 // below zero.
-                int min = inventoryItem.count;
+                int available = inventoryItem.count;
                 // check how many of the current item the tables are holding
-                min -= CraftingMenu.Instance.CurrentlyUsed(inventoryItem.id);
+                available -= CraftingMenu.Instance.CurrentlyUsed(inventoryItem.id);
                 // A combo with nothing available shows its first two ingredients instead of the
                 // item itself.
-                if (isCombo && min <= 0 && cc != null)
+                if (isCombo && available <= 0 && cc != null)
                 {
                     itemImage1.sprite = AssetLoader.GetSprite(DataStorage.GetCraftingItem(cc.items[0]).sprite, this);
                     itemImage2.sprite = AssetLoader.GetSprite(DataStorage.GetCraftingItem(cc.items[1]).sprite, this);
@@ -178,10 +178,10 @@ public class CraftingElementHolder : MonoBehaviour, IBeginDragHandler, IDragHand
                     itemImage2.gameObject.SetActive(false);
                 }
                 // Clamped so a negative availability shows as 0.
-                countText.text = Mathf.Max(0, min).ToString();
+                countText.text = Mathf.Max(0, available).ToString();
 
                 // With nothing available the slot is greyed and shows where to gather more.
-                if (min <= 0)
+                if (available <= 0)
                 {
                     statusText.gameObject.SetActive(true);
                     UpdateGatherText();
