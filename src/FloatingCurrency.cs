@@ -23,7 +23,7 @@ public class FloatingCurrency : MonoBehaviour
             return;
         }
 		
-		GameObject root = Instantiate(Resources.Load<GameObject>("FloatingCurrency")) as GameObject;
+		GameObject root = Instantiate(Resources.Load<GameObject>("FloatingCurrency"));
         if (root != null)
         {
             FloatingCurrency op = root.GetComponent<FloatingCurrency>();

@@ -32,7 +32,7 @@ public class FlyingCurrency : MonoBehaviour
             return;
         }
 		
-		GameObject root = Instantiate(Resources.Load<GameObject>("FlyingCurrency")) as GameObject;
+		GameObject root = Instantiate(Resources.Load<GameObject>("FlyingCurrency"));
         if (root != null)
         {
             FlyingCurrency op = root.GetComponent<FlyingCurrency>();
@@ -87,9 +87,8 @@ public class FlyingCurrency : MonoBehaviour
 
 		m_amount = Mathf.Abs(amount);
 		
-		Sprite sprite = null;
 		// Sprite keys are lower-case currency codes.
-		sprite = m_sprites[m_currency];
+		Sprite sprite = m_sprites[m_currency];
 
 		for(int i = 0; i < m_currencySprites.Count; i++)
 		{
