@@ -715,7 +715,6 @@ public class SoundController : MonoBehaviour
 		// The loop does not break on a match, so if two infos share an id, the last one in the
 		// list wins.
 		for( int j=0; j<m_audioInfoList.Count; j++ ) {
-			SoundInfo info2 = m_audioInfoList[j];
 			if( m_audioInfoList[j].ID == id ) {
 				info = m_audioInfoList[j];
 			}

@@ -98,7 +98,7 @@ public class SoundInfo
 			References = 0;
 			// Pushes the last-use time 2073600 seconds (24 days) past the current time, so a
 			// freshly defined sound looks recently used for that long.
-			lastUsedAt = (float)Utils.realtimeSinceStartup + 2073600f;
+			lastUsedAt = Utils.realtimeSinceStartup + 2073600f;
 
 			// Min/Max keeps x as the lower bound and y as the upper, even when the definition
 			// lists the two values in reverse order.
