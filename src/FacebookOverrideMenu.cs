@@ -30,7 +30,7 @@ public class FacebookOverrideMenu : MenuBase
 	public static void PromptForFacebookOverride(Action<bool> overrideAction = null)
 	{
 		// With no live instance the prompt is skipped and the callback is never called.
-		if (!(s_instance == null))
+		if (s_instance != null)
 		{
 			s_instance.m_overrideAction = overrideAction;
 			MenuController.Show(s_instance);
