@@ -247,8 +247,6 @@ public class AdPop : MonoBehaviour
                             break;
                     }
 
-                    AdCampaignDefinition adCampaign = VeltaliaAdSystem.GetAdCampaignDefinitionByID("ADC003");
-
                     if (extra.ContainsKey("rewards"))
                         extra["rewards"] = JsonConvert.SerializeObject(new Dictionary<string, float>() { { "TP", reward } });
                     else
