@@ -293,7 +293,7 @@ public class ResourceGatheringSpot : InteractiveObject
             // definition.
             if (!GameSave.HasTriggeredOnce("AllResources"))
             {
-                bool hasAllResources = false;
+                bool missingResource = false;
                 List<string> resourceKeys = new List<string>();
                 List<string> inventoryKeys = new List<string>();
 
@@ -314,14 +314,13 @@ public class ResourceGatheringSpot : InteractiveObject
                 {
                     if (!inventoryKeys.Contains(resourceKeys[i]))
                     {
-                        // Despite its name, this flag is set when a resource is still missing; the
-                        // event fires only when nothing is missing.
-                        hasAllResources = true;
+                        // The event fires only when nothing is missing.
+                        missingResource = true;
                         break;
                     }
                 }
 
-                if (!hasAllResources)
+                if (!missingResource)
                 {
                     GameSave.TriggerOnce("AllResources");
                     AnalyticSystem.ReportEvent("VVO2.CRAFTING.ALL_RESOURCES_GATHERED");
