@@ -64,10 +64,10 @@ public class CollectibleResource : InteractiveObject
 		}
 		else if (VillagerInteractingCount > 0)
 		{
-			CraftHut targetType = Island.instance.GetTargetType<CraftHut>();
+			CraftHut craftHut = Island.instance.GetTargetType<CraftHut>();
 			// Without a repaired craft hut the pickup is removed with no items granted; forced so
 			// subclasses cannot keep it alive.
-			if (targetType == null || !targetType.IsFixed())
+			if (craftHut == null || !craftHut.IsFixed())
 			{
 				Villager villager = VillagerInteractingWith();
 				villager.ShowBubble("confused", 4.5f);
@@ -79,11 +79,11 @@ public class CollectibleResource : InteractiveObject
 			}
 			// Amount ranges over rechargeAmount..rechargeAmount+rechargeAmountRand inclusive, e.g.
 			// 2 with rand 3 gives 2 to 5.
-			int num = properties.rechargeAmount + RandomController.GetInt(properties.rechargeAmountRand + 1);
+			int amount = properties.rechargeAmount + RandomController.GetInt(properties.rechargeAmountRand + 1);
 			// Runs before the item is gained and before NR_ is set, so overrides see the discovery
 			// state from before this gather.
-			OnCollected(num);
-			GameSave.GainItem(properties.rechargeItem, properties.rechargeItemType, num);
+			OnCollected(amount);
+			GameSave.GainItem(properties.rechargeItem, properties.rechargeItemType, amount);
 			CollectiblesManager.ItemAcquired(properties.rechargeItem);
 			AnalyticSystem.ReportEvent("VVO2.GATHERING.RESOURCE_GATHERED", new Dictionary<string, object>
 			{
@@ -94,29 +94,29 @@ public class CollectibleResource : InteractiveObject
 			// inventory, then never again.
 			if (!GameSave.HasTriggeredOnce("AllResources"))
 			{
-				bool flag = false;
-				List<string> list = new List<string>();
-				List<string> list2 = new List<string>();
+				bool missingResource = false;
+				List<string> resourceKeys = new List<string>();
+				List<string> inventoryKeys = new List<string>();
 				for (int i = 0; i < GameSave.InventoryItems.Count; i++)
 				{
-					list2.Add(GameSave.InventoryItems[i].id);
+					inventoryKeys.Add(GameSave.InventoryItems[i].id);
 				}
 				for (int j = 0; j < DataStorage.ObjectProperties.Count; j++)
 				{
 					if (DataStorage.ObjectProperties[j].rechargeItemType == "resource")
 					{
-						list.Add(DataStorage.ObjectProperties[j].rechargeItem);
+						resourceKeys.Add(DataStorage.ObjectProperties[j].rechargeItem);
 					}
 				}
-				for (int k = 0; k < list.Count; k++)
+				for (int k = 0; k < resourceKeys.Count; k++)
 				{
-					if (!list2.Contains(list[k]))
+					if (!inventoryKeys.Contains(resourceKeys[k]))
 					{
-						flag = true;
+						missingResource = true;
 						break;
 					}
 				}
-				if (!flag)
+				if (!missingResource)
 				{
 					GameSave.TriggerOnce("AllResources");
 					AnalyticSystem.ReportEvent("VVO2.GATHERING.ALL_RESOURCES_GATHERED");
@@ -156,8 +156,8 @@ public class CollectibleResource : InteractiveObject
 		if (other.ObjectType == "Villager")
 		{
 			Villager villager = other as Villager;
-			CraftHut targetType = Island.instance.GetTargetType<CraftHut>();
-			if (targetType == null || !targetType.IsFixed())
+			CraftHut craftHut = Island.instance.GetTargetType<CraftHut>();
+			if (craftHut == null || !craftHut.IsFixed())
 			{
 				villager.SetCurrentThought("eNoCraftHut", villager.Identifier);
 				villager.ShowBubble("confused", 4.5f);
