@@ -29,8 +29,7 @@ public class FireAmberResource : CollectibleResource
 	public override void OnSetup()
 	{
 		lifeTime = 0f;
-		float value = -1f;
-		spawnOffset = RandomController.GetVec2(64f, 64f * value);
+		spawnOffset = RandomController.GetVec2(64f, -64f);
 		curveHeight = RandomController.GetFloat(64f, 8f);
 	}
 
@@ -43,12 +42,12 @@ public class FireAmberResource : CollectibleResource
 	{
 		// Only a villager accepted by the base check is remembered, to react when the pickup
 		// expires.
-		bool num = base.InteractWithObject(source, other, userInteraction);
-		if (num && other.ObjectType == "Villager")
+		bool accepted = base.InteractWithObject(source, other, userInteraction);
+		if (accepted && other.ObjectType == "Villager")
 		{
 			sourceVillager = other as Villager;
 		}
-		return num;
+		return accepted;
 	}
 
 	protected override void DestroySelf(bool forced = false)
@@ -77,8 +76,8 @@ public class FireAmberResource : CollectibleResource
 		}
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = Island.instance.CreatePrefab("fire_resourceCollected", "CraftingResources");
-			gameObject.transform.position = base.transform.position + (Vector3)RandomController.GetVec2(16f, -16f);
+			GameObject go = Island.instance.CreatePrefab("fire_resourceCollected", "CraftingResources");
+			go.transform.position = base.transform.position + (Vector3)RandomController.GetVec2(16f, -16f);
 		}
 		DestroySelf(forced: true);
 	}
