@@ -93,28 +93,28 @@ public class SkillSet
 	public static void GetLevelRange(string skill, ref int min, ref int max)
 	{
 		// ToLower throws on a null skill, so the null check below never sees null.
-		string text = skill.ToLower();
-		if (text != null)
+		string level = skill.ToLower();
+		if (level != null)
 		{
-			if (text == "untrained")
+			if (level == "untrained")
 			{
 				min = 0;
 				max = GameSettings.traineeSkillLevel - 1;
 				return;
 			}
-			if (text == "trainee")
+			if (level == "trainee")
 			{
 				min = GameSettings.traineeSkillLevel;
 				max = GameSettings.adeptSkillLevel - 1;
 				return;
 			}
-			if (text == "adept")
+			if (level == "adept")
 			{
 				min = GameSettings.adeptSkillLevel;
 				max = GameSettings.masterSkillLevel - 1;
 				return;
 			}
-			if (!(text == "master"))
+			if (!(level == "master"))
 			{
 				return;
 			}
@@ -153,30 +153,30 @@ public class SkillSet
 	public SkillType MaxSkillType()
 	{
 		SkillType result = SkillType.none;
-		int num = 0;
-		if (construction > num)
+		int maxValue = 0;
+		if (construction > maxValue)
 		{
-			num = construction;
+			maxValue = construction;
 			result = SkillType.construction;
 		}
-		if (healing > num)
+		if (healing > maxValue)
 		{
-			num = healing;
+			maxValue = healing;
 			result = SkillType.healing;
 		}
-		if (farming > num)
+		if (farming > maxValue)
 		{
-			num = farming;
+			maxValue = farming;
 			result = SkillType.farming;
 		}
-		if (research > num)
+		if (research > maxValue)
 		{
-			num = research;
+			maxValue = research;
 			result = SkillType.research;
 		}
-		if (crafting > num)
+		if (crafting > maxValue)
 		{
-			num = crafting;
+			maxValue = crafting;
 			result = SkillType.crafting;
 		}
 		return result;
@@ -249,30 +249,29 @@ public class SkillSet
 	{
 		get
 		{
-			string text = type;
-			if (text != null)
+			if (type != null)
 			{
-				if (text == "breeding")
+				if (type == "breeding")
 				{
 					return breeding;
 				}
-				if (text == "construction")
+				if (type == "construction")
 				{
 					return construction;
 				}
-				if (text == "farming")
+				if (type == "farming")
 				{
 					return farming;
 				}
-				if (text == "healing")
+				if (type == "healing")
 				{
 					return healing;
 				}
-				if (text == "research")
+				if (type == "research")
 				{
 					return research;
 				}
-				if (text == "crafting")
+				if (type == "crafting")
 				{
 					return crafting;
 				}
@@ -282,35 +281,34 @@ public class SkillSet
 		}
 		set
 		{
-			string text = type;
-			if (text != null)
+			if (type != null)
 			{
-				if (text == "breeding")
+				if (type == "breeding")
 				{
 					breeding = value;
 					return;
 				}
-				if (text == "construction")
+				if (type == "construction")
 				{
 					construction = value;
 					return;
 				}
-				if (text == "farming")
+				if (type == "farming")
 				{
 					farming = value;
 					return;
 				}
-				if (text == "healing")
+				if (type == "healing")
 				{
 					healing = value;
 					return;
 				}
-				if (text == "research")
+				if (type == "research")
 				{
 					research = value;
 					return;
 				}
-				if (text == "crafting")
+				if (type == "crafting")
 				{
 					crafting = value;
 					return;
