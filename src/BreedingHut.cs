@@ -173,7 +173,7 @@ public class BreedingHut : InteractiveObject
         if (!IsFixed())
         {
             // e.g. 3 of 8 steps gives 37.5, shown as 37.
-            float percentageComplete = (float)saveRef.progress / (float)properties.stepsToCompleted * 100f;
+            float percentageComplete = (float)saveRef.progress / properties.stepsToCompleted * 100f;
 
             EventManager.Game.OnStatusUpdate(new StatusReport(Identifier, null, 
                 Utils.Localize("Building_RepairProgress", new string[]{Utils.Localize(Identifier), ((int)percentageComplete).ToString()}), this, null));

@@ -243,7 +243,7 @@ public class RepairableHut : InteractiveObject
         if(IsFixed() == false)
         {
             // Percentage of repair done, shown truncated. For example 3 of 8 steps gives 37.
-            float progress = ((float)saveRef.progress/(float)properties.stepsToCompleted)*100f;
+            float progress = ((float)saveRef.progress/properties.stepsToCompleted)*100f;
             EventManager.Game.OnStatusUpdate(new StatusReport(Identifier, null, Utils.Localize("Building_RepairProgress", new string[]{Utils.Localize(this.Identifier), ((int)progress).ToString()}), this, null));
         }
 

@@ -124,7 +124,7 @@ public class WaterShore : InteractiveObject {
 	/// <param name="wavePositionPercent">Wave position percentage.</param>
 	/// <param name="worldPositionVertical">World position on the Y axis.</param>
 	private float GetForceForWave(float wavePositionPercent, float worldPositionVertical) {
-		float wavePosition = myCollider.bounds.min.y + (((float)myCollider.bounds.size.y) * wavePositionPercent);
+		float wavePosition = myCollider.bounds.min.y + (myCollider.bounds.size.y * wavePositionPercent);
 		// Force peaks at the wave line and falls to zero waveSize units away. It also fades as
 		// waveTimer runs down.
 		float percent = Mathf.Clamp01(1f - ((Mathf.Abs(worldPositionVertical - wavePosition)) / waveSize));
