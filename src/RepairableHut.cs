@@ -194,10 +194,10 @@ public class RepairableHut : InteractiveObject
 	{
         // This flag is true when the hut was still unfixed before this step. The dance only plays
         // on the step that finishes the repair.
-        bool wasFixed = false;
+        bool wasUnfixed = false;
         if(saveRef.progress < properties.stepsToCompleted)
         {
-            wasFixed = true;
+            wasUnfixed = true;
         }
         
         saveRef.progress = saveRef.progress + 1;
@@ -228,7 +228,7 @@ public class RepairableHut : InteractiveObject
         {
             saveRef.progress = properties.stepsToCompleted;
             source.SetPredisposedObject(string.Empty);
-            if(wasFixed)
+            if(wasUnfixed)
                 source.SetIdlePlan("danceInPlace", true);
         }
         
