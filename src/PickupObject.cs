@@ -44,7 +44,7 @@ public class PickupObject : InteractiveObject
 		{
 			saveRef = new PickupObjectSave();
 			saveRef.id = id;
-			this.save = saveRef as PickupObjectSave;
+			this.save = saveRef;
 		}
 		
 		SetZ(0);

@@ -60,7 +60,7 @@ public class WaterWheel : InteractiveObject
 		{
 			saveRef = new WaterWheelSave();
 			saveRef.id = id;
-			this.save = saveRef as WaterWheelSave;
+			this.save = saveRef;
 		}
 		
 		animSprites.Add(AssetLoader.GetSprite("WaterWheel-WaterWheel_frm1", this));
