@@ -42,8 +42,8 @@ public class MushroomController : MonoBehaviour {
         EventManager.Game.ObjectDropped += ObjectDropped;
     }
 
-    private void ObjectDropped(string value1, Vector3 loc) {
-        if (value1 == "mushrooms") {
+    private void ObjectDropped(string item, Vector3 loc) {
+        if (item == "mushrooms") {
             ResetMushroom();
         }
     }
