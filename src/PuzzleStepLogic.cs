@@ -10,8 +10,7 @@ public class PuzzleStepLogic
 	/// </summary>
 	public bool ConditionMet()
 	{
-		bool flag = true;
-		bool flag2 = false;
+		bool orMet = false;
 		if (this.conditions_and != null && this.conditions_and.Count > 0)
 		{
 			for (int i = 0; i < this.conditions_and.Count; i++)
@@ -26,7 +25,7 @@ public class PuzzleStepLogic
 		}
 		if (this.conditions_or == null || this.conditions_or.Count == 0)
 		{
-			flag2 = true;
+			orMet = true;
 		}
 		else
 		{
@@ -34,12 +33,12 @@ public class PuzzleStepLogic
 			{
 				if (PuzzleLogicExtension.ConditionMet(this.conditions_or[j]))
 				{
-					flag2 = true;
+					orMet = true;
 					break;
 				}
 			}
 		}
-		return flag && flag2;
+		return orMet;
 	}
 
 	public List<PuzzleLogicStatement> conditions_and;
