@@ -18,9 +18,9 @@ public class Mausoleum : InteractiveObject
         }
 
         // Only dead villagers can be buried; other items and living villagers are ignored.
-        InteractiveObject obj = Island.instance.GetTarget(item);
-        if (obj.ObjectType == "Villager") {
-            Villager v = obj as Villager;
+        InteractiveObject target = Island.instance.GetTarget(item);
+        if (target.ObjectType == "Villager") {
+            Villager v = target as Villager;
             if (v.IsAlive()) {
                 return;
             }

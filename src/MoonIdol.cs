@@ -86,8 +86,8 @@ public class MoonIdol : InteractiveObject
             SetZ(-1f);
             mySprite.flipX = !followVillager.GetAnimator().MovingRight;
             // Tilts the idol along the line between the two carriers.
-            float f = Utils.ZAngle(secondVillager.transform.position - followVillager.transform.position);
-            base.transform.localRotation = Quaternion.Euler(0f, 0f, f);
+            float angle = Utils.ZAngle(secondVillager.transform.position - followVillager.transform.position);
+            base.transform.localRotation = Quaternion.Euler(0f, 0f, angle);
         }
     }
 

@@ -38,12 +38,12 @@ public class WoodWaterWheel : InteractiveObject
 				}
 				return false; 
 			}
-			string blankString = string.Empty;
-			if(!MeetsRequirement(villager, out blankString, true))
+			string failure = string.Empty;
+			if(!MeetsRequirement(villager, out failure, true))
 			{
 				if(userInteraction) 
 				{
-					villager.SendRequirementFailEvent("woodWaterWheel-plan",blankString);
+					villager.SendRequirementFailEvent("woodWaterWheel-plan",failure);
 				}
 				return false;
 			}
