@@ -78,9 +78,9 @@ public class EagleOfSpeedPerch : InteractiveObject
 		// The offer appears only while no boost is running. Button index 0 plays the ad.
 		if (currentSpeed == 1f)
 		{
-			AlertPop.ShowYesNo("speedup", "AP_EagleOfSpeed_Title", Utils.Localize("AP_EagleOfSpeed_Msg", new string[] { Utils.SecondsToMinutesString((int)durationOfBoost) }) , delegate(string id, int b)
+			AlertPop.ShowYesNo("speedup", "AP_EagleOfSpeed_Title", Utils.Localize("AP_EagleOfSpeed_Msg", new string[] { Utils.SecondsToMinutesString((int)durationOfBoost) }) , delegate(string id, int button)
 			{
-				if (b == 0)
+				if (button == 0)
 				{
 					VeltaliaAdSystem.PlayAd("ADC005", HandleAdWatched, false);
 				}

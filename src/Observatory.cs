@@ -98,8 +98,6 @@ public class Observatory : InteractiveObject
 
     public override bool Savable() { return true; }
 
-    private static Dictionary<string, int> afb;
-
     public int GetFraming()
     {
         if(saveRef == null) { return 0; }

@@ -33,10 +33,10 @@ public class ParallaxController : MonoBehaviour {
         objects = new List<ParallaxObject> ();
 		// Only children present at Awake are registered; anything added later gets no controller
 		// and never moves.
-		ParallaxObject[] array = this.transform.GetComponentsInChildren<ParallaxObject> ();
-		this.objects.AddRange (array);
-		for (int i = 0; i < array.Length; i++) {
-			array [i].SetController(this);
+		ParallaxObject[] children = this.transform.GetComponentsInChildren<ParallaxObject> ();
+		this.objects.AddRange (children);
+		for (int i = 0; i < children.Length; i++) {
+			children [i].SetController(this);
 		}
 	}
 
