@@ -29,10 +29,10 @@ public class IslandEventTrigger : FloatingWindow
 
 			// Option text is the localized title and the key, for example id "Big Storm" gives key
 			// "BigStorm_title".
-			string s = DataStorage.IslandEvents[i].id.Replace(" ", string.Empty);
-			s += "_title";
+			string key = DataStorage.IslandEvents[i].id.Replace(" ", string.Empty);
+			key += "_title";
 			pick.options.Add(new Dropdown.OptionData(
-				i.ToString("D2") + "." + Utils.Localize(s) + " (" + s + ")"));
+				i.ToString("D2") + "." + Utils.Localize(key) + " (" + key + ")"));
 		}
 
 		pick.value = 0;

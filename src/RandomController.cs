@@ -245,8 +245,8 @@ public class RandomController : MonoBehaviour
             return new Color(max, max, max, 1f);
         }
 
-        float randomHeight = GetFloat(max, min);
-        return new Color(randomHeight, randomHeight, randomHeight, 1f);
+        float grey = GetFloat(max, min);
+        return new Color(grey, grey, grey, 1f);
     }//vec4Get
 
     public static Color GetColorGA(float max, float min = 0f)
@@ -258,8 +258,8 @@ public class RandomController : MonoBehaviour
             return new Color(max, max, max, max);
         }
 
-        float randomHeight = GetFloat(max, min);
-        return new Color(randomHeight, randomHeight, randomHeight, GetFloat(max, min));
+        float grey = GetFloat(max, min);
+        return new Color(grey, grey, grey, GetFloat(max, min));
     }//vec4Get
     #endregion
     #endregion
