@@ -194,10 +194,10 @@ public class RepairableHut : InteractiveObject
 	{
         // This flag is true when the hut was still unfixed before this step. The dance only plays
         // on the step that finishes the repair.
-        bool wasFixed = false;
+        bool wasUnfixed = false;
         if(saveRef.progress < properties.stepsToCompleted)
         {
-            wasFixed = true;
+            wasUnfixed = true;
         }
         
         saveRef.progress = saveRef.progress + 1;
@@ -228,7 +228,7 @@ public class RepairableHut : InteractiveObject
         {
             saveRef.progress = properties.stepsToCompleted;
             source.SetPredisposedObject(string.Empty);
-            if(wasFixed)
+            if(wasUnfixed)
                 source.SetIdlePlan("danceInPlace", true);
         }
         
@@ -243,7 +243,7 @@ public class RepairableHut : InteractiveObject
         if(IsFixed() == false)
         {
             // Percentage of repair done, shown truncated. For example 3 of 8 steps gives 37.
-            float progress = ((float)saveRef.progress/(float)properties.stepsToCompleted)*100f;
+            float progress = ((float)saveRef.progress/properties.stepsToCompleted)*100f;
             EventManager.Game.OnStatusUpdate(new StatusReport(Identifier, null, Utils.Localize("Building_RepairProgress", new string[]{Utils.Localize(this.Identifier), ((int)progress).ToString()}), this, null));
         }
 
