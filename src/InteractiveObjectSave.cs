@@ -23,8 +23,6 @@ public class InteractiveObjectSave : SaveObjectDictionaryValue<string>
         return "{}";
     }
 
-    static Dictionary<string, int> abf;
-
     /// <summary>
     /// Reads the JSON twice. The first pass reads only objectType, and the second builds the
     /// matching subclass. A type not listed here comes back as the base class, with fields specific
